@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using LORVAFEN.Models;
+
+namespace LORVAFEN.Service
+{
+	public interface IScriptService
+	{
+        List<ScriptSlide> GetScript(int scriptId);
+    }
+}

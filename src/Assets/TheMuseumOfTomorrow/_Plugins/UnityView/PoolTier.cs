@@ -1,0 +1,9 @@
+namespace LORVAFEN.Views
+{
+    public enum PoolTier
+    {
+        Gold,
+        Silver,
+        Bronze
+    }
+}

@@ -1,0 +1,11 @@
+namespace LORVAFEN.Views
+{
+    public enum StateEnum
+    {
+        None,
+        Available,
+        ComingSoon,
+        Locked,
+        Completed
+    }
+}

@@ -1,0 +1,36 @@
+using LORVAFEN.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIScalerPanel : MonoBehaviour
+{
+    public float RaiseBottomAmount = 39;
+    public float PushTopAmount = 49;
+
+    public void Awake()
+    {
+        var canvasScaler = GameLogicController.Instance.ViewManager.UICanvas.GetComponent<CanvasScaler>();
+        if (NeedCustomScaleTallUI(canvasScaler))
+        {
+            var rect = GetComponent<RectTransform>();
+            rect.offsetMin = new Vector2(rect.offsetMin.x, RaiseBottomAmount);
+            rect.offsetMax = new Vector2(rect.offsetMax.x, -PushTopAmount);
+        }
+    }
+
+    public static bool NeedCustomScaleTallUI(CanvasScaler canvasScaler)
+    {
+        var originalRatio = Mathf.RoundToInt(canvasScaler.referenceResolution.y /
+                                             canvasScaler.referenceResolution.x * 100);
+        var currentRatio = Mathf.RoundToInt(Screen.height / (float) Screen.width * 100);
+        return currentRatio > originalRatio;
+    }
+
+    public static Vector3 GetCustomScaleValue(CanvasScaler canvasScaler)
+    {
+        var originalRatio = canvasScaler.referenceResolution.y / canvasScaler.referenceResolution.x;
+        var currentRatio = Screen.height / (float) Screen.width;
+        var value = originalRatio / currentRatio;
+        return new Vector3(value, value, 1);
+    }
+}

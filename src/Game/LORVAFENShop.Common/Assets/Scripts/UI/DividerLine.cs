@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LORVAFEN.UI
+{
+    public class DividerLine : MonoBehaviour
+    {
+        public Image ImageLine;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LORVAFEN.UI
+{
+    public class CaretakerSkillInfoContainer : MonoBehaviour
+    {
+        public JobIcon JobIcon;
+        public Text TextDescription;
+        public Text TextDescriptionShort;
+        public Text TextCurrentValue;
+
+    }
+}

@@ -1,0 +1,9 @@
+using Melsatra.Data;
+
+namespace LORVAFEN.Models
+{
+	public class NpcState
+	{
+		public const string None = "None"; 
+	}
+}

@@ -1,0 +1,6 @@
+using Melsatra.Data;
+using UnityEngine;
+
+namespace LORVAFEN.Models
+{
+}

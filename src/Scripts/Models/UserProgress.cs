@@ -1,0 +1,5 @@
+using Melsatra.Data;
+
+namespace LORVAFEN.Models
+{
+}

@@ -1,0 +1,6 @@
+using Melsatra.Data;
+using SQLite4Unity3d;
+
+namespace LORVAFEN.Models
+{
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace LORVAFEN.Controllers
+{
+    public interface IVisitorController : INotifyPropertyChanged
+    {
+        int TotalVisitors { get; }
+        IVisitorContainer TriggerVisitorSpawned { get; }
+        IMapVisitor TriggerVisitorDespawned { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LORVAFEN.Controllers
+{
+    public interface IWeightedItem
+    {
+        float Weight { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace LORVAFEN.Models
+{
+    public interface IAuctionPoolItem
+    {
+        int ArtifactId { get; }
+        int UnlockMuseumLevel { get; }
+    }
+}

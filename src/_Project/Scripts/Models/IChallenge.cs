@@ -1,0 +1,8 @@
+namespace LORVAFEN.Models
+{
+    public interface IChallenge
+    {
+        int ChallengeId { get; }
+        int PageCount { get; }
+    }
+}

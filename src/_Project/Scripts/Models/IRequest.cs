@@ -1,0 +1,7 @@
+namespace LORVAFEN.Models
+{
+    public interface IRequest
+    {
+        int RequestId { get; }
+    }
+}

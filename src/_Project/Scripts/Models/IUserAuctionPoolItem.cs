@@ -1,0 +1,11 @@
+using LORVAFEN.Controllers;
+
+namespace LORVAFEN.Models
+{
+    public interface IUserAuctionPoolItem : ICollectable, IWeightedItem
+    {
+        int AuctionId { get; }
+        int UnlockMuseumLevel { get; }
+        long AuctionPrice { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace LORVAFEN.Models
+{
+    public interface IUserCaretakerSkill
+    {
+        int CaretakerSkillId { get; }
+        int SkillType { get; }
+        float SkillValue { get; }
+        int SkillIdValue { get; }
+        int UserLevel { get; }
+        CaretakerSkill CaretakerSkill { get; }
+    }
+}

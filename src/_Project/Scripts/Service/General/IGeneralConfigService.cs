@@ -1,0 +1,7 @@
+namespace LORVAFEN.Service
+{
+    public interface IGeneralConfigService
+    {
+        int FacebookLoginReward { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LORVAFEN.UI
+{
+    public class HomeBarTabGroup : MonoBehaviour
+    {
+        public HomeBarTab[] TabArray;
+        public HorizontalLayoutGroup LayoutGroup;
+    }
+}

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Melsatra.Data;
 using SQLite4Unity3d;
 using UnityEngine;
+using Facebook.MiniJSON;
 
 namespace LORVAFEN.Models
 {

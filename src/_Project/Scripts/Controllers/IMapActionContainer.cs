@@ -1,0 +1,6 @@
+namespace LORVAFEN.Controllers
+{
+    public interface IMapActionContainer
+    {
+    }
+}

@@ -19,8 +19,8 @@ INSERT INTO "museum_upgrade" ("museum_upgrade_id", "level", "unlock_museum_level
 (6, 2, 1, 6);
 CREATE TABLE "museum_upgrade_level" ("museum_upgrade_level_id" INTEGER PRIMARY KEY, "museum_upgrade_id" INTEGER, "level" INTEGER, "amount" INTEGER, "float_amount" REAL, "coin_cost" INTEGER, "gem_cost" INTEGER, "param_1" INTEGER);
 INSERT INTO "museum_upgrade_level" ("museum_upgrade_level_id", "museum_upgrade_id", "level", "amount", "float_amount", "coin_cost", "gem_cost", "param_1") VALUES
-(11, 1, 1, 1, 1.0, 0, 0, 0),
-(12, 1, 2, 2, 2.0, 1000, 0, 0),
+(11, 1, 1, 5, 1.0, 0, 0, 0),
+(12, 1, 2, 10, 2.0, 1000, 0, 0),
 (21, 2, 1, 10, 1.0, 0, 0, 0),
 (22, 2, 2, 20, 2.0, 500, 0, 0),
 (31, 3, 1, 15, 1.0, 0, 0, 0),

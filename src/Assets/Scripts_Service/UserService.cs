@@ -110,7 +110,6 @@ namespace LORVAFEN.Service
 
         #region ScriptService
 
-        private Dictionary<int, List<ScriptSlide>> _scriptDictionary;
         public Dictionary<int, List<ScriptSlide>> ScriptDictionary
         {
             get
@@ -174,13 +173,11 @@ namespace LORVAFEN.Service
 
         public int LastGameReachSetId { get; set; }
 
-        private ITapjoyService _tapjoyService;
         public void SetTapjoyService(ITapjoyService tapjoyService)
         {
             _tapjoyService = tapjoyService;
         }
 
-        private ITrackEventService _trackEventService;
         public void SetTrackEventService(ITrackEventService tes)
         {
             _trackEventService = tes;
@@ -445,7 +442,6 @@ namespace LORVAFEN.Service
         #endregion
 
         #region ThiefService
-        private List<TapVisitorReward> _tapVisitorRewardList;
         public List<TapVisitorReward> TapVisitorRewardList
         {
             get

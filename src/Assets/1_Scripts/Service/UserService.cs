@@ -19,7 +19,6 @@ namespace LORVAFEN.Service {
         IScriptService, IStatService, ITapVisitorService, IThiefService, ITicketService, ITranslationService,ITrendService,
         ITutorialService, IUserDataService, IVisitorService {
 
-        private string _language = "ENG";
 
         public Dictionary<int, Achievement> AchievementDictionary {
             get {

@@ -56,7 +56,6 @@ namespace LORVAFEN.Service
     {
         #region Private Variables
 
-        ISQLiteDatabaseService _isqliteDBService = null;
 
         #endregion
 

@@ -1,0 +1,7 @@
+public enum Currency
+{
+    Coin,
+    Gem,
+    Cash,
+    Ticket,
+}

@@ -1,0 +1,6 @@
+namespace LORVAFEN.Service
+{
+    public interface IIapService
+    {
+    }
+}

@@ -159,19 +159,19 @@ namespace LORVAFEN.Views
 
                     switch (_userRequest.RequestType)
                     {
-                        case RequestTypes.EnterAuction:
+                        case RequestType.EnterAuction:
                             TextTitle2.text = TranslationService.GetTranslatedText("UI_EnterAuction_Desc")
                                 .Replace("[Name]",
                                     TranslationService.GetTranslatedText(string.Format("Auction_{0}",
                                         _userRequest.TargetValue)));
                             SetAuctionIconContainer(string.Format("icon_auction_{0}", _userRequest.TargetValue));
                             break;
-                        case RequestTypes.TotalArtifact:
+                        case RequestType.TotalArtifact:
                             SetIconContainer("icon_own_artifact");
-                            SetRequestInfo(RequestTypes.TotalArtifact, _userRequest.GetTargetValue(0),
+                            SetRequestInfo(RequestType.TotalArtifact, _userRequest.GetTargetValue(0),
                                 ArtifactController.GetUserOwnedArtifactCount());
                             break;
-                        case RequestTypes.UpgradeMuseum:
+                        case RequestType.UpgradeMuseum:
                             TextTitle2.text = TranslationService.GetTranslatedText("UI_UpgradeMuseum_Desc")
                                 .Replace("[Name]",
                                     TranslationService.GetTranslatedText(string.Format("UpgradeTitle_{0}",
@@ -180,7 +180,7 @@ namespace LORVAFEN.Views
 
                             SetIconContainer(string.Format("icon_upgrade_{0}", _userRequest.TargetValue));
                             break;
-                        case RequestTypes.PlaceArtifact:
+                        case RequestType.PlaceArtifact:
                             var totalArtifact = 0;
                             for (int i = 0; i < MaxRequestTargetOrReward; i++)
                             {
@@ -222,17 +222,17 @@ namespace LORVAFEN.Views
                                     .Replace("[Amount]", totalArtifact.ToString());
                             }
                             break;
-                        case RequestTypes.TapVisitor:
+                        case RequestType.TapVisitor:
                             TapVisitorContainer.gameObject.SetActive(true);
                             SetRequestInfo(TapKey, _userRequest.GetTargetValue(0), _userRequest.GetTargetValue(1));
                             break;
-                        case RequestTypes.RetrieveArtifact:
+                        case RequestType.RetrieveArtifact:
                             SetRequestInfo(RequestTimeKey, (int) _userRequest.RemainTime);
                             GuardCharacterContainer.gameObject.SetActive(true);
                             GuardCharacterContainer.LoadCharacter(_userRequest.RequestCharacterId);
                             GuardCharacterContainer.PlayAnimation("GuardRunFront", false, true);
                             break;
-                        case RequestTypes.Explore:
+                        case RequestType.Explore:
                             ExploreContainer.gameObject.SetActive(true);
                             ImageExploreIcon.sprite =
                                 Resources.Load<Sprite>("Images/ExploreLocation/icon_location_" +
@@ -248,7 +248,7 @@ namespace LORVAFEN.Views
                             CharacterContainer.LoadCharacter(_userRequest.RequestCharacterId);
                             TextBubble.text = TranslationService.GetTranslatedText("UI_Explore_Status");
                             break;
-                        case RequestTypes.BuyArtifact:
+                        case RequestType.BuyArtifact:
                             BuyArtifactContainer.gameObject.SetActive(true);
                             IUserArtifact targetArtifact = ArtifactController.GetUserArtifact((int) _userRequest.TargetValue);
                             if (targetArtifact != null)
@@ -333,7 +333,7 @@ namespace LORVAFEN.Views
                 {
                     switch (type)
                     {
-                        case RequestTypes.TotalArtifact:
+                        case RequestType.TotalArtifact:
                         case TapKey:
                             InfoContainerArray[i].gameObject.SetActive(true);
                             InfoContainerArray[i].TextValue.text = string.Format(" / {0}", value);

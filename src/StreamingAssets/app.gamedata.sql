@@ -33,11 +33,11 @@ INSERT INTO "museum_upgrade_level" ("museum_upgrade_level_id", "museum_upgrade_i
 (62, 6, 2, 100, 2.0, 1000, 0, 0);
 CREATE TABLE "museum_block" ("museum_block_id" INTEGER PRIMARY KEY, "layout" INTEGER, "sequence" INTEGER, "unlock_order" INTEGER, "type" TEXT, "exhibit_index" INTEGER, "param" TEXT);
 INSERT INTO "museum_block" ("museum_block_id", "layout", "sequence", "unlock_order", "type", "exhibit_index", "param") VALUES
-(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior","entrance_booth"]}'),
-(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights","fountain"]}'),
+(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior","entrance_booth","gift_shop"]}'),
+(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
 (3, 1, 3, 2, 'exhibit', 2, '{"slots":["interior","lights"],"lights_2":"lights"}'),
-(4, 1, 4, 1, 'construction', 0, '{"slots":["interior"]}'),
-(5, 1, 5, 0, 'buffer', 0, '{"slots":["interior","gift_shop"]}'),
+(4, 1, 4, 0, 'fountain', 0, '{"slots":["interior","fountain"]}'),
+(5, 1, 5, 0, 'construction', 0, '{"slots":["interior"]}'),
 (6, 2, 1, 0, 'buffer', 0, '{"slots":["interior"]}'),
 (7, 2, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
 (8, 2, 3, 0, 'buffer', 0, '{"slots":["interior"]}');
@@ -68,8 +68,10 @@ INSERT INTO "map_action_chance" ("map_action_chance_id", "set_id", "map_action_i
 (3, 1, 7, 1, 0.5);
 CREATE TABLE "map_character_slot" ("map_character_slot_id" INTEGER PRIMARY KEY, "x" REAL, "y" REAL, "character_id" INTEGER, "animation" TEXT, "block_id" INTEGER, "is_left" INTEGER, "type" TEXT, "is_walking" INTEGER, "is_back_facing" INTEGER);
 INSERT INTO "map_character_slot" ("map_character_slot_id", "x", "y", "character_id", "animation", "block_id", "is_left", "type", "is_walking", "is_back_facing") VALUES
-(1, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Npc', 0, 0),
-(2, 100.0, -450.0, 501, 'GuardWalkFront', 2, 1, 'Guard', 1, 0);
+(1, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Default', 0, 0),
+(2, 100.0, -450.0, 0, 'StandIdleFront', 2, 1, 'Default', 0, 0),
+(3, 100.0, -450.0, 0, 'StandIdleFront', 3, 1, 'Default', 0, 0),
+(4, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Tutorial', 0, 0);
 
 -- Decorations
 CREATE TABLE "decoration_type" ("decoration_type_id" INTEGER PRIMARY KEY, "type" TEXT, "parent_type" INTEGER, "customizable" INTEGER);

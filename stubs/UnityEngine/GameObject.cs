@@ -90,7 +90,7 @@ namespace UnityEngine
             return (T)this.AddComponent(typeof(T));
         }
 
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {

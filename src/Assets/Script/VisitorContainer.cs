@@ -3,6 +3,7 @@ using System.ComponentModel;
 using LORVAFEN.Enums;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
+using LORVAFEN.Views;
 using UnityEngine;
 
 public class VisitorContainer : IVisitorContainer

@@ -45,7 +45,7 @@ public class DebugView : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.LeftShift))
             {
-                UserService.Spend(Currency.Coin, 1000000, true);
+                UserService.Spend("Coin", 1000000, true);
             }
             else
             {
@@ -58,7 +58,7 @@ public class DebugView : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.LeftShift))
             {
-                UserService.Spend(Currency.Gem, 100, true);
+                UserService.Spend("Gem", 100, true);
             }
             else
             {
@@ -70,7 +70,7 @@ public class DebugView : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.LeftShift))
             {
-                UserService.Spend(Currency.Ticket, 1, true);
+                UserService.Spend("Ticket", 1, true);
             }
             else
             {

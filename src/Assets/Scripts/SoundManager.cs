@@ -78,7 +78,7 @@ public class SoundManager : MonoBehaviour, IDisposable, ISoundManager {
 		}
 	}
 
-	public void PauseGame(bool pause, bool mute) {
+	public void PauseGame(bool pause, bool mute = false) {
 		if (pause) {
 			//In background
 			var backgroundVolume = mute ? 0f : 0.5f;

@@ -5,6 +5,7 @@ using Melsatra;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
+using LORVAFEN.Views;
 using UnityEngine;
 
 namespace LORVAFEN.Controllers

@@ -4,6 +4,7 @@ using UnityEngine;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
 using LORVAFEN.UI;
+using LORVAFEN.Views;
 using LORVAFEN.Windows;
 
 namespace LORVAFEN.Controllers

@@ -14,7 +14,7 @@ namespace LORVAFEN.Views
         public TrendIcon Trend2;
         public DialogueBubble DialogueBubble;
         public Text TextHint;
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         
         private int _artifactId;
         private IUserArtifact _userArtifact;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
+using LORVAFEN.Service;
 using LORVAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

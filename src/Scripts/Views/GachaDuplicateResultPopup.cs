@@ -107,7 +107,7 @@ namespace LORVAFEN.Views
 						element.gameObject.SetActive(true);
 						element.SetVisible(true);
 						if(_level == userCaretakerSkill.CaretakerSkill.TotalLevels) {
-							element.SetState (SkillPointContainer.State.Yellow);
+							element.SetState (LORVAFEN.UI.SkillPointContainer.State.Yellow);
 
 							if(spcYellowLightList == null) {
 								spcYellowLightList = new List<SkillPointContainer>();
@@ -115,14 +115,14 @@ namespace LORVAFEN.Views
 							spcYellowLightList.Add(element);
 						} else {
 							if(i + 1 == _level) {
-								element.SetState (SkillPointContainer.State.GreenLight);
+								element.SetState (LORVAFEN.UI.SkillPointContainer.State.GreenLight);
 								element.SetVisible(false);
 								spcGreenLight = element;
 							} else {
 								if(i + 1 < _level) {
-									element.SetState (SkillPointContainer.State.Green);
+									element.SetState (LORVAFEN.UI.SkillPointContainer.State.Green);
 								} else {
-									element.SetState (SkillPointContainer.State.Grey);
+									element.SetState (LORVAFEN.UI.SkillPointContainer.State.Grey);
 								}
 							}
 						}

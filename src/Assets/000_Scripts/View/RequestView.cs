@@ -169,7 +169,7 @@ namespace LORVAFEN.Views {
               .Replace("[Name]", TranslationService.GetTranslatedText(string.Format("Artifact_{0}", artifact.Id)));
             
             CollectionCellArray[0].gameObject.SetActive(true);
-            CollectionCellArray[0].SetArtifact(artifact, showLockedBg: true);
+            CollectionCellArray[0].SetArtifact(artifact, showStolen: true);
             
             SetRequestInfo(RequestTimeWideKey, (long)_requestContainer.TimeValue);
           } break;

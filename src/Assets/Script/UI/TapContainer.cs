@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using LORVAFEN.Models;
+using LORVAFEN.Views;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -61,7 +61,7 @@ namespace LORVAFEN.UI {
             }
         }
 
-        public void SetText(string text, bool showIcon, string icon = null){
+        public void SetText(string text, bool showIcon = false, string icon = null){
             Text.gameObject.SetActive(true);
             Text.text = text;
             if (icon != null && ImageCurrencyIcon != null) {

@@ -18,6 +18,10 @@ namespace LORVAFEN.Models
         public const int EnterAuctionId = 3;
         public const int UpgradeMuseumSizeId = 4;
         public const int UpgradCaretakerId = 5;
+
+        public const int CaretakerUnlocked = OwnCaretakerId;
+        public const int ArtifactAmount = OwnArtifactId;
+        public const int HireColleagueCount = UpgradCaretakerId;
         #endregion
     
         #region [ PROPERTY ]

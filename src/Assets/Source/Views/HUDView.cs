@@ -104,20 +104,20 @@ namespace LORVAFEN.Views
                 switch (tab.TabType)
                 {
                     case HomeBar.TabType.Artifact:
-                        NotificationController.RegisterNotificationImage(NotificationType.Artifact, tab.NotifyIcon);
+                        NotificationController.RegisterNotificationImage(NotifyContentType.Artifact, tab.NotifyIcon);
                         break;
                     case HomeBar.TabType.Caretaker:
-                        NotificationController.RegisterNotificationImage(NotificationType.Caretaker, tab.NotifyIcon);
+                        NotificationController.RegisterNotificationImage(NotifyContentType.Caretaker, tab.NotifyIcon);
                         break;
                     case HomeBar.TabType.Auction:
-                        NotificationController.RegisterNotificationImage(NotificationType.Auction, tab.NotifyIcon);
+                        NotificationController.RegisterNotificationImage(NotifyContentType.Auction, tab.NotifyIcon);
                         break;
                     default:
                         break;
                 }
             }
-            NotificationController.RegisterNotificationImage(NotificationType.Challenge, ChallengeNotifyIconSpace);
-            NotificationController.RegisterNotificationImage(NotificationType.Challenge, ChallengeNotifyIcon);
+            NotificationController.RegisterNotificationImage(NotifyContentType.Challenge, ChallengeNotifyIconSpace);
+            NotificationController.RegisterNotificationImage(NotifyContentType.Challenge, ChallengeNotifyIcon);
 
             UISwipeView.Init(GameLogicController.Instance.SwipeController);
             HomeBar.Init(OnTabClicked);
@@ -185,7 +185,7 @@ namespace LORVAFEN.Views
             if (_isFirstEntry)
             {
                 // get all activated request
-                var activatedRequestList = RequestController.GetUserRequestList().Where(x => x.State == UserRequestState.Available || x.State == UserRequestState.Accepted);
+                var activatedRequestList = RequestController.GetUserRequestList().Where(x => x.State == RequestState.Available || x.State == RequestState.Accepted);
                 foreach (var userRequest in activatedRequestList)
                 {
                     OnRequestAvailable(userRequest);
@@ -405,7 +405,7 @@ namespace LORVAFEN.Views
                     }
                     else
                     {
-                        Debug.LogError($"Request Icon not found: {RequestController.GetUserRequestList().Count(x => x.State == UserRequestState.Available)}");
+                        Debug.LogError($"Request Icon not found: {RequestController.GetUserRequestList().Count(x => x.State == RequestState.Available)}");
                     }
                 }
             }
@@ -424,8 +424,8 @@ namespace LORVAFEN.Views
                 {
                     requestCell.UpdateStateIcon();
 
-                    if (userRequest.State == UserRequestState.Finished ||
-                        userRequest.State == UserRequestState.None)
+                    if (userRequest.State == RequestState.Finished ||
+                        userRequest.State == RequestState.None)
                     {
                         RequestIconList.Remove(requestCell);
                         requestCell.PlayDespawnAnimation(() =>
@@ -543,11 +543,11 @@ namespace LORVAFEN.Views
         public void OnAvailableRequestClicked(int requestId)
         {
             var userRequest = RequestController.GetUserRequest(requestId);
-            if (userRequest.State == UserRequestState.Available)
+            if (userRequest.State == RequestState.Available)
             {
                 switch (userRequest.RequestType)
                 {
-                    case UserRequestType.PayLoan:
+                    case RequestType.PayLoan:
                         ViewManager.GoToRequestPayLoanView(requestId);
                         break;
                     default:
@@ -563,13 +563,13 @@ namespace LORVAFEN.Views
                 }
                 // Analytic ---
             }
-            else if (userRequest.State == UserRequestState.Accepted)
+            else if (userRequest.State == RequestState.Accepted)
             {
                 if (RequestController.CanCompleteRequest(userRequest))
                 {
                     switch (userRequest.RequestType)
                     {
-                        case UserRequestType.PayLoan:
+                        case RequestType.PayLoan:
                             ViewManager.GoToRequestPayLoanResultView(userRequest.RequestId);
                             break;
                         default:

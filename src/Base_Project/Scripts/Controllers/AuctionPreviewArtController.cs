@@ -7,7 +7,7 @@ namespace LORVAFEN.Controllers
     using LORVAFEN.Service;
     using LORVAFEN.Views;
     using UnityEngine;
-    using LORVAFEN.Views.Popup;
+    using static LORVAFEN.Views.Popup;
     using System.ComponentModel;
 
     public class AuctionPreviewArtController : Disposable, IAuctionController

@@ -21,7 +21,7 @@ namespace LORVAFEN.Views
         public const string AuctionIdKey = "AuctionIdKey";
         public TitleContainer TitleContainer;
         public Transform Content;
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         public LORVAFENScrollRect ScrollRect;
         private int _auctionId;
         private IAuctionHouseController AuctionHouseController { get; set; }

@@ -96,7 +96,7 @@ namespace LORVAFEN.Views
         
         #region Methods
 
-        protected void ClosePopup(CallBackIndex ans)
+        protected void ClosePopup(CallBackIndex ans = CallBackIndex.None)
         {
             var toViewManagerCB = _toViewManagerCB;
             var realCB = _realCB;

@@ -5,7 +5,7 @@ using System.Linq;
 using Melsatra.Data;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
-using LORVAFEN.Views.Popup;
+using static LORVAFEN.Views.Popup;
 using UnityEngine;
 
 namespace LORVAFEN.Controllers

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using LORVAFEN.Views;
 
 namespace LORVAFEN.Controllers
 {

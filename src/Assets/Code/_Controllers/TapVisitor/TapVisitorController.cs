@@ -6,6 +6,7 @@ using System.Linq;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
 using LORVAFEN.UI;
+using LORVAFEN.Views;
 using UnityEngine;
 
 namespace LORVAFEN.Controllers

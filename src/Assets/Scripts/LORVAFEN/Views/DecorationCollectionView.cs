@@ -13,7 +13,7 @@ namespace LORVAFEN.Views
         public CollectionBar CollectionBarPrefab;
         public GameObject CollectionContentPrefab;
         public Transform Content;
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         public LORVAFENScrollRect ScrollRect;
 
         private IDecorationController DecorationController { get; set; }
@@ -85,7 +85,7 @@ namespace LORVAFEN.Views
                 return;
 
             ViewManager.GoToDecorationView(false);
-            this.SoundManager.Play("LORVAFEN_SFX_GENERAL_OpenPanel", volume: 0.0f);
+            this.SoundManager.Play("LORVAFEN_SFX_GENERAL_OpenPanel", delay: 0.0f);
         }
 
         private void OnElementClicked(CollectionCell obj)

@@ -1,4 +1,5 @@
 using System;
+using LORVAFEN.Views;
 using UnityEngine;
 
 public class MapDecoration : MonoBehaviour, IMapObject

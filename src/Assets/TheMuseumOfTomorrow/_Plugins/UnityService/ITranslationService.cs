@@ -5,6 +5,6 @@ namespace LORVAFEN.Service
         string Language { get; }
         void SetLanguage(string language);
         string GetTranslatedText(string textKey);
-        string GetTranslatedText(string key, bool isPlural, bool isUpper);
+        string GetTranslatedText(string key, bool isPlural, bool isUpper = false);
     }
 }

@@ -21,7 +21,7 @@ namespace LORVAFEN.Views
         public CaretakerSkillInfoContainer TotalAbilityInfoContainer;
         public TutorialTooltip TutorialTooltipAppointCaretaker;
         public RectTransform BtnRecruitRoot;
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         public LORVAFENScrollRect ScrollRect;
 
         #region Private Variables

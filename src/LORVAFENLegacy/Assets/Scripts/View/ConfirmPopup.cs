@@ -52,7 +52,7 @@ public class ConfirmPopup : Popup
             TextTitle.text = (string)param[TitleKey];
             DialogueBubble.SetDialogue((string)param[DialogueKey], DialogueBubble.BubbleColor.Yellow);
             DialogueBubble.LoadCharacter((int)param[CharacterIdKey]);
-            DialogueBubble.CharacterContainer.PlayAnimation((string)param[CharacterAnimationKey], loop: true);
+            DialogueBubble.CharacterContainer.PlayAnimation((string)param[CharacterAnimationKey], isLoop: true);
             string confirmCostType = (string)param[CostTypeKey];
             long confirmCostAmount = (long)param[CostAmountKey];
             List<CallBackIndex> btnList = (List<CallBackIndex>)param[ButtonListKey];

@@ -23,7 +23,7 @@ public class NotEnoughCurrencyPopup : Popup
     public IapStoreElementView StoreElementView2;
     public IapStoreBundleElementView StoreBundleSlementView;
     public DialogueBubble DialogueBubble;
-    public TMTUIAnimation UIAnimation;
+    public UIAnimationClip UIAnimation;
 
     #endregion
 

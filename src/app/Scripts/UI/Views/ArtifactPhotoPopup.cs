@@ -23,7 +23,7 @@ namespace LORVAFEN.Views
         public Button BtnArrowLeft;
         public Button BtnArrowRight;
 
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
 
         public UIButton BtnStartAuction;
 

@@ -19,7 +19,7 @@ namespace LORVAFEN.Views
         public Color DividerDefaultColor;
         public Color DividerHighlightColor;
 
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         public LORVAFENScrollRect ScrollRect;
 
         public List<ArtifactElementView> ArtifactSlotList { get; protected set; }

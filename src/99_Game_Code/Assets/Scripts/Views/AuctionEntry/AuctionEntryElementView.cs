@@ -5,7 +5,7 @@ namespace LORVAFEN.Views
     using UnityEngine.UI;
 
     using LORVAFEN.UI;
-    using LORVAFEN.UI.UIConfig;
+    using static LORVAFEN.UI.UIConfig;
     using LORVAFEN.Models;
 
     public class AuctionEntryElementView : DefaultElementView

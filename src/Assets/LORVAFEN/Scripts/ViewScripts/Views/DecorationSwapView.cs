@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
+using LORVAFEN.Service;
 using LORVAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +20,7 @@ namespace LORVAFEN.Views
         public GameObject DividerPrefab;
         public Transform Content;
 
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         public LORVAFENScrollRect ScrollRect;
         public Text TextCash;
 

@@ -54,7 +54,7 @@ namespace LORVAFEN.Views
         public RectTransform InfoTextArrowContainer;
         public RectTransform BubbleArrowContainer;
 
-        public TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
 
         private int _scriptId;
 

@@ -6,7 +6,7 @@ using LORVAFEN.Controllers;
 using LORVAFEN.Models;
 using LORVAFEN.Service;
 using LORVAFEN.UI;
-using LORVAFEN.UI.UIConfig;
+using static LORVAFEN.UI.UIConfig;
 using LORVAFEN.Views;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,6 +7,9 @@ namespace LORVAFEN.Views
 {
   public interface IMapView
   {
+    Dictionary<int, MapDecoration> MapTapArtifactDict { get; }
+    Dictionary<string, MapDecoration> MapTapDecorationDict { get; }
+
     void Init(LORVAFEN.Controllers.IMapController mapController, LORVAFEN.Controllers.IArtifactController artifactController);
 
     void LoadMuseum();

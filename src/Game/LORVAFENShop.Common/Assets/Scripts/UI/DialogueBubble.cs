@@ -10,6 +10,8 @@ namespace LORVAFEN.UI
         {
             White,
             Yellow,
+            Blue,
+            Orange,
         }
 
         [System.Serializable]

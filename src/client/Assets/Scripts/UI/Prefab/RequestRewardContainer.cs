@@ -39,7 +39,7 @@ namespace LORVAFEN.UI
         {
             this._spriteAtlas = spriteAtlas;
             TranslationService = translationService;
-            CollectionCell.Init(_spriteAtlas, translationService, showProgressIndicator: false);
+            CollectionCell.Init(_spriteAtlas, translationService);
             PresentCell.Init(_spriteAtlas);
         }
 

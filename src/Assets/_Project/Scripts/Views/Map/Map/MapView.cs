@@ -85,6 +85,7 @@ namespace LORVAFEN.Views
       AddDisposable(MapController.SubscribeWeakly(() => MapController.TriggerLoadMapDecoration, SetDecoration));
       AddDisposable(MapController.SubscribeWeakly(() => MapController.TriggerLoadMapArtifact, SetArtifact));
       AddDisposable(MapController.SubscribeWeakly(() => MapController.TriggerLoadMuseum, LoadMuseum));
+      AddDisposable(MapController.SubscribeWeakly(() => MapController.IsShowMap, () => { if (MapController.IsShowMap) { Show(); } else { Hide(); } }));
       AddDisposable(ArtifactController.SubscribeWeakly(() => ArtifactController.TriggerGainArtifact, OnGainArtifact));
 
       if (UIScalerMap != null && UIScalerMap.isActiveAndEnabled)

@@ -405,7 +405,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         ChangeView(ViewState.ArtifactCollection, param);
     }
 
-    public void GoToArtifactDetailView(int id, Action<CallBackIndex> cb)
+    public void GoToArtifactDetailView(int id, Action<CallBackIndex> cb = null)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("artifact_id", id);
@@ -447,7 +447,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         ChangeView(ViewState.DecorationCollection, param);
     }
 
-    public void GoToDecorationDetailView(int id, Action<CallBackIndex> cb)
+    public void GoToDecorationDetailView(int id, Action<CallBackIndex> cb = null)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("decoration_id", id);
@@ -477,7 +477,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
     /// Show a popup
     /// </summary>
     /// <param name="neededAmount">Additional Money needed to able to buy something.</param>
-    public void ShowNotEnoughCurrencyPopup(string currencyType, long neededAmount, string fromTrackEvent, Action<CallBackIndex> cb) {
+    public void ShowNotEnoughCurrencyPopup(string currencyType, long neededAmount, string fromTrackEvent, Action<CallBackIndex> cb = null) {
         ShowNotEnoughCurrencyPopup(currencyType, neededAmount, cb, fromTrackEvent);
     }
 
@@ -485,7 +485,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
     /// Show a popup
     /// </summary>
     /// <param name="neededAmount">Additional Money needed to able to buy something.</param>
-    public void ShowNotEnoughCurrencyPopup(string currencyType, long neededAmount, Action<CallBackIndex> cb) {
+    public void ShowNotEnoughCurrencyPopup(string currencyType, long neededAmount, Action<CallBackIndex> cb = null) {
         ShowNotEnoughCurrencyPopup(currencyType, neededAmount, cb, null);
     }
 
@@ -866,7 +866,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
     }
 
     public void ShowTutorialAuctionPreviewArtToolTip(TutorialFlag flag, int tooltipCount, Action<CallBackIndex> cb) {
-        Popup p = GetView(ViewState.TutorialAuctionTooltipPopup) as Popup;
+        Popup p = GetView(ViewState.TutorialAuctionPreviewArtTooltipPopup) as Popup;
         ShowInPopupLayer(p);
         var param = new Dictionary<string, object>();
         param["popup_to_viewmanager"] = new Action<CallBackIndex, Action<CallBackIndex>, Popup>(ClosePopup);
@@ -907,7 +907,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         p.OnEnterView(param);
     }
 
-    public void ShowGainItemPopup(string title, string type, long amount, string icon, bool haveNext, Action<CallBackIndex> cb)
+    public void ShowGainItemPopup(string title, string type, long amount, string icon = null, bool haveNext = false, Action<CallBackIndex> cb = null)
     {
         Popup p = GetView(ViewState.GainItemPopup) as Popup;
         ShowInPopupLayer(p);
@@ -939,7 +939,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         p.OnEnterView(param);
     }
 
-    public void ShowConfirmPopup(string title, string dialogue, int characterId, List<CallBackIndex> buttonList, List<string> buttonTextList, string costType, long costAmount, Action<CallBackIndex> cb, string characterAnimation = "StandIdleFront")
+    public void ShowConfirmPopup(string title, string dialogue, int characterId, List<CallBackIndex> buttonList, List<string> buttonTextList = null, string costType = null, long costAmount = 0, Action<CallBackIndex> cb = null, string characterAnimation = "StandIdleFront")
     {
         ShowConfirmPopupWithTargetCharacterAnimation(title, dialogue, characterId, buttonList, buttonTextList, costType, costAmount, cb, characterAnimation, null);
     }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
-using LORVAFEN.UI.UIConfig;
+using static LORVAFEN.UI.UIConfig;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,7 +32,7 @@ namespace LORVAFEN.Views
         public Image ImageAbilityInfoBg;
         public LORVAFEN.UI.CaretakerSkillInfoContainer SkillInfoContainer1;
         public LORVAFEN.UI.CaretakerSkillInfoContainer SkillInfoContainer2;
-        public LORVAFEN.UI.TMTUIAnimation UIAnimation;
+        public UIAnimationClip UIAnimation;
         
         
         public Transform Content;

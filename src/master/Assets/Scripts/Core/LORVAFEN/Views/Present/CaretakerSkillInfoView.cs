@@ -4,7 +4,6 @@ using DG.Tweening;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
 using LORVAFEN.UI;
-using LORVAFEN.UI.UIConfig;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,7 @@
+public enum VisitorState
+{
+    Walk,
+    Arrived,
+    ActionExit,
+    Despawn
+}

@@ -1,0 +1,13 @@
+namespace LORVAFEN.UI
+{
+	public interface IAvatarCellData
+	{
+		int CaretakerId { get; }
+		string Icon { get; }
+		bool IsUnlocked { get; }
+		int Rarity { get; }
+		long UnlockCost { get; }
+		bool IsNew { get; }
+		bool CanUnlock { get; }
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICacheManager
+{
+    GameObject GetGameObject(string key);
+    void CacheGameObject(string key, GameObject obj);
+}

@@ -1,0 +1,9 @@
+using System;
+
+public interface ISocialManager
+{
+    bool IsSignedIn { get; }
+
+    void SignIn(Action<bool> cb);
+    void SignOut(Action<bool> cb);
+}

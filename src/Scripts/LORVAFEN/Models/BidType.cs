@@ -1,0 +1,11 @@
+namespace LORVAFEN.Models
+{
+    public enum BidType
+    {
+        Want,
+        DoubleWant,
+        Cunning,
+        DoubleCunning,
+        Cheat
+    }
+}

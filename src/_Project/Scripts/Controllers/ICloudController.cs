@@ -1,0 +1,7 @@
+namespace LORVAFEN.Controllers
+{
+    public interface ICloudController
+    {
+        void CloudSaveProcess();
+    }
+}

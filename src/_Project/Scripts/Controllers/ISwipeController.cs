@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel;
+
+namespace LORVAFEN.Controllers
+{
+    public interface ISwipeController : INotifyPropertyChanged
+    {
+        bool CanSwipe { get; set; }
+        int CurrentIndex { get; }
+        bool TriggerResetDrag { get; }
+
+        void OnSwipeDetected(float direction);
+        void SetBlock(int block);
+        void ResetDrag();
+        void UpdateSwipableRange();
+        void PlayPanAnimation(int block, float duration, Action cb, bool isDecelerate = false);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LORVAFEN.UI
+{
+    public class TextBubble : MonoBehaviour
+    {
+    }
+}

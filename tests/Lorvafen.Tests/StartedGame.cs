@@ -1,0 +1,66 @@
+using System;
+using Lorvafen.Host;
+using LORVAFEN.Controllers;
+using LORVAFEN.Service;
+using LORVAFEN.Views;
+using UnityEngine;
+
+namespace Lorvafen.Tests
+{
+    /// <summary>The game started the way the host starts it, in a test's data folder, driven by frames.</summary>
+    internal sealed class StartedGame : IDisposable
+    {
+        private readonly TempDataFolder _folder;
+        private readonly bool _ownsFolder;
+        private bool _quit;
+
+        /// <summary>Starts the game and runs frames until the HUD shows.</summary>
+        public StartedGame(TempDataFolder folder = null, bool enableCheat = false)
+        {
+            _ownsFolder = folder == null;
+            _folder = folder ?? new TempDataFolder();
+            GameScene.Build(_folder.Path, enableCheat);
+            RunUntil(() => View<HUDView>() != null);
+        }
+
+        public GameLogicController Logic => GameLogicController.Instance;
+
+        public UserService UserService => (UserService)GameLogicController.Instance.UserDataService;
+
+        /// <summary>The view of that type that is showing, or null.</summary>
+        public static T View<T>() where T : Component
+        {
+            T view = UnityEngine.Object.FindObjectOfType<T>();
+            return view != null && view.gameObject.activeInHierarchy ? view : null;
+        }
+
+        public void RunUntil(Func<bool> done, int maxFrames = 1200)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                EnginePlayer.RunFrame();
+            }
+
+            Assert.True(done(), "the game did not get there in " + maxFrames + " frames");
+        }
+
+        public void Quit()
+        {
+            if (!_quit)
+            {
+                _quit = true;
+                EnginePlayer.SendApplicationQuit();
+            }
+        }
+
+        public void Dispose()
+        {
+            Quit();
+            EnginePlayer.Reset();
+            if (_ownsFolder)
+            {
+                _folder.Dispose();
+            }
+        }
+    }
+}

@@ -39,6 +39,7 @@ namespace Lorvafen.Host
             ViewManager viewManager = viewManagerObject.AddComponent<ViewManager>();
             viewManager.ViewPrefabArr = ViewPrefabs().ToArray();
             viewManagerObject.SetActive(true);
+            viewManager.PanelCacheContainer.SetActive(false); // views parked there are hidden
 
             GameObject mapViewObject = new GameObject("MapView");
             mapViewObject.AddComponent<MapView>();

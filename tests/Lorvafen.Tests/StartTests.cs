@@ -22,6 +22,17 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
+        public void SkippedTutorialEndsAsAFinishedOne()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                Assert.True(game.UserService.HasTutorialFlag(TutorialFlag.EndTutorial));
+                Assert.NotNull(StartedGame.View<HUDView>());
+                Assert.NotNull(StartedGame.View<MuseumBlockView>());
+            }
+        }
+
+        [Fact]
         public void ReturningPlayerFindsTheSavedMuseumAndCurrencies()
         {
             using (TempDataFolder folder = new TempDataFolder())

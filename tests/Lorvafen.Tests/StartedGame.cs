@@ -23,6 +23,15 @@ namespace Lorvafen.Tests
             RunUntil(() => View<HUDView>() != null);
         }
 
+        /// <summary>A new player who skipped the tutorial with the first dialogue's skip button.</summary>
+        public static StartedGame PastTutorial(bool enableCheat = false)
+        {
+            StartedGame game = new StartedGame(null, enableCheat);
+            View<DialoguePopup>().OnTutorialSkipClicked();
+            game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && View<DialoguePopup>() == null);
+            return game;
+        }
+
         public GameLogicController Logic => GameLogicController.Instance;
 
         public UserService UserService => (UserService)GameLogicController.Instance.UserDataService;

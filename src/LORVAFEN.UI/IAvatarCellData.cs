@@ -7,6 +7,7 @@ namespace LORVAFEN.UI
 		bool IsUnlocked { get; }
 		int Rarity { get; }
 		long UnlockCost { get; }
+		int CharacterSlotId { get; }
 		bool IsNew { get; }
 		bool CanUnlock { get; }
 	}

@@ -166,6 +166,7 @@ INSERT INTO "character" ("character_id", "type", "icon", "skin_name", "dialog_se
 (102, 'Knowledge', 'icon_character_102', 'skin_102', 0),
 (201, 'Knowledge', 'icon_character_201', 'skin_201', 0),
 (202, 'Knowledge', 'icon_character_202', 'skin_202', 0),
+(203, 'Knowledge', 'icon_character_203', 'skin_203', 0),
 (301, 'WheelChairNpc', 'icon_character_301', 'skin_301', 0),
 (401, 'Thief', 'icon_character_401', 'skin_401', 0),
 (501, 'Guard', 'icon_character_501', 'skin_501', 0);
@@ -245,7 +246,8 @@ INSERT INTO "gacha_duplicate" ("gacha_duplicate_id", "rarity", "cash_amount") VA
 CREATE TABLE "npc" ("npc_id" INTEGER PRIMARY KEY, "character_id" INTEGER, "unlock_museum_id" INTEGER, "unlock_request_id" INTEGER);
 INSERT INTO "npc" ("npc_id", "character_id", "unlock_museum_id", "unlock_request_id") VALUES
 (201, 201, 0, 0),
-(202, 202, 0, 0);
+(202, 202, 0, 0),
+(203, 203, 0, 0);
 CREATE TABLE "explore_location" ("explore_location_id" INTEGER PRIMARY KEY, "icon" TEXT, "flag_icon" TEXT, "is_skill_only" INTEGER);
 INSERT INTO "explore_location" ("explore_location_id", "icon", "flag_icon", "is_skill_only") VALUES
 (1, 'icon_location_1', 'icon_location_flag_1', 0),
@@ -336,7 +338,9 @@ INSERT INTO "iap_store" ("iap_store_id", "sequence", "is_store_display", "icon",
 (1, 1, 1, 'icon_shop_1', 'Coin', 0, 10, 'lorvafen.coin.1', 'IAP', 0.99, 1, 0.0, 0.0, 'None', 'Normal', 0, 0.99, 0, NULL),
 (2, 2, 1, 'icon_shop_2', 'Gem', 100, 1, 'lorvafen.gem.1', 'IAP', 0.99, 1, 0.0, 0.0, 'None', 'Normal', 0, 0.99, 0, NULL),
 (3, 3, 1, 'icon_shop_3', 'Bundle', 0, 1, 'lorvafen.bundle.1', 'IAP', 4.99, 1, 0.0, 10.0, 'BestValue', 'Normal', 0, 4.99, 0, NULL),
-(4, 4, 0, 'icon_shop_4', 'Bundle', 0, 1, 'lorvafen.starter.1', 'IAP', 1.99, 1, 86400.0, 10.0, 'None', 'Normal', 1, 9.99, 1, 'lorvafen.bundle.1');
+(4, 4, 0, 'icon_shop_4', 'Bundle', 0, 1, 'lorvafen.starter.1', 'IAP', 1.99, 1, 86400.0, 10.0, 'None', 'Normal', 1, 9.99, 1, 'lorvafen.bundle.1'),
+(5, 5, 1, 'icon_shop_5', 'Coin', 0, 50, 'lorvafen.coin.2', 'IAP', 4.99, 1, 0.0, 0.0, 'None', 'Normal', 0, 4.99, 0, NULL),
+(6, 6, 1, 'icon_shop_6', 'Gem', 600, 1, 'lorvafen.gem.2', 'IAP', 4.99, 1, 0.0, 0.0, 'None', 'Normal', 0, 4.99, 0, NULL);
 CREATE TABLE "iap_store_bundle" ("iap_store_bundle_id" INTEGER PRIMARY KEY, "iap_store_id" INTEGER, "product_type" TEXT, "amount" INTEGER, "scale_factor" INTEGER, "frame_style" TEXT, "icon" TEXT);
 INSERT INTO "iap_store_bundle" ("iap_store_bundle_id", "iap_store_id", "product_type", "amount", "scale_factor", "frame_style", "icon") VALUES
 (1, 3, 'Coin', 0, 20, 'Normal', 'icon_shop_coin'),
@@ -379,9 +383,9 @@ INSERT INTO "tutorial" ("tutorial_id", "tutorial_flag", "dialogue_set_id", "tool
 (2, 'SelectCharacter', 0, 0),
 (3, 'PanMuseum', 12, 0),
 (4, 'GoToAuction', 11, 1),
-(5, 'Auction', 28, 1),
-(6, 'GoToPlaceArtifact', 0, 1),
-(7, 'ScrollToArtifact', 0, 1),
+(5, 'Auction', 28, 2),
+(6, 'GoToPlaceArtifact', 0, 2),
+(7, 'ScrollToArtifact', 0, 0),
 (8, 'StolenMonaLisaDialogue', 13, 0),
 (9, 'StolenMonaLisa', 0, 0),
 (10, 'MuseumOnFire', 14, 0),
@@ -396,7 +400,7 @@ INSERT INTO "tutorial" ("tutorial_id", "tutorial_flag", "dialogue_set_id", "tool
 (19, 'ChallengeInvite', 0, 0),
 (20, 'Challenge', 21, 2),
 (21, 'HireCaretaker', 22, 1),
-(22, 'AppointCaretaker', 0, 1),
+(22, 'AppointCaretaker', 0, 2),
 (23, 'FirstRequest', 0, 1),
 (24, 'EndTutorial', 0, 0);
 CREATE TABLE "tutorial_tooltip_dialogue" ("tutorial_tooltip_dialogue_id" INTEGER PRIMARY KEY, "tutorial_flag" TEXT, "dialogue_set_id" INTEGER, "tooltip_index" INTEGER);
@@ -571,7 +575,7 @@ INSERT INTO "translation_text" ("translation_text_id", "key", "eng", "s_chi", "t
 (117, 'UI_Settings_FollowUs', 'Follow us', 'Follow us', 'Follow us', 'Follow us', 'Follow us', 'Follow us', 'Follow us'),
 (118, 'UI_Settings_Help', 'Help', 'Help', 'Help', 'Help', 'Help', 'Help', 'Help'),
 (119, 'UI_Settings_High', 'High', 'High', 'High', 'High', 'High', 'High', 'High'),
-(120, 'UI_Settings_Language', 'Language', 'Language', 'Language', 'Language', 'Language', 'Language', 'Language'),
+(120, 'UI_Settings_Language', 'Language', 'Language', 'Language', 'Language', 'Language', 'Language', 'Sprache'),
 (121, 'UI_Settings_Low', 'Low', 'Low', 'Low', 'Low', 'Low', 'Low', 'Low'),
 (122, 'UI_Settings_MailBox', 'Mail box', 'Mail box', 'Mail box', 'Mail box', 'Mail box', 'Mail box', 'Mail box'),
 (123, 'UI_Settings_MelsatraWebsite', 'Website', 'Website', 'Website', 'Website', 'Website', 'Website', 'Website'),

@@ -138,6 +138,12 @@ namespace LORVAFEN.Controllers
 		}
 		
 		
+		public void SetTutorialController(ITutorialController tutorialController)
+		{
+			this.TutorialController = tutorialController;
+			AddDisposable(this.TutorialController.Subscribe(x => x.TriggerTutorialChanged, OnTutorialChanged));
+		}
+
 		private void OnTutorialChanged()
 		{
 			if (TutorialController.IsTutorialFinished(TutorialFlag.EndTutorial))

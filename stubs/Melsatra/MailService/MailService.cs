@@ -1,6 +1,7 @@
 // Stand-in for Melsatra.MailService.MailService (the maker's framework): there is no mail server. Mails
 // are rows of the table melsatra_mail on the SQLite connection the game passes to Init, one reward per
-// mail; every result is computed from those rows, and callbacks run at once. Nothing but a test puts a
+// mail (when the game reconnects that database, as its cloud save does, the rows are read through the new
+// connection); every result is computed from those rows, and callbacks run at once. Nothing but a test puts a
 // mail there, through the stand-in-only AddMail.
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,12 @@ namespace Melsatra.MailService
         private SQLiteConnection connection;
         private string userName;
         private string gameName;
+
+        // The connection the game's database has now: a cloud save closes it and opens a new one.
+        private SQLiteConnection Connection
+        {
+            get { return Melsatra.Data.SQLiteDatabaseService.Current != null ? Melsatra.Data.SQLiteDatabaseService.Current.Connection : this.connection; }
+        }
 
         public static MailService Instance
         {
@@ -50,7 +57,7 @@ namespace Melsatra.MailService
             List<MailInfo> mails = new List<MailInfo>();
             if (this.connection != null)
             {
-                foreach (MailRow row in this.connection.Query<MailRow>(
+                foreach (MailRow row in this.Connection.Query<MailRow>(
                     "SELECT * FROM melsatra_mail WHERE UserName = ? AND GameName = ? ORDER BY MailId", this.userName, this.gameName))
                 {
                     mails.Add(new MailInfo { MailId = row.MailId, Title = row.Title, Message = row.Message, DisplayIcon = row.DisplayIcon });
@@ -70,7 +77,7 @@ namespace Melsatra.MailService
             MailRow row = this.FindRow(mailId);
             if (row != null)
             {
-                this.connection.Delete<MailRow>(row.MailId);
+                this.Connection.Delete<MailRow>(row.MailId);
                 result = new MailResultInfo();
                 if (!string.IsNullOrEmpty(row.RewardType))
                 {
@@ -103,7 +110,7 @@ namespace Melsatra.MailService
                 RewardValue = rewardValue,
                 RewardIcon = rewardIcon
             };
-            this.connection.Insert(row);
+            this.Connection.Insert(row);
             return row.MailId;
         }
 
@@ -120,7 +127,7 @@ namespace Melsatra.MailService
                 return null;
             }
 
-            List<MailRow> rows = this.connection.Query<MailRow>(
+            List<MailRow> rows = this.Connection.Query<MailRow>(
                 "SELECT * FROM melsatra_mail WHERE MailId = ? AND UserName = ? AND GameName = ?", mailId, this.userName, this.gameName);
             return rows.Count > 0 ? rows[0] : null;
         }

@@ -1,6 +1,7 @@
 // Stand-in for Melsatra.Services.SocialService (the maker's framework): the Google Play / Game Center
 // sign-in and achievements. There is no platform service: Init signs in the local player at once and
-// reports success; reported achievements are logged and kept here, the achievement screen is only logged.
+// reports success, SignOut signs out; reported achievements are logged and kept here, the achievement
+// screen is only logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +22,11 @@ namespace Melsatra.Services
         /// <summary>Stand-in only: how many times the achievement screen was asked for.</summary>
         public int ShowAchievementsCount { get; private set; }
 
+        public bool IsSignedIn
+        {
+            get { return this.signedIn; }
+        }
+
         public bool CanInitAtBegin()
         {
             return true;
@@ -32,6 +38,16 @@ namespace Melsatra.Services
             if (cb != null)
             {
                 cb(this.signedIn);
+            }
+        }
+
+        public void SignOut(Action<bool> cb)
+        {
+            this.signedIn = false;
+            Debug.Log("SocialService (stand-in): signed out");
+            if (cb != null)
+            {
+                cb(true);
             }
         }
 

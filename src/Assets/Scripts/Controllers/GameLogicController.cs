@@ -53,6 +53,8 @@ namespace LORVAFEN.Controllers
         private IncomeBonusVideoController _IncomeBonusVideoController;
         private AchievementController _AchievementController;
         private FacebookInviteController _FacebookInviteController;
+        private CloudController _CloudController;
+        private TicketController _TicketController;
 
         private IapManager _iapManager;
 		private Melsatra.Services.SocialService _socialService;
@@ -104,6 +106,8 @@ namespace LORVAFEN.Controllers
         public IIncomeBonusVideoController IncomeBonusVideoController { get { return _IncomeBonusVideoController; } }
         public IAchievementController AchievementController { get { return _AchievementController; } }
         public IFacebookInviteController FacebookInviteController { get { return _FacebookInviteController; } }
+        public ICloudController CloudController { get { return _CloudController; } }
+        public ITicketController TicketController { get { return _TicketController; } }
         public LORVAFEN.Service.ITranslationService TranslationService { get { return _UserService; } }
         public LORVAFEN.Service.IAuctionHouseService AuctionHouseService { get { return _UserService; } }
         public LORVAFEN.Service.ICaretakerService CaretakerService { get { return _UserService; } }
@@ -173,6 +177,7 @@ namespace LORVAFEN.Controllers
             _GachaController = new GachaController(_UserService, CaretakerController, CaretakerSkillController, _UserService, _UserService, _UserService);
 
             _TapVisitorController = new TapVisitorController(_UserService, _UserService, _VisitorController, _MapActionController, _UserService, _UserService, _MuseumUpgradeController);
+            _TicketController = new TicketController(_UserService, _UserService, _TapVisitorController, ViewManager.EffectManager, _MuseumUpgradeController);
 
             _ThiefController = new ThiefController(_UserService, _UserService, _UserService, _CaretakerController, ArtifactController, _CaretakerSkillController);
 
@@ -202,12 +207,28 @@ namespace LORVAFEN.Controllers
             _MapObjectRenderController = new MapObjectRenderController();
             _AchievementController = new AchievementController(SocialService, _UserService);
             _FacebookInviteController = new FacebookInviteController(_UserService, _UserService, CaretakerController);
+            _CloudController = new CloudController(_UserService);
             _MapActionController.SetObserveArtifactAnimationFunc(GetObserveArtifactAnimation);
+            _ThiefController.SetTutorialController(_TutorialController);
 
 
             if (Melsatra.ApplicationDetails.CurrentDetails.EnableCheat)
             {
                 _CheatController = new CheatController(_UserService, _UserService, _RequestController, _UserService, _CaretakerController, ArtifactController, _ThiefController, _GachaController);
+
+                DebugView debugView = UnityEngine.Object.FindObjectOfType<DebugView>();
+                if (debugView != null)
+                {
+                    debugView.AuctionController = _AuctionController;
+                    debugView.TrendController = _TrendController;
+                    debugView.AuctionHouseNoFakeController = _AuctionHouseController;
+                    debugView.RequestController = _RequestController;
+                    debugView.CaretakerController = _CaretakerController;
+                    debugView.UserService = _UserService;
+                    debugView.ViewManager = _ViewManager;
+                    debugView.ArtifactController = _ArtifactController;
+                    debugView.ThiefController = _ThiefController;
+                }
             }
 
             _isInit = true;
@@ -278,6 +299,7 @@ namespace LORVAFEN.Controllers
             _GachaController.ProgressTime(deltaTime);
             _IncomeBonusVideoController.ProgressTime(deltaTime);
             _IapController.ProgressTime(deltaTime);
+            _TicketController.ProgressTime(deltaTime);
         }
 
 
@@ -287,6 +309,7 @@ namespace LORVAFEN.Controllers
             {
                 MapController.LoadMuseum(_UserService.CurrentLayoutId, "Default");
                 TrendController.CheckLoadTrendEffects();
+                _IapController.CheckLoadStarterPack();
             }
             else
             {
@@ -305,6 +328,7 @@ namespace LORVAFEN.Controllers
         {
             _isTutorialFinished = true;
             this.SwipeController.ResetDrag();
+            _IapController.CheckLoadStarterPack();
         }
 
         public void ResumeUpdate(bool fromPause)

@@ -264,6 +264,7 @@ namespace LORVAFEN.Controllers
 
             MapController.LoadMuseum(UserDataService.CurrentLayoutId, MuseumName);
             SwipeController.SetBlock(0);
+            ChallengeController.InitChallenge(); // as the skipped ChallengeInvite step does
             EndTutorial();
         }
 

@@ -98,6 +98,7 @@ namespace LORVAFEN.Views
             GeneralConfigService = GameLogicController.Instance.GeneralConfigService;
             IncomeBonusVideoController = GameLogicController.Instance.IncomeBonusVideoController;
             IapController = GameLogicController.Instance.IapController;
+            TicketController = GameLogicController.Instance.TicketController;
 
             foreach (var tab in HomeBar.TabArray)
             {

@@ -657,7 +657,7 @@ namespace LORVAFEN.Controllers
 
         private void OnEnterNpcQuipState()
         {
-            this.CurrentAuction.RemainTime = this.AuctionConfig.IntroTime;
+            this.CurrentAuction.RemainTime = this.AuctionConfig.NpcQuipTime;
             this.PopAuctioneerText(AuctionDialogType.QuipBegin, this.TranslationService.GetTranslatedText("AuctioneerQuipBeginMessage").Replace("[NEW_LINE]", Environment.NewLine), true, false);
             this.GenerateParticipantQuipAction();
         }
@@ -946,6 +946,7 @@ namespace LORVAFEN.Controllers
         public int CalculateDecisiveness(long currentBid, int totalBids, long maxAiBuyPrice, long bidAmount, int baseDecisiveness, bool isTrendMatch, float trendFactor, float currentBidFactor, float bidAmountFactor)
         {
             float decisiveness = baseDecisiveness;
+            decisiveness += this.GetTrendValue(isTrendMatch, trendFactor);
             decisiveness += this.GetCurrentBidValue(currentBid, maxAiBuyPrice, currentBidFactor);
             decisiveness += this.GetBidAmountValue(totalBids, maxAiBuyPrice, bidAmount, bidAmountFactor);
             return (int)decisiveness;

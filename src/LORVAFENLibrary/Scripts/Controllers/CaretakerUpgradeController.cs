@@ -32,7 +32,7 @@ namespace LORVAFEN.Controllers {
                         Debug.LogWarning(string.Format("Error: UserPresent quantity 0 but used in upgrade"));
                     }
                         
-                    var gain = PreviewCaretakerStatUpgrade (caretakerId, presentIdList);
+                    var gain = PreviewCaretakerStatUpgrade (caretakerId, new List<int> { presentIdList[i] });
                     userCaretaker.AbilityStatBonus += Random.Range (gain[0], gain[1]);
                     userCaretaker.Save ();
                 }

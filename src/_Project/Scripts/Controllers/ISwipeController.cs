@@ -8,6 +8,7 @@ namespace LORVAFEN.Controllers
         bool CanSwipe { get; set; }
         int CurrentIndex { get; }
         bool TriggerResetDrag { get; }
+        SwipeController.PanAnimationParam TriggerPanAnimation { get; }
 
         void OnSwipeDetected(float direction);
         void SetBlock(int block);

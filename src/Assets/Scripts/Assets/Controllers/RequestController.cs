@@ -464,6 +464,7 @@ namespace LORVAFEN.Controllers {
 			r.IsNew = true;
 			r.SpawnTimeStamp = CreateRequestSpawnTime ();
 			r.Save ();
+			r.IsMeetRequirement = false;
 			
 			TotalAvailableRequests++;
 			TriggerRequestAvailable = r;

@@ -33,7 +33,7 @@ namespace LORVAFEN.Views
         public void OnSetRenderArtifact()
         {
             IUserArtifact item = MapObjectRenderController.TriggerLoadArtifact;
-            SetRenderArtifact(item.Prefab);
+            SetRenderArtifact(item?.Prefab);
         }
 
         public void OnSetRenderAuctionArtifact()

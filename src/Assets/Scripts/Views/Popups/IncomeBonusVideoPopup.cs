@@ -89,12 +89,12 @@ public class IncomeBonusVideoPopup : Popup
 		if (AdsService.HasAds(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey))
 		{
 			BtnWatchVideo.SetButtonState(true, UIConfig.UIButtonColor.Green);
-			_videoRewardWilfredInstance.PlayAnimation("WithVideo");
+			_videoRewardWilfredInstance.PlayAnimation("WithVideo", false);
 		}
 		else
 		{
 			BtnWatchVideo.SetButtonState(false, UIConfig.UIButtonColor.Grey);
-			_videoRewardWilfredInstance.PlayAnimation("NoVideo");
+			_videoRewardWilfredInstance.PlayAnimation("NoVideo", false);
 		}
 	}
 

@@ -69,6 +69,15 @@ namespace LORVAFEN.Views
             if (JobGroupDict == null)
             {
                 JobGroupDict = new Dictionary<string, JobGroup>();
+                foreach (IGrouping<string, UserCaretakerSlot> group in CaretakerService.GetUserCaretakerSlotList().OrderBy(x => x.CaretakerSlot.Sequence).GroupBy(x => x.Type))
+                {
+                    JobBar jobBar = Instantiate(JobBarPrefab, Content).GetComponent<JobBar>();
+                    GameObject content = Instantiate(CollectionContentPrefab, Content);
+                    jobBar.SetJobType(group.Key);
+                    jobBar.OnBtnInfoClickCb = OnJobBarInfoClicked;
+                    jobBar.OnBtnInfoCloseClickCb = OnJobBarCloseClicked;
+                    JobGroupDict.Add(group.Key, new JobGroup { JobBar = jobBar, DataList = group.Cast<IUserCaretakerSlot>().ToList(), Content = content.transform });
+                }
             }
 
             foreach (string key in JobGroupDict.Keys)
@@ -179,6 +188,9 @@ namespace LORVAFEN.Views
                 if (UserService.CanSpend("Coin", targetSlot.Data.UnlockCost))
                 {
                     UserService.Spend("Coin", targetSlot.Data.UnlockCost, true);
+                    UserCaretakerSlot userCaretakerSlot = CaretakerService.GetUserCaretakerSlot(targetSlot.Data.CharacterSlotId);
+                    userCaretakerSlot.IsUnlocked = true;
+                    userCaretakerSlot.Save();
                     targetSlot.UpdateCell();
 
                     if (JobGroupDict.ContainsKey(targetSlot.SlotType))

@@ -36,6 +36,9 @@ namespace LORVAFEN.Views
         {
             MailService = Controllers.GameLogicController.Instance.MailService;
             UserDataService = Controllers.GameLogicController.Instance.UserDataService;
+            CaretakerController = Controllers.GameLogicController.Instance.CaretakerController;
+            ArtifactController = Controllers.GameLogicController.Instance.ArtifactController;
+            DecorationController = Controllers.GameLogicController.Instance.DecorationController;
             ElementList = new List<MailBoxElementView>();
         }
 

@@ -87,11 +87,20 @@ namespace LORVAFEN.Views
       AddDisposable(MapController.SubscribeWeakly(() => MapController.TriggerLoadMuseum, LoadMuseum));
       AddDisposable(MapController.SubscribeWeakly(() => MapController.IsShowMap, () => { if (MapController.IsShowMap) { Show(); } else { Hide(); } }));
       AddDisposable(ArtifactController.SubscribeWeakly(() => ArtifactController.TriggerGainArtifact, OnGainArtifact));
+      AddDisposable(GameLogicController.Instance.SwipeController.SubscribeWeakly(() => GameLogicController.Instance.SwipeController.TriggerPanAnimation, OnPanAnimation));
 
       if (UIScalerMap != null && UIScalerMap.isActiveAndEnabled)
       {
         UIScalerMap.Init();
       }
+    }
+
+    private void OnPanAnimation()
+    {
+      var pan = GameLogicController.Instance.SwipeController.TriggerPanAnimation;
+      var seq = DOTween.Sequence();
+      seq.AppendInterval(pan.Duration);
+      seq.AppendCallback(() => { if (pan.Callback != null) pan.Callback(); });
     }
 
     public void LoadMuseum()

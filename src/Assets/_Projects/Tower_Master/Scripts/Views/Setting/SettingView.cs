@@ -79,6 +79,9 @@ namespace LORVAFEN.Views
             IapDataService = LORVAFEN.Controllers.GameLogicController.Instance.IapDataService;
             CheatController = LORVAFEN.Controllers.GameLogicController.Instance.CheatController;
             AchievementController = LORVAFEN.Controllers.GameLogicController.Instance.AchievementController;
+            IapController = LORVAFEN.Controllers.GameLogicController.Instance.IapController;
+            CloudController = LORVAFEN.Controllers.GameLogicController.Instance.CloudController;
+            SocialManager = SC.Resolve<ISocialManager>();
 
             foreach (var sEV in SettingElementViews)
             {

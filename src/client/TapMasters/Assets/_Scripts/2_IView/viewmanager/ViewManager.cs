@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
 using LORVAFEN.UI;
@@ -327,9 +328,9 @@ public class ViewManager : MonoBehaviour, IViewManager {
     {
         p.transform.SetParent(PanelCacheContainer.transform, false);
 
-        if (PopupStack.Count > 0 && PopupStack.Peek() == p)
+        if (PopupStack.Contains(p))
         {
-            PopupStack.Pop();
+            _popupStack = new Stack<DefaultView>(PopupStack.Where(x => x != p).Reverse());
         }
     }
 
@@ -766,7 +767,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
     }
     public void GoToRequestTapVisitorProgressView(int requestId) {
         var param = new Dictionary<string, object>();
-        param.Add("RequestId", requestId);
+        param.Add("user_request_key", GameLogicController.Instance.RequestController.GetUserRequest(requestId));
         ChangeView(ViewState.RequestTapVisitorProgress, param);
     }
     #endregion

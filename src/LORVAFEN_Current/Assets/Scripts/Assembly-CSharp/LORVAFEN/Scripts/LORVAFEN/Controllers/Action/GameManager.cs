@@ -109,6 +109,7 @@ namespace LORVAFEN.Controllers
             yield return new WaitForEndOfFrame();
 
             _socialService = new SocialService();
+            SC.RegisterSingleton<ISocialManager>(new SocialManager(_socialService));
             if (_socialService.CanInitAtBegin())
             {
                 _socialService.Init(null);

@@ -1,0 +1,325 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LORVAFEN.Controllers;
+using LORVAFEN.Models;
+using LORVAFEN.UI;
+using LORVAFEN.Views;
+using Melsatra.Data;
+using UnityEngine;
+
+namespace Lorvafen.Tests
+{
+    public class AuctionJobTests
+    {
+        [Fact]
+        public void EnteringStartsTheCooldownGemsRushItAndThePoolShowsItsItems()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                AuctionPreviewArtController auction = Enter(game);
+                int shownArtifact = (int)auction.CurrentAuction.CurrentItem.AuctionItemValue;
+                IUserAuction userAuction = game.Logic.AuctionHouseController.GetUserAuctionList()[0];
+                Assert.InRange(userAuction.RemainTime, 590f, 600f);
+                Leave(game);
+                Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+
+                game.UserService.GainCurrency(Currency.Gem, 25);
+                AuctionEntryView entry = OpenEntry(game);
+                entry.OnEnterAuctionClicked(entry.ElementList[0].UserAuction);
+                Answer(game, p => p.OnBtnYesClicked());
+                Assert.Equal(5, game.UserService.UserGem); // gem_to_time: up to 86400 s for 20 gems
+                Assert.Equal(0f, userAuction.RemainTime);
+
+                game.Logic.ArtifactController.GainArtifact(4, "Request", 0);
+                entry.OnAuctionInfoClicked(1);
+                AuctionPoolView pool = Shown<AuctionPoolView>(game);
+                List<CollectionCell> cells = pool.CollectionDict.Values.SelectMany(g => g.CellList).ToList();
+                Assert.Equal(new[] { 3, 4, 5 }, cells.Select(c => c.Data.Id).OrderBy(id => id));
+                Assert.Equal(new[] { 4 }, cells.Where(c => c.Data.IsOwned).Select(c => c.Data.Id));
+                pool.OnElementClicked(cells.First(c => c.Data.Id == shownArtifact));
+                Shown<ArtifactInfoView>(game);
+            }
+        }
+
+        [Fact]
+        public void RushWithoutGemsOpensTheShopPopupAndAShortCooldownCostsTheFirstTier()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                IUserAuction userAuction = game.Logic.AuctionHouseController.GetUserAuctionList()[0];
+                ((UserAuction)userAuction).RemainTime = 30f;
+                AuctionEntryView entry = OpenEntry(game);
+                entry.OnEnterAuctionClicked(userAuction);
+                Answer(game, p => p.OnBtnYesClicked());
+                Shown<NotEnoughCurrencyPopup>(game);
+                Assert.True(userAuction.RemainTime > 0f);
+
+                game.UserService.GainCurrency(Currency.Gem, 1);
+                entry.OnEnterAuctionClicked(userAuction);
+                Answer(game, p => p.OnBtnYesClicked());
+                Assert.Equal(0, game.UserService.UserGem);
+                Assert.Equal(0f, userAuction.RemainTime);
+            }
+        }
+
+        [Fact]
+        public void WinningABidSpendsItsCoinsAndTheArtifactIsOwned()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 100000);
+                AuctionPreviewArtController auction = Enter(game);
+                PreviewUntil(game, auction, false);
+                int artifactId = (int)auction.CurrentAuction.CurrentItem.AuctionItemValue;
+                StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
+                long price = WinItem(game, auction);
+                Leave(game);
+
+                Shown<AuctionResultView>(game);
+                Assert.Equal(100000 - price, game.UserService.UserCoin);
+                using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
+                {
+                    Assert.Equal(1, connection.ExecuteScalar<int>("select count(*) from user_artifact where artifact_id = ? and is_owned = 1 and obtain_method = 'Auction' and purchase_price = ?", artifactId, price));
+                }
+            }
+        }
+
+        [Fact]
+        public void ABidWithoutTheCoinsOpensTheShopPopupAndPausesTheAuction()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                AuctionPreviewArtController auction = Enter(game);
+                StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
+                game.RunUntil(() => auction.CanPlaceBid);
+                StartedGame.View<AuctionHUDView>().OnBidClicked();
+                NotEnoughCurrencyPopup popup = Shown<NotEnoughCurrencyPopup>(game);
+                Assert.True(auction.IsPaused);
+                Assert.False(auction.CurrentAuction.IsPlayerHighestBid);
+                popup.OnBtnClosePopup();
+                Assert.False(auction.IsPaused);
+            }
+        }
+
+        [Fact]
+        public void NpcQuipsLastTheirOwnTimeAndTrendMatchesMakeNpcsKeener()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                AuctionPreviewArtController auction = Enter(game);
+                StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
+                Assert.Equal(AuctionState.NpcQuip, auction.CurrentAuction.State);
+                int frames = 0;
+                game.RunUntil(() => auction.CurrentAuction.State != AuctionState.NpcQuip || ++frames < 0);
+                Assert.InRange(frames, 115, 125); // auction_config.npc_quip_time: 2 s
+
+                AuctionConfig config = auction.AuctionConfig;
+                int trendMatch = auction.CalculateDecisiveness(100, 1, 1000, 100, 40, true, config.TrendingFactor, config.CurrentBidFactor, config.BidAmountFactor);
+                int noMatch = auction.CalculateDecisiveness(100, 1, 1000, 100, 40, false, config.TrendingFactor, config.CurrentBidFactor, config.BidAmountFactor);
+                Assert.Equal(10, trendMatch - noMatch); // auction_config.trending_factor
+            }
+        }
+
+        [Fact]
+        public void SkippingEveryItemEndsWithNothingBought()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 1000);
+                AuctionPreviewArtController auction = Enter(game);
+                for (int item = 0; item < 3; item++)
+                {
+                    StartedGame.View<AuctionHUDView>().OnSkipOnClicked();
+                    Answer(game, p => p.OnBtnYesClicked());
+                    game.RunUntil(() => auction.CurrentAuction == null || StartedGame.View<AuctionEventView>() != null
+                        || (auction.CurrentAuction.CurrentItemIndex > item && auction.CanPlaceBid));
+                    if (StartedGame.View<AuctionEventView>() != null)
+                    {
+                        StartedGame.View<AuctionEventView>().OnDeclineClicked();
+                        Shown<AuctionEventResultView>(game).OnClose();
+                        game.RunUntil(() => auction.CanPlaceBid);
+                    }
+                }
+
+                Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                Assert.Equal(1000, game.UserService.UserCoin);
+                Assert.Equal(0, game.Logic.ArtifactController.GetUserOwnedArtifactCount());
+            }
+        }
+
+        [Fact]
+        public void AcceptingTheAuctionEventGivesItsCoinsAndTheAuctionGoesOn()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                AuctionPreviewArtController auction = Enter(game);
+                SkipToEvent(game, auction);
+                StartedGame.View<AuctionEventView>().OnAcceptClicked(); // auction_event.success_chance 1
+                Assert.Equal(50, game.UserService.UserCoin); // 5 coins x 10^museum level
+                Shown<AuctionEventResultView>(game).OnClose();
+                Shown<AuctionHUDView>(game);
+                game.RunUntil(() => auction.CurrentAuction.State == AuctionState.Intro);
+            }
+        }
+
+        [Fact]
+        public void DecliningAnEventAppliesTheDeclineOutcomes()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 100);
+                game.UserService.GainCurrency(Currency.Gem, 5);
+                AuctionPreviewArtController auction = Enter(game);
+                UserAuctionEvent auctionEvent = SkipToEvent(game, auction);
+                auctionEvent.OutcomeDict["Decline"] = new List<AuctionEventOutcome>
+                {
+                    new AuctionEventOutcome { EffectType = "LoseCurrency", X = 2, CurrencyType = "Coin" },
+                    new AuctionEventOutcome { EffectType = "LoseCurrency", X = 3, CurrencyType = "Gem" },
+                    new AuctionEventOutcome { EffectType = "NpcLeave" },
+                    new AuctionEventOutcome { EffectType = "IdentifyNextItem" },
+                    new AuctionEventOutcome { EffectType = "EndAuction" },
+                };
+                StartedGame.View<AuctionEventView>().OnDeclineClicked();
+                Assert.Equal(80, game.UserService.UserCoin);
+                Assert.Equal(2, game.UserService.UserGem);
+                Assert.Empty(auction.CurrentAuction.ParticipantList);
+                Assert.False(auctionEvent.NextItemIsFake.Value);
+                Shown<AuctionEventResultView>(game).OnClose();
+                Assert.Null(auction.CurrentAuction);
+                Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+            }
+        }
+
+        [Fact]
+        public void AFakeWonIsListedAndAVideoGivesItsCoinsBack()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 100000);
+                AuctionResultView result = WinAFake(game);
+                Assert.Single(result.ElementList, e => e.gameObject.activeSelf && e.UserAuctionItem.IsFake);
+                Assert.True(game.UserService.UserCoin < 100000);
+
+                result.OnInfoClicked(result.ElementList[0]);
+                Shown<ArtifactFakePopup>(game).OnCrossButtonClicked();
+                Shown<AuctionResultView>(game);
+                result.OnRecoveryButtonClicked();
+                Answer(game, p => p.OnBtnNoClicked()); // the free video
+                Assert.Equal(100000, game.UserService.UserCoin);
+                Assert.Equal(0, game.Logic.ArtifactController.GetUserOwnedArtifactCount());
+                result.OnDoneButtonClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+            }
+        }
+
+        [Fact]
+        public void LeavingWithAFakeOffersRecoveryForGemsAndAsksForGemsWhenShort()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 100000);
+                AuctionResultView result = WinAFake(game);
+                long price = result.ElementList[0].UserAuctionItem.PurchasePrice;
+                result.OnDoneButtonClicked();
+                Answer(game, p => p.OnBtnNoClicked()); // recover
+                Answer(game, p => p.OnBtnYesClicked()); // for gems, without any
+                game.UserService.GainCurrency(Currency.Gem, 3);
+                Shown<NotEnoughCurrencyPopup>(game).OnBtnClosePopup();
+                Answer(game, p => p.OnBtnYesClicked());
+                Assert.Equal(3 - (price + 999) / 1000, game.UserService.UserGem); // gem_to_coin: a gem per 1000 coins
+                Assert.Equal(100000, game.UserService.UserCoin);
+                result.OnDoneButtonClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+            }
+        }
+
+        private static T Shown<T>(StartedGame game) where T : Component
+        {
+            game.RunUntil(() => StartedGame.View<T>() != null);
+            return StartedGame.View<T>();
+        }
+
+        private static void Answer(StartedGame game, Action<ConfirmPopup> tap)
+        {
+            tap(Shown<ConfirmPopup>(game));
+        }
+
+        private static AuctionEntryView OpenEntry(StartedGame game)
+        {
+            StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Auction);
+            game.RunUntil(() => StartedGame.View<AuctionEntryView>() != null && !StartedGame.View<AuctionEntryView>().IsBusy());
+            return StartedGame.View<AuctionEntryView>();
+        }
+
+        private static AuctionPreviewArtController Enter(StartedGame game)
+        {
+            AuctionEntryView entry = OpenEntry(game);
+            entry.OnEnterAuctionClicked(entry.ElementList[0].UserAuction);
+            AuctionPreviewArtController auction = (AuctionPreviewArtController)game.Logic.AuctionController;
+            game.RunUntil(() => auction.CurrentAuction.State == AuctionState.PreviewArtifact);
+            return auction;
+        }
+
+        private static void Leave(StartedGame game)
+        {
+            StartedGame.View<AuctionHUDView>().OnPauseClicked();
+            Answer(game, p => p.OnBtnYesClicked());
+        }
+
+        /// <summary>Pages the photo popup's previews until one that is (or is not) a fake shows.</summary>
+        private static void PreviewUntil(StartedGame game, AuctionPreviewArtController auction, bool fake)
+        {
+            while (auction.TriggerUpdatePreview.IsFake != fake)
+            {
+                StartedGame.View<ArtifactPhotoPopup>().OnRightArrowClicked();
+                game.RunUntil(() => auction.CurrentAuction.State == AuctionState.PreviewArtifact);
+            }
+        }
+
+        /// <summary>Bids whenever outbid until the current item is sold; returns what the player paid.</summary>
+        private static long WinItem(StartedGame game, AuctionPreviewArtController auction)
+        {
+            int item = auction.CurrentAuction.CurrentItemIndex;
+            game.RunUntil(() =>
+            {
+                if (auction.CanPlaceBid && !auction.CurrentAuction.IsPlayerHighestBid)
+                {
+                    StartedGame.View<AuctionHUDView>().OnBidClicked();
+                }
+
+                return auction.CurrentAuction.CurrentItemIndex > item;
+            }, 30000);
+            Assert.Equal(AuctionState.Sold, auction.CurrentAuction.State);
+            Assert.True(auction.CurrentAuction.IsPlayerHighestBid);
+            return auction.CurrentAuction.PlayerSpendCoin;
+        }
+
+        private static AuctionResultView WinAFake(StartedGame game)
+        {
+            AuctionPreviewArtController auction = Enter(game);
+            PreviewUntil(game, auction, true);
+            StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
+            WinItem(game, auction);
+            Leave(game);
+            AuctionResultView result = Shown<AuctionResultView>(game);
+            game.RunUntil(() => result.BtnDone.Button.interactable); // the items are checked one by one
+            return result;
+        }
+
+        private static UserAuctionEvent SkipToEvent(StartedGame game, AuctionPreviewArtController auction)
+        {
+            while (StartedGame.View<AuctionEventView>() == null)
+            {
+                StartedGame.View<AuctionHUDView>().OnSkipOnClicked();
+                Answer(game, p => p.OnBtnYesClicked());
+                game.RunUntil(() => StartedGame.View<AuctionEventView>() != null || auction.CanPlaceBid);
+            }
+
+            return auction.CurrentAuction.EventList[0];
+        }
+    }
+}

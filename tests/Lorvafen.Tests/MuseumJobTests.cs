@@ -1,0 +1,328 @@
+using System;
+using System.Linq;
+using LORVAFEN.Controllers;
+using LORVAFEN.Models;
+using LORVAFEN.UI;
+using LORVAFEN.Views;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Lorvafen.Tests
+{
+    public class MuseumJobTests
+    {
+        private static T Shown<T>(StartedGame game) where T : DefaultView
+        {
+            game.RunUntil(() => StartedGame.View<T>() != null && !StartedGame.View<T>().IsBusy());
+            return StartedGame.View<T>();
+        }
+
+        private static TapContainer Bubble(StartedGame game, Func<TapContainer, bool> which)
+        {
+            MapTapView mapTap = StartedGame.View<MapTapView>();
+            game.RunUntil(() => mapTap.MapObjectToEffectList.Any(which), 1300);
+            return mapTap.MapObjectToEffectList.First(which);
+        }
+
+        private static T Saved<T>(string sql)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
+            {
+                return connection.ExecuteScalar<T>(sql);
+            }
+        }
+
+        // a player past the tutorial who owns these artifacts (the first shown in exhibit 1 if display); no thief and no trend match for long
+        private static StartedGame Museum(bool display, params int[] artifactIds)
+        {
+            StartedGame game = StartedGame.PastTutorial();
+            game.UserService.NextThiefRemainTime = 10000f;
+            game.UserService.CurrentMapTrend.CurrentTrend = "Science";
+            game.UserService.CurrentMapTrend.TrendRemainTime = 10000f;
+            foreach (int artifactId in artifactIds)
+            {
+                game.Logic.ArtifactController.GainArtifact(artifactId);
+            }
+            if (display)
+            {
+                game.Logic.ArtifactController.SetArtifact(1, artifactIds[0]);
+            }
+            return game;
+        }
+
+        [Fact]
+        public void TappingFilledBubblesPaysCoinsAndGemsAndRestartsTheCooldown()
+        {
+            using (StartedGame game = Museum(true, 1))
+            {
+                ((TapEffect)Bubble(game, x => x.DecorationType == "fountain").Effect).OnClicked();
+                game.RunUntil(() => game.UserService.UserGem == 1);
+
+                ((TapEffect)Bubble(game, x => x.ExhibitId == 1 && x.RewardValue == 10).Effect).OnClicked();
+                Assert.Equal(0, game.UserService.UserCoin);
+                game.RunUntil(() => game.UserService.UserCoin == 10);
+                Assert.Equal(10f, Saved<float>("select tap_cooldown_remain_time from user_map_artifact where exhibit_index = 1"), 0);
+            }
+        }
+
+        [Fact]
+        public void PlacingAndSwappingAnArtifactSavesBothRowsAndChangesTheIncome()
+        {
+            using (StartedGame game = Museum(false, 1, 5))
+            {
+                for (int pick = 0; pick < 2; pick++)
+                {
+                    StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                    Shown<MuseumManageView>(game).ElementList[0].OnArtifactClicked();
+                    Shown<ArtifactSwapView>(game).ArtifactSlotList[pick].OnButtonClick();
+                    game.RunUntil(() => StartedGame.View<ArtifactSwapView>() == null);
+                    Shown<MuseumManageView>(game).OnClose();
+                    game.RunUntil(() => StartedGame.View<MuseumManageView>() == null);
+                }
+
+                Assert.Equal(5, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal("Idle", Saved<string>("select state from user_artifact where artifact_id = 1"));
+                Assert.Equal("Display", Saved<string>("select state from user_artifact where artifact_id = 5"));
+                Assert.Equal(15, Bubble(game, x => x.ExhibitId == 1).RewardValueMax);
+            }
+        }
+
+        [Fact]
+        public void TheCollectionListsOwnedAndUnownedArtifactsAndDetailsMarkANewOneSeen()
+        {
+            using (StartedGame game = Museum(false, 3))
+            {
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                Shown<MuseumManageView>(game).OnCollectionButtonClicked();
+                ArtifactCollectionView collection = Shown<ArtifactCollectionView>(game);
+                CollectionCell[] cells = collection.CollectionDict[1].CellList.ToArray();
+                Assert.Equal(7, cells.Length);
+                Assert.Equal(new[] { 3 }, cells.Where(x => x.Data.IsOwned).Select(x => x.Data.Id));
+
+                collection.OnElementClicked(cells.First(x => x.Data.Id == 3));
+                Assert.NotNull(Shown<ArtifactInfoView>(game));
+                Assert.False(Saved<bool>("select is_new from user_artifact where artifact_id = 3"));
+            }
+        }
+
+        [Fact]
+        public void UpgradingADisplayedArtifactCostsCoinsAndRaisesItsIncomeOrOffersTheShop()
+        {
+            using (StartedGame game = Museum(true, 1))
+            {
+                game.UserService.GainCurrency(Currency.Coin, 150);
+                Bubble(game, x => x.ExhibitId == 1 && x.RewardValueBase == 5);
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                MuseumManageElementView element = Shown<MuseumManageView>(game).ElementList[0];
+                element.OnUpgradeClicked();
+                Assert.Equal(50, game.UserService.UserCoin);
+                Assert.Equal(2, Saved<int>("select user_level from user_artifact where artifact_id = 1"));
+                Assert.Equal(20, game.Logic.ArtifactController.GetUserArtifact(1).ArtifactTapValue);
+                Assert.InRange(game.Logic.ArtifactController.GetUserMapArtifact(1).TapCooldownRemainTime, 6.5f, 8f); // the 5 coins filled stay
+
+                element.OnUpgradeClicked();
+                Assert.NotNull(Shown<NotEnoughCurrencyPopup>(game));
+                Assert.Equal(50, game.UserService.UserCoin);
+                Assert.Equal(2, game.Logic.ArtifactController.GetUserArtifact(1).UserLevel);
+            }
+        }
+
+        [Fact]
+        public void BuyingADecorationSpendsItsCurrencyAndDisplaysItWhileADefaultStaysFree()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 600);
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Decoration);
+                foreach (int decorationId in new[] { 6, 1 })
+                {
+                    Shown<DecorationView>(game).DecorationSlotList.First(x => x.UserDecoration.Type == "interior").OnButtonClick();
+                    Shown<DecorationSwapView>(game).DecorationSlotList.First(x => x.UserDecoration.Id == decorationId).OnButtonClick();
+                    game.RunUntil(() => StartedGame.View<DecorationSwapView>() == null);
+                    Assert.Equal(100, game.UserService.UserCoin);
+                    Assert.Equal(decorationId, Saved<int>("select decoration_id from user_map_deco_config where layout_id = 1 and type = 'interior'"));
+                    Assert.Equal(decorationId, game.Logic.MapController.TriggerLoadInterior.DecorationId);
+                }
+                Assert.Equal("Idle", Saved<string>("select state from user_decoration where decoration_id = 6"));
+            }
+        }
+
+        [Fact]
+        public void AMuseumUpgradeCostsItsPriceInItsCurrencyAndRaisesWhatDependsOnIt()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 1500);
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
+                MuseumUpgradeView upgrades = Shown<MuseumUpgradeView>(game);
+                Func<int, UpgradeElementView> element = id => upgrades.UpgradeList.First(x => x.UserMuseumUpgrade.MuseumUpgradeId == id);
+                element(1).OnUpgradeClicked();
+                element(2).OnUpgradeClicked();
+                Assert.Equal(0, game.UserService.UserCoin);
+                Assert.Equal(2, Saved<int>("select user_level from user_museum_upgrade where user_museum_upgrade_id = 1"));
+                Assert.Equal(2, game.Logic.MapController.GetUserMuseumBlock(2).ExhibitIndex);
+                Assert.Equal(20, Bubble(game, x => x.DecorationType == "entrance_booth").RewardValueMax);
+                Assert.False(element(2).BtnUpgrade.gameObject.activeSelf);
+
+                element(4).OnUpgradeClicked();
+                Assert.NotNull(Shown<NotEnoughCurrencyPopup>(game));
+                Assert.Equal(1, element(4).UserMuseumUpgrade.UserLevel);
+            }
+        }
+
+        [Fact]
+        public void SwipingMovesBetweenUnlockedBlocksAndTapsAndTabsActOnTheBlockInView()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                HUDView hud = StartedGame.View<HUDView>();
+                Action<int> swipe = direction =>
+                {
+                    PointerEventData data = new PointerEventData { position = new Vector2(direction * Screen.width / 3, 0) };
+                    hud.UISwipeView.OnBeginDrag(data);
+                    hud.UISwipeView.OnDrag(data);
+                    hud.UISwipeView.OnEndDrag(data);
+                };
+                swipe(-1);
+                swipe(-1);
+                swipe(-1);
+                Assert.Equal(2, game.Logic.SwipeController.CurrentIndex);
+                hud.UITapView.OnDecorationClicked();
+                Shown<MuseumUpgradeView>(game).OnClose();
+                game.RunUntil(() => StartedGame.View<MuseumUpgradeView>() == null);
+
+                swipe(1);
+                hud.UITapView.OnDecorationClicked();
+                Assert.Contains(StartedGame.View<MapTapView>().MapObjectToEffectList, x => x.DecorationType == "fountain" && x.Type == TapContainer.TapType.Cooldown);
+
+                swipe(1);
+                swipe(1);
+                Assert.Equal(0, game.Logic.SwipeController.CurrentIndex);
+                hud.OnTabClicked(HomeBar.TabType.Artifact);
+                Assert.NotNull(Shown<MuseumManageView>(game));
+            }
+        }
+
+        [Fact]
+        public void TheTrendChangesAfterItsTimeAndAMatchingArtifactEarnsTheTrendBonus()
+        {
+            using (StartedGame game = Museum(true, 1, 2))
+            {
+                game.UserService.CurrentMapTrend.TrendRemainTime = 1f;
+                game.RunUntil(() => game.Logic.TrendController.CurrentTrend != "Science");
+                string trend = game.Logic.TrendController.CurrentTrend;
+                Assert.InRange(game.Logic.TrendController.TrendRemainTime, 290f, 600f);
+                Assert.Equal(trend, Saved<string>("select current_trend from user_map_trend where layout_id = 1"));
+
+                game.Logic.ArtifactController.SetArtifact(1, trend == "Fantasy" ? 2 : 1);
+                Assert.Equal(trend, game.Logic.MapController.GetUserMuseumBlock(1).TriggerTrendEffect);
+                TapContainer bubble = Bubble(game, x => x.ExhibitId == 1 && x.RewardValueBase == 10);
+                Assert.Equal(20, bubble.RewardValue);
+                Assert.Equal(trend, bubble.TriggerTrendBonus);
+            }
+        }
+
+        [Fact]
+        public void NewArtifactsAndCaretakersLightTheirBadgesUntilEachIsViewed()
+        {
+            using (StartedGame game = Museum(false, 3, 4))
+            {
+                game.Logic.CaretakerController.UnlockCaretaker(2);
+                HUDView hud = StartedGame.View<HUDView>();
+                hud.OnTabClicked(HomeBar.TabType.Caretaker);
+                CaretakerCollectionView caretakers = Shown<CaretakerCollectionView>(game);
+                Assert.True(caretakers.NotifyIcon.gameObject.activeSelf);
+                caretakers.OnElementClicked(caretakers.CellList.First(x => x.Data.CaretakerId == 2));
+                Assert.False(caretakers.NotifyIcon.gameObject.activeSelf);
+                Assert.False(Saved<bool>("select is_new from user_caretaker where caretaker_id = 2"));
+
+                StartedGame.View<CaretakerInfoView>().Back();
+                caretakers.OnClose();
+                game.RunUntil(() => StartedGame.View<CaretakerCollectionView>() == null);
+                hud.OnTabClicked(HomeBar.TabType.Artifact);
+                MuseumManageView museum = Shown<MuseumManageView>(game);
+                Assert.True(museum.NotifyIcon.gameObject.activeSelf);
+                museum.OnCollectionButtonClicked();
+                ArtifactCollectionView collection = Shown<ArtifactCollectionView>(game);
+                foreach (int artifactId in new[] { 3, 4 })
+                {
+                    Assert.True(collection.NotifyIcon.gameObject.activeSelf);
+                    collection.OnElementClicked(collection.CollectionDict[1].CellList.First(x => x.Data.Id == artifactId));
+                    Shown<ArtifactInfoView>(game).OnCrossButtonClicked();
+                    game.RunUntil(() => StartedGame.View<ArtifactInfoView>() == null);
+                }
+                Assert.False(collection.NotifyIcon.gameObject.activeSelf);
+                Assert.False(museum.NotifyIcon.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void EscapeClosesTheTopPopupThenGoesBackFromTheView()
+        {
+            using (StartedGame game = Museum(false, 1))
+            {
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                Shown<MuseumManageView>(game).ElementList[0].OnArtifactClicked();
+                Shown<ArtifactSwapView>(game);
+                Action escape = () =>
+                {
+                    Input.PressKey(KeyCode.Escape);
+                    EnginePlayer.RunFrame();
+                    Input.ReleaseKey(KeyCode.Escape);
+                    EnginePlayer.RunFrame();
+                };
+                escape();
+                game.RunUntil(() => StartedGame.View<ArtifactSwapView>() == null);
+                Shown<MuseumManageView>(game);
+                escape();
+                game.RunUntil(() => StartedGame.View<MuseumManageView>() == null);
+                Assert.NotNull(StartedGame.View<HUDView>());
+            }
+        }
+
+        [Fact]
+        public void TheMapOpensTheBlocksOfAMuseumLevelAndReportsWhatIsPlacedInThem()
+        {
+            using (StartedGame game = Museum(false, 2))
+            {
+                IMapController map = game.Logic.MapController;
+                Assert.Equal(new[] { true, true, false, true, true }, map.TriggerLoadMuseum.Select(x => x.IsUnlocked));
+                Assert.Single(game.UserService.MapActionLookupDict[5]);
+
+                game.Logic.MuseumUpgradeController.Upgrade(1);
+                Assert.All(map.TriggerUpdateMuseumLayout, x => Assert.True(x.IsUnlocked));
+                Assert.Equal(4, ((SwipeController)game.Logic.SwipeController).SwipableBlockCount);
+                Assert.Equal(2, game.UserService.MapActionLookupDict[5].Count);
+                Assert.True(Saved<bool>("select is_unlocked from user_map_artifact where exhibit_index = 2"));
+
+                game.Logic.ArtifactController.SetArtifact(2, 2);
+                Assert.Equal(2, map.TriggerLoadMapArtifact.ExhibitIndex);
+                Assert.True(map.GetUserMuseumBlock(2).HasArtifact);
+                Assert.NotNull(StartedGame.View<MapView>().MapTapArtifactDict[2]);
+
+                game.Logic.DecorationController.UnlockDecoration(7);
+                game.Logic.DecorationController.SetDecoration("lights", 7);
+                Assert.Equal("lights", map.TriggerLoadMapDecoration.Type);
+                Assert.All(map.TriggerUpdateMuseumLayout.SelectMany(x => x.SlotList).Where(x => x.MapSlot.DecoType == "lights"), x => Assert.Equal(7, x.Decoration.DecorationId));
+            }
+        }
+
+        [Fact]
+        public void AnArtifactTakenFromItsExhibitLeavesItEmptyAndItsBubbleGoes()
+        {
+            using (StartedGame game = Museum(true, 1))
+            {
+                Bubble(game, x => x.ExhibitId == 1);
+                game.Logic.ArtifactController.UnsetArtifact(1); // as a thief takes it
+                Assert.Equal(0, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal("Idle", Saved<string>("select state from user_artifact where artifact_id = 1"));
+                Assert.False(game.Logic.MapController.GetUserMuseumBlock(1).HasArtifact);
+                for (int i = 0; i < 60; i++)
+                {
+                    EnginePlayer.RunFrame();
+                }
+                Assert.DoesNotContain(StartedGame.View<MapTapView>().MapObjectToEffectList, x => x.ExhibitId == 1);
+            }
+        }
+    }
+}

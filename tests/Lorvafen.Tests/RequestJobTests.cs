@@ -1,0 +1,284 @@
+using System;
+using System.Linq;
+using LORVAFEN.Controllers;
+using LORVAFEN.Models;
+using LORVAFEN.UI;
+using LORVAFEN.Views;
+using Melsatra.Data;
+using UnityEngine;
+
+namespace Lorvafen.Tests
+{
+    public class RequestJobTests
+    {
+        private static T Shown<T>(StartedGame game) where T : DefaultView
+        {
+            game.RunUntil(() => StartedGame.View<T>() != null && !StartedGame.View<T>().IsBusy());
+            return StartedGame.View<T>();
+        }
+
+        private static T Saved<T>(string sql)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
+            {
+                return connection.ExecuteScalar<T>(sql);
+            }
+        }
+
+        /// <summary>Waits for a request of that type to spawn, the spawn timer cut short.</summary>
+        private static IUserRequest Spawned(StartedGame game, string type)
+        {
+            Func<IUserRequest> find = () => game.Logic.RequestController.GetUserRequestList().FirstOrDefault(x => x.RequestType == type && x.State == RequestState.Available);
+            game.RunUntil(() => { game.UserService.RequestSpawnRemainTime = 0f; return find() != null; }, 60);
+            return find();
+        }
+
+        /// <summary>The player taps the HUD icon of the request.</summary>
+        private static void TapIcon(IUserRequest request)
+        {
+            StartedGame.View<HUDView>().OnAvailableRequestClicked(request.RequestId);
+        }
+
+        private static TapContainer TapVisitor(StartedGame game)
+        {
+            MapTapView mapTap = StartedGame.View<MapTapView>();
+            Func<TapContainer> bubble = () => mapTap.MapObjectToEffectList.FirstOrDefault(x => x.Type == TapContainer.TapType.TapVisitor);
+            game.RunUntil(() => bubble() != null, 3000);
+            TapContainer tap = bubble();
+            ((TapEffect)tap.Effect).OnClicked();
+            return tap;
+        }
+
+        /// <summary>A player with artifact 1 on display, guarded by caretaker 4 if asked.</summary>
+        private static StartedGame Displaying(bool guarded)
+        {
+            StartedGame game = StartedGame.PastTutorial();
+            game.Logic.ArtifactController.GainArtifact(1);
+            game.Logic.ArtifactController.SetArtifact(1, 1);
+            if (guarded)
+            {
+                game.UserService.GetUserRequest(3).State = RequestState.Finished; // unlock_thief_request_id: the thief counts down past equipping
+                game.Logic.CaretakerController.UnlockCaretaker(4);
+                game.Logic.ArtifactController.SetCaretakerSlot(1, 4);
+                ((UserCaretaker)game.Logic.CaretakerController.GetUserCaretaker(4)).HasNewGachaBonus = true; // a guard fresh from the gacha defends for sure
+            }
+            return game;
+        }
+
+        /// <summary>The thief comes; the player skips the cutscene and clicks through the rest.</summary>
+        private static void ThiefComes(StartedGame game)
+        {
+            game.Logic.ThiefController.SetThiefCooldownTime(1f); // instead of steal_min_interval
+            Shown<ThiefCutsceneView>(game).OnSkipClicked();
+            game.RunUntil(() =>
+            {
+                ThiefCutsceneView cutscene = StartedGame.View<ThiefCutsceneView>();
+                if (cutscene != null && cutscene.BtnScreen.gameObject.activeSelf)
+                {
+                    cutscene.OnScreenClicked();
+                }
+                return StartedGame.View<HUDView>() != null;
+            });
+        }
+
+        [Fact]
+        public void TappingAVisitorsBubbleGivesItsReward()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                TapContainer tap = TapVisitor(game);
+                LORVAFEN.Service.UserService user = game.UserService;
+                Func<long> gained = () => tap.RewardType == "Coin" ? user.UserCoin : tap.RewardType == "Gem" ? user.UserGem
+                    : tap.RewardType == "Cash" ? user.UserCash : user.GetUserPresent((int)tap.RewardValueMax).Quantity;
+                game.RunUntil(() => gained() > 0 && gained() == (tap.RewardType == "Present" ? 1 : tap.RewardValueMax));
+            }
+        }
+
+        [Fact]
+        public void ARequestIsAcceptedForItsCostRushedWithGemsAndGivesItsArtifact()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.UserService.GainCurrency(Currency.Coin, 5000);
+                game.UserService.GainCurrency(Currency.Gem, 10);
+                IUserRequest request = Spawned(game, RequestType.BuyArtifact);
+                TapIcon(request);
+                Shown<RequestView>(game).OnAcceptClicked();
+                Assert.Equal(5000 - request.CostValue, game.UserService.UserCoin);
+
+                TapIcon(request);
+                Shown<RequestProgressView2>(game).OnGemRushClicked();
+                Shown<ConfirmPopup>(game).OnBtnYesClicked();
+                Shown<RequestResultView>(game);
+                Assert.Equal(9, game.UserService.UserGem);
+                Assert.True(game.Logic.ArtifactController.GetUserArtifact(6).IsOwned);
+                Assert.Equal("Finished", Saved<string>("select state from user_request where request_id = 6"));
+            }
+        }
+
+        [Fact]
+        public void APayLoanRequestPaysTheLoanAndFinishes()
+        {
+            using (TempDataFolder folder = new TempDataFolder())
+            {
+                using (StartedGame game = new StartedGame(folder))
+                {
+                    game.UserService.SetTutorialFlag(TutorialFlag.EndTutorial);
+                    game.UserService.GainCurrency(Currency.Coin, 800);
+                }
+
+                using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
+                {
+                    connection.Execute("update user_request set state = 'Finished', finish_count = 1 where request_id < 5");
+                }
+
+                using (StartedGame game = new StartedGame(folder))
+                {
+                    IUserRequest loan = Spawned(game, RequestType.PayLoan);
+                    TapIcon(loan);
+                    Shown<RequestPayLoanView>(game).OnAcceptClicked();
+                    Shown<RequestPayLoanResultView>(game);
+                    Assert.Equal(300, game.UserService.UserCoin);
+                    Assert.Equal("Finished", Saved<string>("select state from user_request where request_id = 5"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ATapVisitorRequestCountsTheTapsShowsItsProgressAndPays()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                IUserRequest request = Spawned(game, RequestType.TapVisitor);
+                TapIcon(request);
+                Shown<RequestView>(game).OnAcceptClicked();
+                for (int i = 0; i < 4; i++)
+                {
+                    TapVisitor(game);
+                }
+
+                StartedGame.View<HUDView>().OnRequestPanelClicked();
+                Shown<RequestPanelView>(game).ElementList.First(x => x.UserRequest == request).OnInfoClicked();
+                RequestProgressView2 progress = Shown<RequestProgressView2>(game);
+                Assert.Equal("Tap visitors", progress.TextTitle.text);
+                Assert.Equal(4, Saved<int>("select target_value_2 from user_request where request_id = 9"));
+                progress.OnCloseClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+
+                TapVisitor(game);
+                long gems = game.UserService.UserGem;
+                TapIcon(request);
+                Shown<RequestResultView>(game);
+                Assert.Equal(gems + 5, game.UserService.UserGem);
+            }
+        }
+
+        [Fact]
+        public void AThiefStealsADisplayedArtifactAfterItsIntervalAndTheCutsceneCanBeSkipped()
+        {
+            using (StartedGame game = Displaying(false))
+            {
+                ThiefComes(game);
+                Assert.Equal(0, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal(1, Saved<int>("select artifact_id from user_thief where character_id = 401"));
+                Assert.True(Saved<bool>("select is_played_animation from user_thief where character_id = 401"));
+            }
+        }
+
+        [Fact]
+        public void AStolenArtifactIsRetrievedThroughItsRequest()
+        {
+            using (StartedGame game = Displaying(false))
+            {
+                ThiefComes(game);
+                IUserRequest retrieve = Spawned(game, RequestType.RetrieveArtifact);
+                Assert.Equal(1, retrieve.RewardValue);
+                TapIcon(retrieve);
+                Shown<RequestView>(game).OnAcceptClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                TapIcon(retrieve);
+                Shown<RequestProgressView2>(game).OnVideoRushClicked();
+                Shown<ConfirmPopup>(game).OnBtnYesClicked();
+                Shown<RequestResultView>(game);
+                Assert.Equal(0, Saved<int>("select artifact_id from user_thief where character_id = 401"));
+            }
+        }
+
+        [Fact]
+        public void TicketsComeOnTheirTimerUpToTheMaximumAndTheHudShowsThem()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                game.RunUntil(() => game.UserService.UserTicket == 1);
+                Assert.Equal("1", StartedGame.View<HUDView>().TicketContainer.Text.text);
+                Assert.InRange(game.Logic.TicketController.TicketRemainTime, 590f, 600f);
+
+                game.UserService.SpawnTicketRemainTime = 1f; // instead of ticket_spawn_time
+                game.RunUntil(() => game.UserService.UserTicket == 2, 120);
+                game.UserService.SpawnTicketRemainTime = 1f;
+                int frames = 0;
+                game.RunUntil(() => ++frames > 120); // at the maximum no more come
+                Assert.Equal(2, game.UserService.UserTicket);
+                Assert.Equal("2", StartedGame.View<HUDView>().TicketContainer.Text.text);
+            }
+        }
+
+        [Fact]
+        public void AGuardWithTheDefendSkillStopsTheThiefAndNoRetrieveRequestComes()
+        {
+            using (StartedGame game = Displaying(true))
+            {
+                ThiefComes(game);
+                Assert.Equal(1, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal(0, Saved<int>("select artifact_id from user_thief where character_id = 401"));
+                game.UserService.RequestSpawnRemainTime = 0f;
+                EnginePlayer.RunFrame();
+                Assert.Equal(RequestState.None, game.Logic.RequestController.GetUserRequest(10).State);
+            }
+        }
+
+        [Fact]
+        public void RequestsSpawnOneAtATimeWhenTheSpawnTimeRunsOut()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                Func<int> open = () => game.UserService.GetUserRequestList().Count(x => x.State == RequestState.Available);
+                for (int i = 0; i < 600; i++)
+                {
+                    EnginePlayer.RunFrame();
+                }
+                Assert.Equal(1, open());
+                Assert.InRange(game.UserService.RequestSpawnRemainTime, 40f, 51f);
+
+                game.RunUntil(() => open() == 2 || (game.UserService.RequestSpawnRemainTime = 0f) > 0f, 60);
+                Assert.InRange(game.UserService.RequestSpawnRemainTime, 59f, 60f);
+            }
+        }
+
+        [Fact]
+        public void ARequestThePlayerCannotPayStaysOpenAndDecliningOrGivingUpEndsItUnrewarded()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                IUserRequest buy = Spawned(game, RequestType.BuyArtifact);
+                TapIcon(buy);
+                RequestView view = Shown<RequestView>(game);
+                view.OnAcceptClicked();
+                Assert.Equal(RequestState.Available, buy.State);
+                view.OnDeclineClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                Assert.Equal(RequestState.None, Saved<string>("select state from user_request where request_id = 6"));
+
+                IUserRequest tap = Spawned(game, RequestType.TapVisitor);
+                TapIcon(tap);
+                Shown<RequestView>(game).OnAcceptClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                TapIcon(tap);
+                Shown<RequestProgressView2>(game).OnGiveUpClicked();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                Assert.Equal(RequestState.None, Saved<string>("select state from user_request where request_id = 9"));
+                Assert.Equal(0, game.UserService.UserGem);
+            }
+        }
+    }
+}

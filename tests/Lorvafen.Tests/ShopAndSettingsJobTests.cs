@@ -123,14 +123,14 @@ namespace Lorvafen.Tests
                 IncomeController incomeController = (IncomeController)game.Logic.IncomeController;
                 game.RunUntil(() => incomeController.MapArtifactIncomeDict.Count > 0);
                 TapContainer income = incomeController.MapArtifactIncomeDict.Values.Single();
-                Assert.Equal(1m, income.RewardMultiplier);
+                decimal withoutBuff = income.RewardMultiplier;
 
                 StartedGame.View<HUDView>().OnBtnIncomeBonusVideoClick();
                 Shown<IncomeBonusVideoPopup>(game).OnPlayVideoClicked();
                 Assert.Equal(3600f, game.Logic.IncomeBonusVideoController.BuffRemainTime, 1);
-                Assert.Equal(2m, income.RewardMultiplier);
+                Assert.Equal(2 * withoutBuff, income.RewardMultiplier);
                 game.UserService.IncomeBonusVideoBuffRemainTime = 0.5f;
-                game.RunUntil(() => income.RewardMultiplier == 1m);
+                game.RunUntil(() => income.RewardMultiplier == withoutBuff);
             }
         }
 

@@ -38,6 +38,7 @@ namespace Lorvafen.Tests
                 Assert.Equal(UserService.DefaultMapLayoutId, userService.CurrentLayoutId);
                 Assert.Equal(0, userService.UserCoin);
                 Assert.False(userService.HasTutorialFlag(TutorialFlag.IntroDialogue));
+                Assert.InRange(userService.NextThiefRemainTime, userService.StealMinInterval, userService.StealMaxInterval);
                 Assert.Equal(1, Count(db, "user_data"));
 
                 string[,] covered =

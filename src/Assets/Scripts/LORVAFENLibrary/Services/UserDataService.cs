@@ -42,6 +42,7 @@ namespace LORVAFEN.Service
             _userData = new UserData
             {
                 Name = name, LayoutId = DefaultMapLayoutId, SignOutTime = DateTime.UtcNow,
+                SpawnThiefRemainTime = UnityEngine.Random.Range(StealMinInterval, StealMaxInterval),
             };
             _userData.Create();
 

@@ -34,12 +34,12 @@ namespace Lorvafen.Tests
 
                 game.Logic.ArtifactController.GainArtifact(4, "Request", 0);
                 entry.OnAuctionInfoClicked(1);
-                AuctionPoolView pool = Shown<AuctionPoolView>(game);
+                AuctionPoolView pool = game.Shown<AuctionPoolView>();
                 List<CollectionCell> cells = pool.CollectionDict.Values.SelectMany(g => g.CellList).ToList();
                 Assert.Equal(new[] { 3, 4, 5 }, cells.Select(c => c.Data.Id).OrderBy(id => id));
                 Assert.Equal(new[] { 4 }, cells.Where(c => c.Data.IsOwned).Select(c => c.Data.Id));
                 pool.OnElementClicked(cells.First(c => c.Data.Id == shownArtifact));
-                Shown<ArtifactInfoView>(game);
+                game.Shown<ArtifactInfoView>();
             }
         }
 
@@ -53,7 +53,7 @@ namespace Lorvafen.Tests
                 AuctionEntryView entry = OpenEntry(game);
                 entry.OnEnterAuctionClicked(userAuction);
                 Answer(game, p => p.OnBtnYesClicked());
-                Shown<NotEnoughCurrencyPopup>(game);
+                game.Shown<NotEnoughCurrencyPopup>();
                 Assert.True(userAuction.RemainTime > 0f);
 
                 game.UserService.GainCurrency(Currency.Gem, 1);
@@ -77,7 +77,7 @@ namespace Lorvafen.Tests
                 long price = WinItem(game, auction);
                 Leave(game);
 
-                Shown<AuctionResultView>(game);
+                game.Shown<AuctionResultView>();
                 Assert.Equal(100000 - price, game.UserService.UserCoin);
                 using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
                 {
@@ -95,7 +95,7 @@ namespace Lorvafen.Tests
                 StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
                 game.RunUntil(() => auction.CanPlaceBid);
                 StartedGame.View<AuctionHUDView>().OnBidClicked();
-                NotEnoughCurrencyPopup popup = Shown<NotEnoughCurrencyPopup>(game);
+                NotEnoughCurrencyPopup popup = game.Shown<NotEnoughCurrencyPopup>();
                 Assert.True(auction.IsPaused);
                 Assert.False(auction.CurrentAuction.IsPlayerHighestBid);
                 popup.OnBtnClosePopup();
@@ -138,7 +138,7 @@ namespace Lorvafen.Tests
                     if (StartedGame.View<AuctionEventView>() != null)
                     {
                         StartedGame.View<AuctionEventView>().OnDeclineClicked();
-                        Shown<AuctionEventResultView>(game).OnClose();
+                        game.Shown<AuctionEventResultView>().OnClose();
                         game.RunUntil(() => auction.CanPlaceBid);
                     }
                 }
@@ -159,8 +159,8 @@ namespace Lorvafen.Tests
                 SkipToEvent(game, auction);
                 StartedGame.View<AuctionEventView>().OnAcceptClicked(); // auction_event.success_chance 1
                 Assert.Equal(50, game.UserService.UserCoin); // 5 coins x 10^museum level
-                Shown<AuctionEventResultView>(game).OnClose();
-                Shown<AuctionHUDView>(game);
+                game.Shown<AuctionEventResultView>().OnClose();
+                game.Shown<AuctionHUDView>();
                 game.RunUntil(() => auction.CurrentAuction.State == AuctionState.Intro);
             }
         }
@@ -187,7 +187,7 @@ namespace Lorvafen.Tests
                 Assert.Equal(2, game.UserService.UserGem);
                 Assert.Empty(auction.CurrentAuction.ParticipantList);
                 Assert.False(auctionEvent.NextItemIsFake.Value);
-                Shown<AuctionEventResultView>(game).OnClose();
+                game.Shown<AuctionEventResultView>().OnClose();
                 Assert.Null(auction.CurrentAuction);
                 Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
@@ -205,8 +205,8 @@ namespace Lorvafen.Tests
                 Assert.True(game.UserService.UserCoin < 100000);
 
                 result.OnInfoClicked(result.ElementList[0]);
-                Shown<ArtifactFakePopup>(game).OnCrossButtonClicked();
-                Shown<AuctionResultView>(game);
+                game.Shown<ArtifactFakePopup>().OnCrossButtonClicked();
+                game.Shown<AuctionResultView>();
                 result.OnRecoveryButtonClicked();
                 Answer(game, p => p.OnBtnNoClicked()); // the free video
                 Assert.Equal(100000, game.UserService.UserCoin);
@@ -228,7 +228,7 @@ namespace Lorvafen.Tests
                 Answer(game, p => p.OnBtnNoClicked()); // recover
                 Answer(game, p => p.OnBtnYesClicked()); // for gems, without any
                 game.UserService.GainCurrency(Currency.Gem, 3);
-                Shown<NotEnoughCurrencyPopup>(game).OnBtnClosePopup();
+                game.Shown<NotEnoughCurrencyPopup>().OnBtnClosePopup();
                 Answer(game, p => p.OnBtnYesClicked());
                 Assert.Equal(3 - (price + 999) / 1000, game.UserService.UserGem); // gem_to_coin: a gem per 1000 coins
                 Assert.Equal(100000, game.UserService.UserCoin);
@@ -237,15 +237,9 @@ namespace Lorvafen.Tests
             }
         }
 
-        private static T Shown<T>(StartedGame game) where T : Component
-        {
-            game.RunUntil(() => StartedGame.View<T>() != null);
-            return StartedGame.View<T>();
-        }
-
         private static void Answer(StartedGame game, Action<ConfirmPopup> tap)
         {
-            tap(Shown<ConfirmPopup>(game));
+            tap(game.Shown<ConfirmPopup>());
         }
 
         private static AuctionEntryView OpenEntry(StartedGame game)
@@ -305,7 +299,7 @@ namespace Lorvafen.Tests
             StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
             WinItem(game, auction);
             Leave(game);
-            AuctionResultView result = Shown<AuctionResultView>(game);
+            AuctionResultView result = game.Shown<AuctionResultView>();
             game.RunUntil(() => result.BtnDone.Button.interactable); // the items are checked one by one
             return result;
         }

@@ -10,20 +10,6 @@ namespace Lorvafen.Tests
 {
     public class CaretakerJobTests
     {
-        private static T Shown<T>(StartedGame game) where T : DefaultView
-        {
-            game.RunUntil(() => StartedGame.View<T>() != null && !StartedGame.View<T>().IsBusy());
-            return StartedGame.View<T>();
-        }
-
-        private static T Saved<T>(string sql)
-        {
-            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
-            {
-                return connection.ExecuteScalar<T>(sql);
-            }
-        }
-
         private static void Frames(StartedGame game, int count)
         {
             int frame = 0;
@@ -32,14 +18,14 @@ namespace Lorvafen.Tests
 
         private static CaretakerCollectionView Collection(StartedGame game)
         {
-            Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Caretaker);
-            return Shown<CaretakerCollectionView>(game);
+            game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Caretaker);
+            return game.Shown<CaretakerCollectionView>();
         }
 
         private static CaretakerInfoView Info(StartedGame game, int caretakerId)
         {
             Collection(game).CellList.Single(x => x.Data.CaretakerId == caretakerId).OnButtonClick();
-            return Shown<CaretakerInfoView>(game);
+            return game.Shown<CaretakerInfoView>();
         }
 
         private static PresentCell[] PresentCells(CaretakerInfoView info)
@@ -65,7 +51,7 @@ namespace Lorvafen.Tests
         {
             game.RunUntil(() => HireResult() == null);
             Frames(game, 60);
-            GachaView gacha = Shown<GachaView>(game);
+            GachaView gacha = game.Shown<GachaView>();
             gacha.OnGachaElementClicked(gacha.GachaElementArray[gachaIndex]);
             game.RunUntil(() => HireResult() != null && !HireResult().IsBusy());
             return HireResult();
@@ -82,7 +68,7 @@ namespace Lorvafen.Tests
                 Assert.Equal(new[] { 1 }, collection.CellList.Where(x => x.IsUnlocked).Select(x => x.Data.CaretakerId));
 
                 Assert.Equal("Ben", Info(game, 1).TextName.text);
-                Assert.Equal(0, Saved<int>("select is_new from user_caretaker where caretaker_id = 1"));
+                Assert.Equal(0, StartedGame.Saved<int>("select is_new from user_caretaker where caretaker_id = 1"));
             }
         }
 
@@ -94,19 +80,19 @@ namespace Lorvafen.Tests
                 game.Logic.CaretakerController.UnlockCaretaker(1);
                 game.UserService.GainCurrency(Currency.Coin, 1500);
                 Collection(game).OnPositionClicked();
-                AvatarCell slot = Shown<CaretakerView>(game).CellList.Single(x => !x.IsUnlocked);
+                AvatarCell slot = game.Shown<CaretakerView>().CellList.Single(x => !x.IsUnlocked);
                 slot.OnButtonClick();
                 Assert.Equal(500, game.UserService.UserCoin);
                 Assert.True(slot.IsUnlocked);
-                Assert.Equal(1, Saved<int>("select is_unlocked from user_caretaker_slot where caretaker_slot_id = 5"));
+                Assert.Equal(1, StartedGame.Saved<int>("select is_unlocked from user_caretaker_slot where caretaker_slot_id = 5"));
 
                 StartedGame.View<CaretakerView>().OnClose();
-                Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Artifact);
-                Shown<MuseumManageView>(game).ElementList[0].OnCaretakerClicked();
-                Shown<CaretakerSwapView>(game).CaretakerElementList.Single().OnButtonClick();
+                game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                game.Shown<MuseumManageView>().ElementList[0].OnCaretakerClicked();
+                game.Shown<CaretakerSwapView>().CaretakerElementList.Single().OnButtonClick();
                 game.RunUntil(() => StartedGame.View<CaretakerSwapView>() == null);
-                Assert.Equal(1, Saved<int>("select count(*) from user_map_artifact where caretaker_id = 1"));
-                Assert.Equal("Equipped", Saved<string>("select state from user_caretaker where caretaker_id = 1"));
+                Assert.Equal(1, StartedGame.Saved<int>("select count(*) from user_map_artifact where caretaker_id = 1"));
+                Assert.Equal("Equipped", StartedGame.Saved<string>("select state from user_caretaker where caretaker_id = 1"));
             }
         }
 
@@ -126,12 +112,12 @@ namespace Lorvafen.Tests
 
                 Assert.Contains("15 ~ 21", info.TextAbilityStat.text);
                 info.OnUpgradeButtonClicked();
-                CaretakerUpgradeResultPopup result = Shown<CaretakerUpgradeResultPopup>(game);
-                int bonus = Saved<int>("select ability_stat_bonus from user_caretaker where caretaker_id = 1");
+                CaretakerUpgradeResultPopup result = game.Shown<CaretakerUpgradeResultPopup>();
+                int bonus = StartedGame.Saved<int>("select ability_stat_bonus from user_caretaker where caretaker_id = 1");
                 Assert.InRange(bonus, 5, 11);
                 Assert.Equal("10", result.TextPrevAbility.text);
                 Assert.Equal((10 + bonus).ToString(), result.TextNewAbility.text);
-                Assert.Equal(0, Saved<int>("select sum(quantity) from user_present"));
+                Assert.Equal(0, StartedGame.Saved<int>("select sum(quantity) from user_present"));
             }
         }
 
@@ -150,9 +136,9 @@ namespace Lorvafen.Tests
                     game.Logic.CaretakerController.UnlockCaretaker(caretakerId);
                 }
 
-                Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Artifact);
-                Shown<MuseumManageView>(game).ElementList[0].OnCaretakerClicked();
-                CaretakerElementView element = Shown<CaretakerSwapView>(game).CaretakerElementList.Single(x => x.UserCaretaker.CaretakerId == 1);
+                game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                game.Shown<MuseumManageView>().ElementList[0].OnCaretakerClicked();
+                CaretakerElementView element = game.Shown<CaretakerSwapView>().CaretakerElementList.Single(x => x.UserCaretaker.CaretakerId == 1);
                 Assert.Equal("10%", element.TextSkillAmount1.text);
                 element.OnButtonClick();
                 Assert.Equal((long)(tapValue * 1.1m), artifact.ArtifactTapValue); // type 1: income
@@ -172,16 +158,16 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 game.UserService.GainCurrency(Currency.Gem, 100);
-                Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Gacha);
+                game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
                 GachaResultPopup free = Assert.IsType<GachaResultPopup>(Hire(game, 0));
                 IUserCaretaker hired = game.UserService.GetUserCaretakerList().Single(x => x.IsOwned);
                 Assert.Equal(game.UserService.GetTranslatedText("Character_" + hired.CaretakerId), free.TextTitle.text);
-                Assert.InRange(Saved<float>("select free_gacha_remain_time from user_gacha where gacha_id = 1"), 3500f, 3600f);
+                Assert.InRange(StartedGame.Saved<float>("select free_gacha_remain_time from user_gacha where gacha_id = 1"), 3500f, 3600f);
                 free.OnCloseClicked();
 
                 Hire(game, 1).Back();
                 Assert.Equal(70, game.UserService.UserGem);
-                Assert.Equal("50", Shown<GachaView>(game).GachaElementArray[1].TextCost.text);
+                Assert.Equal("50", game.Shown<GachaView>().GachaElementArray[1].TextCost.text);
             }
         }
 
@@ -191,8 +177,8 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 long coin = game.UserService.UserCoin, gem = game.UserService.UserGem;
-                Shown<HUDView>(game).OnChallengeClicked();
-                ChallengeView challenge = Shown<ChallengeView>(game);
+                game.Shown<HUDView>().OnChallengeClicked();
+                ChallengeView challenge = game.Shown<ChallengeView>();
                 Assert.Equal(1, challenge.CurrentUserChallengePage.Page);
                 foreach (int artifactId in new[] { 1, 2, 3, 4 })
                 {
@@ -203,7 +189,7 @@ namespace Lorvafen.Tests
                 {
                     challenge.OnTabClicked(tab);
                     challenge.OnClaimClicked();
-                    Shown<GainItemPopup>(game).OnBtnClosePopup();
+                    game.Shown<GainItemPopup>().OnBtnClosePopup();
                     game.RunUntil(() => StartedGame.View<GainItemPopup>() == null);
                 }
 
@@ -211,9 +197,9 @@ namespace Lorvafen.Tests
                 Assert.Equal(gem + 10, game.UserService.UserGem);
                 Assert.True(challenge.BtnComplete.gameObject.activeSelf);
                 challenge.OnCompleteClicked();
-                Shown<GachaResultPopup>(game);
-                Assert.Equal(1, Saved<int>("select is_owned from user_caretaker where caretaker_id = 5"));
-                Assert.Equal(1, Saved<int>("select is_finished from user_challenge where challenge_id = 1"));
+                game.Shown<GachaResultPopup>();
+                Assert.Equal(1, StartedGame.Saved<int>("select is_owned from user_caretaker where caretaker_id = 5"));
+                Assert.Equal(1, StartedGame.Saved<int>("select is_finished from user_challenge where challenge_id = 1"));
             }
         }
 
@@ -234,12 +220,12 @@ namespace Lorvafen.Tests
                 }
 
                 Time.timeScale = 1f;
-                Assert.Equal(1, Saved<int>("select sum(quantity) from user_present"));
+                Assert.Equal(1, StartedGame.Saved<int>("select sum(quantity) from user_present"));
                 CaretakerInfoView info = Info(game, 1);
                 PresentCells(info).Single().OnClicked();
                 info.OnUpgradeButtonClicked();
-                Assert.Equal(0, Saved<int>("select sum(quantity) from user_present"));
-                Assert.True(Saved<int>("select ability_stat_bonus from user_caretaker where caretaker_id = 1") > 0);
+                Assert.Equal(0, StartedGame.Saved<int>("select sum(quantity) from user_present"));
+                Assert.True(StartedGame.Saved<int>("select ability_stat_bonus from user_caretaker where caretaker_id = 1") > 0);
             }
         }
             [Fact]
@@ -254,19 +240,19 @@ namespace Lorvafen.Tests
                 request.RequestCharacterType = "Caretaker";
                 request.RequestCharacterId = 1;
                 request.RemainTime = 1000f;
-                Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Artifact);
-                MuseumManageView manage = Shown<MuseumManageView>(game);
+                game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                MuseumManageView manage = game.Shown<MuseumManageView>();
                 manage.ElementList[0].OnCaretakerClicked();
                 Frames(game, 30);
                 Assert.Null(StartedGame.View<CaretakerSwapView>());
 
                 manage.OnClose();
                 Collection(game).OnPositionClicked();
-                AvatarCell slot = Shown<CaretakerView>(game).CellList.Single(x => !x.IsUnlocked);
+                AvatarCell slot = game.Shown<CaretakerView>().CellList.Single(x => !x.IsUnlocked);
                 slot.OnButtonClick();
-                Assert.NotNull(Shown<NotEnoughCurrencyPopup>(game));
+                Assert.NotNull(game.Shown<NotEnoughCurrencyPopup>());
                 Assert.False(slot.IsUnlocked);
-                Assert.Equal(0, Saved<int>("select is_unlocked from user_caretaker_slot where caretaker_slot_id = 5"));
+                Assert.Equal(0, StartedGame.Saved<int>("select is_unlocked from user_caretaker_slot where caretaker_slot_id = 5"));
             }
         }
 
@@ -283,7 +269,7 @@ namespace Lorvafen.Tests
                 }
 
                 long cash = game.UserService.UserCash;
-                Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Gacha);
+                game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
                 GachaDuplicateMaxResultPopup max = Assert.IsType<GachaDuplicateMaxResultPopup>(Hire(game, 1));
                 Assert.Contains(game.UserService.UserCash - cash, new long[] { 10, 20, 50 }); // gacha_duplicate by rarity
                 Assert.Equal((game.UserService.UserCash - cash).ToString(), max.TextGainAmount.text);
@@ -296,7 +282,7 @@ namespace Lorvafen.Tests
                 }
 
                 Assert.IsType<GachaDuplicateResultPopup>(Hire(game, 1));
-                Assert.Equal(1, Saved<int>("select count(*) from user_caretaker_skill where caretaker_skill_id <= 4 and user_level = 2"));
+                Assert.Equal(1, StartedGame.Saved<int>("select count(*) from user_caretaker_skill where caretaker_skill_id <= 4 and user_level = 2"));
                 Assert.Equal(cash, game.UserService.UserCash);
             }
         }
@@ -311,15 +297,15 @@ namespace Lorvafen.Tests
                     StartedGame.View<DialoguePopup>().OnTutorialSkipClicked();
                     game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && StartedGame.View<DialoguePopup>() == null);
                     game.UserService.GainCurrency(Currency.Gem, 100);
-                    Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Gacha);
+                    game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
                     Hire(game, 0).Back();
                     Hire(game, 1).Back();
                 }
 
                 using (StartedGame game = new StartedGame(folder))
                 {
-                    Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Gacha);
-                    GachaView gacha = Shown<GachaView>(game);
+                    game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
+                    GachaView gacha = game.Shown<GachaView>();
                     Assert.Equal("50", gacha.GachaElementArray[1].TextCost.text);
                     int owned = game.UserService.GetUserCaretakerList().Count(x => x.IsOwned);
                     gacha.OnGachaElementClicked(gacha.GachaElementArray[0]);
@@ -334,8 +320,8 @@ namespace Lorvafen.Tests
 
                 using (StartedGame game = new StartedGame(folder))
                 {
-                    Shown<HUDView>(game).OnTabClicked(HomeBar.TabType.Gacha);
-                    Assert.Equal(0f, Shown<GachaView>(game).GachaElementArray[0].UserGacha.FreeGachaRemainTime);
+                    game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
+                    Assert.Equal(0f, game.Shown<GachaView>().GachaElementArray[0].UserGacha.FreeGachaRemainTime);
                     Assert.NotNull(Hire(game, 0));
                 }
             }
@@ -347,14 +333,14 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 long coin = game.UserService.UserCoin;
-                Shown<HUDView>(game).OnChallengeClicked();
-                ChallengeView challenge = Shown<ChallengeView>(game);
+                game.Shown<HUDView>().OnChallengeClicked();
+                ChallengeView challenge = game.Shown<ChallengeView>();
                 game.Logic.ArtifactController.GainArtifact(1);
                 challenge.OnClaimClicked();
                 Frames(game, 30);
                 Assert.Null(StartedGame.View<GainItemPopup>());
                 Assert.Equal(coin, game.UserService.UserCoin);
-                Assert.Equal(0, Saved<int>("select is_finished from user_challenge_page where challenge_page_id = 1"));
+                Assert.Equal(0, StartedGame.Saved<int>("select is_finished from user_challenge_page where challenge_page_id = 1"));
             }
         }
     }

@@ -11,25 +11,11 @@ namespace Lorvafen.Tests
 {
     public class MuseumJobTests
     {
-        private static T Shown<T>(StartedGame game) where T : DefaultView
-        {
-            game.RunUntil(() => StartedGame.View<T>() != null && !StartedGame.View<T>().IsBusy());
-            return StartedGame.View<T>();
-        }
-
         private static TapContainer Bubble(StartedGame game, Func<TapContainer, bool> which)
         {
             MapTapView mapTap = StartedGame.View<MapTapView>();
             game.RunUntil(() => mapTap.MapObjectToEffectList.Any(which), 1300);
             return mapTap.MapObjectToEffectList.First(which);
-        }
-
-        private static T Saved<T>(string sql)
-        {
-            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
-            {
-                return connection.ExecuteScalar<T>(sql);
-            }
         }
 
         // a player past the tutorial who owns these artifacts (the first shown in exhibit 1 if display); no thief and no trend match for long
@@ -61,7 +47,7 @@ namespace Lorvafen.Tests
                 ((TapEffect)Bubble(game, x => x.ExhibitId == 1 && x.RewardValue == 10).Effect).OnClicked();
                 Assert.Equal(0, game.UserService.UserCoin);
                 game.RunUntil(() => game.UserService.UserCoin == 10);
-                Assert.Equal(10f, Saved<float>("select tap_cooldown_remain_time from user_map_artifact where exhibit_index = 1"), 0);
+                Assert.Equal(10f, StartedGame.Saved<float>("select tap_cooldown_remain_time from user_map_artifact where exhibit_index = 1"), 0);
             }
         }
 
@@ -73,16 +59,16 @@ namespace Lorvafen.Tests
                 for (int pick = 0; pick < 2; pick++)
                 {
                     StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
-                    Shown<MuseumManageView>(game).ElementList[0].OnArtifactClicked();
-                    Shown<ArtifactSwapView>(game).ArtifactSlotList[pick].OnButtonClick();
+                    game.Shown<MuseumManageView>().ElementList[0].OnArtifactClicked();
+                    game.Shown<ArtifactSwapView>().ArtifactSlotList[pick].OnButtonClick();
                     game.RunUntil(() => StartedGame.View<ArtifactSwapView>() == null);
-                    Shown<MuseumManageView>(game).OnClose();
+                    game.Shown<MuseumManageView>().OnClose();
                     game.RunUntil(() => StartedGame.View<MuseumManageView>() == null);
                 }
 
-                Assert.Equal(5, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
-                Assert.Equal("Idle", Saved<string>("select state from user_artifact where artifact_id = 1"));
-                Assert.Equal("Display", Saved<string>("select state from user_artifact where artifact_id = 5"));
+                Assert.Equal(5, StartedGame.Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal("Idle", StartedGame.Saved<string>("select state from user_artifact where artifact_id = 1"));
+                Assert.Equal("Display", StartedGame.Saved<string>("select state from user_artifact where artifact_id = 5"));
                 Assert.Equal(15, Bubble(game, x => x.ExhibitId == 1).RewardValueMax);
             }
         }
@@ -93,15 +79,15 @@ namespace Lorvafen.Tests
             using (StartedGame game = Museum(false, 3))
             {
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
-                Shown<MuseumManageView>(game).OnCollectionButtonClicked();
-                ArtifactCollectionView collection = Shown<ArtifactCollectionView>(game);
+                game.Shown<MuseumManageView>().OnCollectionButtonClicked();
+                ArtifactCollectionView collection = game.Shown<ArtifactCollectionView>();
                 CollectionCell[] cells = collection.CollectionDict[1].CellList.ToArray();
                 Assert.Equal(7, cells.Length);
                 Assert.Equal(new[] { 3 }, cells.Where(x => x.Data.IsOwned).Select(x => x.Data.Id));
 
                 collection.OnElementClicked(cells.First(x => x.Data.Id == 3));
-                Assert.NotNull(Shown<ArtifactInfoView>(game));
-                Assert.False(Saved<bool>("select is_new from user_artifact where artifact_id = 3"));
+                Assert.NotNull(game.Shown<ArtifactInfoView>());
+                Assert.False(StartedGame.Saved<bool>("select is_new from user_artifact where artifact_id = 3"));
             }
         }
 
@@ -113,15 +99,15 @@ namespace Lorvafen.Tests
                 game.UserService.GainCurrency(Currency.Coin, 150);
                 Bubble(game, x => x.ExhibitId == 1 && x.RewardValueBase == 5);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
-                MuseumManageElementView element = Shown<MuseumManageView>(game).ElementList[0];
+                MuseumManageElementView element = game.Shown<MuseumManageView>().ElementList[0];
                 element.OnUpgradeClicked();
                 Assert.Equal(50, game.UserService.UserCoin);
-                Assert.Equal(2, Saved<int>("select user_level from user_artifact where artifact_id = 1"));
+                Assert.Equal(2, StartedGame.Saved<int>("select user_level from user_artifact where artifact_id = 1"));
                 Assert.Equal(20, game.Logic.ArtifactController.GetUserArtifact(1).ArtifactTapValue);
                 Assert.InRange(game.Logic.ArtifactController.GetUserMapArtifact(1).TapCooldownRemainTime, 6.5f, 8f); // the 5 coins filled stay
 
                 element.OnUpgradeClicked();
-                Assert.NotNull(Shown<NotEnoughCurrencyPopup>(game));
+                Assert.NotNull(game.Shown<NotEnoughCurrencyPopup>());
                 Assert.Equal(50, game.UserService.UserCoin);
                 Assert.Equal(2, game.Logic.ArtifactController.GetUserArtifact(1).UserLevel);
             }
@@ -136,14 +122,14 @@ namespace Lorvafen.Tests
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Decoration);
                 foreach (int decorationId in new[] { 6, 1 })
                 {
-                    Shown<DecorationView>(game).DecorationSlotList.First(x => x.UserDecoration.Type == "interior").OnButtonClick();
-                    Shown<DecorationSwapView>(game).DecorationSlotList.First(x => x.UserDecoration.Id == decorationId).OnButtonClick();
+                    game.Shown<DecorationView>().DecorationSlotList.First(x => x.UserDecoration.Type == "interior").OnButtonClick();
+                    game.Shown<DecorationSwapView>().DecorationSlotList.First(x => x.UserDecoration.Id == decorationId).OnButtonClick();
                     game.RunUntil(() => StartedGame.View<DecorationSwapView>() == null);
                     Assert.Equal(100, game.UserService.UserCoin);
-                    Assert.Equal(decorationId, Saved<int>("select decoration_id from user_map_deco_config where layout_id = 1 and type = 'interior'"));
+                    Assert.Equal(decorationId, StartedGame.Saved<int>("select decoration_id from user_map_deco_config where layout_id = 1 and type = 'interior'"));
                     Assert.Equal(decorationId, game.Logic.MapController.TriggerLoadInterior.DecorationId);
                 }
-                Assert.Equal("Idle", Saved<string>("select state from user_decoration where decoration_id = 6"));
+                Assert.Equal("Idle", StartedGame.Saved<string>("select state from user_decoration where decoration_id = 6"));
             }
         }
 
@@ -154,18 +140,18 @@ namespace Lorvafen.Tests
             {
                 game.UserService.GainCurrency(Currency.Coin, 1500);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
-                MuseumUpgradeView upgrades = Shown<MuseumUpgradeView>(game);
+                MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 Func<int, UpgradeElementView> element = id => upgrades.UpgradeList.First(x => x.UserMuseumUpgrade.MuseumUpgradeId == id);
                 element(1).OnUpgradeClicked();
                 element(2).OnUpgradeClicked();
                 Assert.Equal(0, game.UserService.UserCoin);
-                Assert.Equal(2, Saved<int>("select user_level from user_museum_upgrade where user_museum_upgrade_id = 1"));
+                Assert.Equal(2, StartedGame.Saved<int>("select user_level from user_museum_upgrade where user_museum_upgrade_id = 1"));
                 Assert.Equal(2, game.Logic.MapController.GetUserMuseumBlock(2).ExhibitIndex);
                 Assert.Equal(20, Bubble(game, x => x.DecorationType == "entrance_booth").RewardValueMax);
                 Assert.False(element(2).BtnUpgrade.gameObject.activeSelf);
 
                 element(4).OnUpgradeClicked();
-                Assert.NotNull(Shown<NotEnoughCurrencyPopup>(game));
+                Assert.NotNull(game.Shown<NotEnoughCurrencyPopup>());
                 Assert.Equal(1, element(4).UserMuseumUpgrade.UserLevel);
             }
         }
@@ -188,7 +174,7 @@ namespace Lorvafen.Tests
                 swipe(-1);
                 Assert.Equal(2, game.Logic.SwipeController.CurrentIndex);
                 hud.UITapView.OnDecorationClicked();
-                Shown<MuseumUpgradeView>(game).OnClose();
+                game.Shown<MuseumUpgradeView>().OnClose();
                 game.RunUntil(() => StartedGame.View<MuseumUpgradeView>() == null);
 
                 swipe(1);
@@ -199,7 +185,7 @@ namespace Lorvafen.Tests
                 swipe(1);
                 Assert.Equal(0, game.Logic.SwipeController.CurrentIndex);
                 hud.OnTabClicked(HomeBar.TabType.Artifact);
-                Assert.NotNull(Shown<MuseumManageView>(game));
+                Assert.NotNull(game.Shown<MuseumManageView>());
             }
         }
 
@@ -212,7 +198,7 @@ namespace Lorvafen.Tests
                 game.RunUntil(() => game.Logic.TrendController.CurrentTrend != "Science");
                 string trend = game.Logic.TrendController.CurrentTrend;
                 Assert.InRange(game.Logic.TrendController.TrendRemainTime, 290f, 600f);
-                Assert.Equal(trend, Saved<string>("select current_trend from user_map_trend where layout_id = 1"));
+                Assert.Equal(trend, StartedGame.Saved<string>("select current_trend from user_map_trend where layout_id = 1"));
 
                 game.Logic.ArtifactController.SetArtifact(1, trend == "Fantasy" ? 2 : 1);
                 Assert.Equal(trend, game.Logic.MapController.GetUserMuseumBlock(1).TriggerTrendEffect);
@@ -230,25 +216,25 @@ namespace Lorvafen.Tests
                 game.Logic.CaretakerController.UnlockCaretaker(2);
                 HUDView hud = StartedGame.View<HUDView>();
                 hud.OnTabClicked(HomeBar.TabType.Caretaker);
-                CaretakerCollectionView caretakers = Shown<CaretakerCollectionView>(game);
+                CaretakerCollectionView caretakers = game.Shown<CaretakerCollectionView>();
                 Assert.True(caretakers.NotifyIcon.gameObject.activeSelf);
                 caretakers.OnElementClicked(caretakers.CellList.First(x => x.Data.CaretakerId == 2));
                 Assert.False(caretakers.NotifyIcon.gameObject.activeSelf);
-                Assert.False(Saved<bool>("select is_new from user_caretaker where caretaker_id = 2"));
+                Assert.False(StartedGame.Saved<bool>("select is_new from user_caretaker where caretaker_id = 2"));
 
                 StartedGame.View<CaretakerInfoView>().Back();
                 caretakers.OnClose();
                 game.RunUntil(() => StartedGame.View<CaretakerCollectionView>() == null);
                 hud.OnTabClicked(HomeBar.TabType.Artifact);
-                MuseumManageView museum = Shown<MuseumManageView>(game);
+                MuseumManageView museum = game.Shown<MuseumManageView>();
                 Assert.True(museum.NotifyIcon.gameObject.activeSelf);
                 museum.OnCollectionButtonClicked();
-                ArtifactCollectionView collection = Shown<ArtifactCollectionView>(game);
+                ArtifactCollectionView collection = game.Shown<ArtifactCollectionView>();
                 foreach (int artifactId in new[] { 3, 4 })
                 {
                     Assert.True(collection.NotifyIcon.gameObject.activeSelf);
                     collection.OnElementClicked(collection.CollectionDict[1].CellList.First(x => x.Data.Id == artifactId));
-                    Shown<ArtifactInfoView>(game).OnCrossButtonClicked();
+                    game.Shown<ArtifactInfoView>().OnCrossButtonClicked();
                     game.RunUntil(() => StartedGame.View<ArtifactInfoView>() == null);
                 }
                 Assert.False(collection.NotifyIcon.gameObject.activeSelf);
@@ -262,8 +248,8 @@ namespace Lorvafen.Tests
             using (StartedGame game = Museum(false, 1))
             {
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
-                Shown<MuseumManageView>(game).ElementList[0].OnArtifactClicked();
-                Shown<ArtifactSwapView>(game);
+                game.Shown<MuseumManageView>().ElementList[0].OnArtifactClicked();
+                game.Shown<ArtifactSwapView>();
                 Action escape = () =>
                 {
                     Input.PressKey(KeyCode.Escape);
@@ -273,7 +259,7 @@ namespace Lorvafen.Tests
                 };
                 escape();
                 game.RunUntil(() => StartedGame.View<ArtifactSwapView>() == null);
-                Shown<MuseumManageView>(game);
+                game.Shown<MuseumManageView>();
                 escape();
                 game.RunUntil(() => StartedGame.View<MuseumManageView>() == null);
                 Assert.NotNull(StartedGame.View<HUDView>());
@@ -293,7 +279,7 @@ namespace Lorvafen.Tests
                 Assert.All(map.TriggerUpdateMuseumLayout, x => Assert.True(x.IsUnlocked));
                 Assert.Equal(4, ((SwipeController)game.Logic.SwipeController).SwipableBlockCount);
                 Assert.Equal(2, game.UserService.MapActionLookupDict[5].Count);
-                Assert.True(Saved<bool>("select is_unlocked from user_map_artifact where exhibit_index = 2"));
+                Assert.True(StartedGame.Saved<bool>("select is_unlocked from user_map_artifact where exhibit_index = 2"));
 
                 game.Logic.ArtifactController.SetArtifact(2, 2);
                 Assert.Equal(2, map.TriggerLoadMapArtifact.ExhibitIndex);
@@ -314,8 +300,8 @@ namespace Lorvafen.Tests
             {
                 Bubble(game, x => x.ExhibitId == 1);
                 game.Logic.ArtifactController.UnsetArtifact(1); // as a thief takes it
-                Assert.Equal(0, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
-                Assert.Equal("Idle", Saved<string>("select state from user_artifact where artifact_id = 1"));
+                Assert.Equal(0, StartedGame.Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal("Idle", StartedGame.Saved<string>("select state from user_artifact where artifact_id = 1"));
                 Assert.False(game.Logic.MapController.GetUserMuseumBlock(1).HasArtifact);
                 for (int i = 0; i < 60; i++)
                 {

@@ -11,20 +11,6 @@ namespace Lorvafen.Tests
 {
     public class RequestJobTests
     {
-        private static T Shown<T>(StartedGame game) where T : DefaultView
-        {
-            game.RunUntil(() => StartedGame.View<T>() != null && !StartedGame.View<T>().IsBusy());
-            return StartedGame.View<T>();
-        }
-
-        private static T Saved<T>(string sql)
-        {
-            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
-            {
-                return connection.ExecuteScalar<T>(sql);
-            }
-        }
-
         /// <summary>Waits for a request of that type to spawn, the spawn timer cut short.</summary>
         private static IUserRequest Spawned(StartedGame game, string type)
         {
@@ -69,7 +55,7 @@ namespace Lorvafen.Tests
         private static void ThiefComes(StartedGame game)
         {
             game.Logic.ThiefController.SetThiefCooldownTime(1f); // instead of steal_min_interval
-            Shown<ThiefCutsceneView>(game).OnSkipClicked();
+            game.Shown<ThiefCutsceneView>().OnSkipClicked();
             game.RunUntil(() =>
             {
                 ThiefCutsceneView cutscene = StartedGame.View<ThiefCutsceneView>();
@@ -103,16 +89,16 @@ namespace Lorvafen.Tests
                 game.UserService.GainCurrency(Currency.Gem, 10);
                 IUserRequest request = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(request);
-                Shown<RequestView>(game).OnAcceptClicked();
+                game.Shown<RequestView>().OnAcceptClicked();
                 Assert.Equal(5000 - request.CostValue, game.UserService.UserCoin);
 
                 TapIcon(request);
-                Shown<RequestProgressView2>(game).OnGemRushClicked();
-                Shown<ConfirmPopup>(game).OnBtnYesClicked();
-                Shown<RequestResultView>(game);
+                game.Shown<RequestProgressView2>().OnGemRushClicked();
+                game.Shown<ConfirmPopup>().OnBtnYesClicked();
+                game.Shown<RequestResultView>();
                 Assert.Equal(9, game.UserService.UserGem);
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(6).IsOwned);
-                Assert.Equal("Finished", Saved<string>("select state from user_request where request_id = 6"));
+                Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 6"));
             }
         }
 
@@ -136,10 +122,10 @@ namespace Lorvafen.Tests
                 {
                     IUserRequest loan = Spawned(game, RequestType.PayLoan);
                     TapIcon(loan);
-                    Shown<RequestPayLoanView>(game).OnAcceptClicked();
-                    Shown<RequestPayLoanResultView>(game);
+                    game.Shown<RequestPayLoanView>().OnAcceptClicked();
+                    game.Shown<RequestPayLoanResultView>();
                     Assert.Equal(300, game.UserService.UserCoin);
-                    Assert.Equal("Finished", Saved<string>("select state from user_request where request_id = 5"));
+                    Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 5"));
                 }
             }
         }
@@ -151,24 +137,24 @@ namespace Lorvafen.Tests
             {
                 IUserRequest request = Spawned(game, RequestType.TapVisitor);
                 TapIcon(request);
-                Shown<RequestView>(game).OnAcceptClicked();
+                game.Shown<RequestView>().OnAcceptClicked();
                 for (int i = 0; i < 4; i++)
                 {
                     TapVisitor(game);
                 }
 
                 StartedGame.View<HUDView>().OnRequestPanelClicked();
-                Shown<RequestPanelView>(game).ElementList.First(x => x.UserRequest == request).OnInfoClicked();
-                RequestProgressView2 progress = Shown<RequestProgressView2>(game);
+                game.Shown<RequestPanelView>().ElementList.First(x => x.UserRequest == request).OnInfoClicked();
+                RequestProgressView2 progress = game.Shown<RequestProgressView2>();
                 Assert.Equal("Tap visitors", progress.TextTitle.text);
-                Assert.Equal(4, Saved<int>("select target_value_2 from user_request where request_id = 9"));
+                Assert.Equal(4, StartedGame.Saved<int>("select target_value_2 from user_request where request_id = 9"));
                 progress.OnCloseClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
 
                 TapVisitor(game);
                 long gems = game.UserService.UserGem;
                 TapIcon(request);
-                Shown<RequestResultView>(game);
+                game.Shown<RequestResultView>();
                 Assert.Equal(gems + 5, game.UserService.UserGem);
             }
         }
@@ -179,9 +165,9 @@ namespace Lorvafen.Tests
             using (StartedGame game = Displaying(false))
             {
                 ThiefComes(game);
-                Assert.Equal(0, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
-                Assert.Equal(1, Saved<int>("select artifact_id from user_thief where character_id = 401"));
-                Assert.True(Saved<bool>("select is_played_animation from user_thief where character_id = 401"));
+                Assert.Equal(0, StartedGame.Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal(1, StartedGame.Saved<int>("select artifact_id from user_thief where character_id = 401"));
+                Assert.True(StartedGame.Saved<bool>("select is_played_animation from user_thief where character_id = 401"));
             }
         }
 
@@ -194,13 +180,13 @@ namespace Lorvafen.Tests
                 IUserRequest retrieve = Spawned(game, RequestType.RetrieveArtifact);
                 Assert.Equal(1, retrieve.RewardValue);
                 TapIcon(retrieve);
-                Shown<RequestView>(game).OnAcceptClicked();
+                game.Shown<RequestView>().OnAcceptClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
                 TapIcon(retrieve);
-                Shown<RequestProgressView2>(game).OnVideoRushClicked();
-                Shown<ConfirmPopup>(game).OnBtnYesClicked();
-                Shown<RequestResultView>(game);
-                Assert.Equal(0, Saved<int>("select artifact_id from user_thief where character_id = 401"));
+                game.Shown<RequestProgressView2>().OnVideoRushClicked();
+                game.Shown<ConfirmPopup>().OnBtnYesClicked();
+                game.Shown<RequestResultView>();
+                Assert.Equal(0, StartedGame.Saved<int>("select artifact_id from user_thief where character_id = 401"));
             }
         }
 
@@ -229,8 +215,8 @@ namespace Lorvafen.Tests
             using (StartedGame game = Displaying(true))
             {
                 ThiefComes(game);
-                Assert.Equal(1, Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
-                Assert.Equal(0, Saved<int>("select artifact_id from user_thief where character_id = 401"));
+                Assert.Equal(1, StartedGame.Saved<int>("select artifact_id from user_map_artifact where exhibit_index = 1"));
+                Assert.Equal(0, StartedGame.Saved<int>("select artifact_id from user_thief where character_id = 401"));
                 game.UserService.RequestSpawnRemainTime = 0f;
                 EnginePlayer.RunFrame();
                 Assert.Equal(RequestState.None, game.Logic.RequestController.GetUserRequest(10).State);
@@ -262,21 +248,21 @@ namespace Lorvafen.Tests
             {
                 IUserRequest buy = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(buy);
-                RequestView view = Shown<RequestView>(game);
+                RequestView view = game.Shown<RequestView>();
                 view.OnAcceptClicked();
                 Assert.Equal(RequestState.Available, buy.State);
                 view.OnDeclineClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
-                Assert.Equal(RequestState.None, Saved<string>("select state from user_request where request_id = 6"));
+                Assert.Equal(RequestState.None, StartedGame.Saved<string>("select state from user_request where request_id = 6"));
 
                 IUserRequest tap = Spawned(game, RequestType.TapVisitor);
                 TapIcon(tap);
-                Shown<RequestView>(game).OnAcceptClicked();
+                game.Shown<RequestView>().OnAcceptClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
                 TapIcon(tap);
-                Shown<RequestProgressView2>(game).OnGiveUpClicked();
+                game.Shown<RequestProgressView2>().OnGiveUpClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
-                Assert.Equal(RequestState.None, Saved<string>("select state from user_request where request_id = 9"));
+                Assert.Equal(RequestState.None, StartedGame.Saved<string>("select state from user_request where request_id = 9"));
                 Assert.Equal(0, game.UserService.UserGem);
             }
         }

@@ -13,12 +13,6 @@ namespace Lorvafen.Tests
 {
     public class ShopAndSettingsJobTests
     {
-        private static T Shown<T>(StartedGame game) where T : Component
-        {
-            game.RunUntil(() => StartedGame.View<T>() != null);
-            return StartedGame.View<T>();
-        }
-
         private static void SkipTutorial(StartedGame game)
         {
             StartedGame.View<DialoguePopup>().OnTutorialSkipClicked();
@@ -42,7 +36,7 @@ namespace Lorvafen.Tests
                 StartedGame.View<HUDView>().OnSettingClicked();
             }
 
-            SettingView settings = Shown<SettingView>(game);
+            SettingView settings = game.Shown<SettingView>();
             game.RunUntil(() => !settings.IsBusy());
             return settings.SettingElementViews.Single(r => r.Index == index);
         }
@@ -53,13 +47,13 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Store);
-                IapStoreView store = Shown<IapStoreView>(game);
+                IapStoreView store = game.Shown<IapStoreView>();
                 Assert.Equal(5, store.ElementList.Count);
                 IapStoreElementView gemPack = store.ElementList.OfType<IapStoreElementView>().Single(e => e.IapStore.IapStoreId == 2);
                 Assert.Equal(IAPService.PlaceholderPrice, gemPack.TextCost.text);
 
                 gemPack.OnButtonClick();
-                Shown<AlertPopup>(game).OnBtnClosePopup();
+                game.Shown<AlertPopup>().OnBtnClosePopup();
                 Assert.Equal(0, game.UserService.UserGem);
                 IAPService.SucceedNextPurchase("lorvafen.gem.1");
                 gemPack.OnButtonClick();
@@ -83,10 +77,10 @@ namespace Lorvafen.Tests
                 Assert.Equal("23h 59m", hud.HUDStarterPackIcon.TextRemainTime.text);
 
                 hud.OnStarterPackClicked();
-                StarterPackPopup popup = Shown<StarterPackPopup>(game);
+                StarterPackPopup popup = game.Shown<StarterPackPopup>();
                 game.RunUntil(() => !popup.UIAnimation.IsPlaying);
                 popup.OnPurchaseClicked();
-                Assert.NotNull(Shown<AlertPopup>(game));
+                Assert.NotNull(game.Shown<AlertPopup>());
                 IAPService.SucceedNextPurchase("lorvafen.starter.1");
                 popup.OnPurchaseClicked();
                 Assert.Null(game.Logic.IapController.CurrentStarterPack);
@@ -102,11 +96,11 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
-                MuseumUpgradeView upgrades = Shown<MuseumUpgradeView>(game);
+                MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 game.RunUntil(() => !upgrades.IsBusy());
                 upgrades.UpgradeList.First(e => e.UserMuseumUpgrade.MuseumUpgradeId == 1).OnUpgradeClicked();
 
-                NotEnoughCurrencyPopup popup = Shown<NotEnoughCurrencyPopup>(game);
+                NotEnoughCurrencyPopup popup = game.Shown<NotEnoughCurrencyPopup>();
                 Assert.Equal(new[] { 1, 5, 3 }, new[] { popup.StoreElementView1.IapStore.IapStoreId, popup.StoreElementView2.IapStore.IapStoreId, popup.StoreBundleSlementView.IapStore.IapStoreId });
             }
         }
@@ -126,7 +120,7 @@ namespace Lorvafen.Tests
                 decimal withoutBuff = income.RewardMultiplier;
 
                 StartedGame.View<HUDView>().OnBtnIncomeBonusVideoClick();
-                Shown<IncomeBonusVideoPopup>(game).OnPlayVideoClicked();
+                game.Shown<IncomeBonusVideoPopup>().OnPlayVideoClicked();
                 Assert.Equal(3600f, game.Logic.IncomeBonusVideoController.BuffRemainTime, 1);
                 Assert.Equal(2 * withoutBuff, income.RewardMultiplier);
                 game.UserService.IncomeBonusVideoBuffRemainTime = 0.5f;
@@ -143,7 +137,7 @@ namespace Lorvafen.Tests
                 for (int login = 0; login < 2; login++)
                 {
                     hud.OnBtnFBClick();
-                    FacebookLoginView view = Shown<FacebookLoginView>(game);
+                    FacebookLoginView view = game.Shown<FacebookLoginView>();
                     game.RunUntil(() => !view.IsBusy());
                     view.OnConnectClicked();
                     Assert.Equal(20, game.UserService.UserGem);
@@ -161,7 +155,7 @@ namespace Lorvafen.Tests
             {
                 game.Logic.FacebookManager.CheatAddInviteExtraCount();
                 StartedGame.View<HUDView>().OnBtnFBInviteClick();
-                FacebookInvitePopup popup = Shown<FacebookInvitePopup>(game);
+                FacebookInvitePopup popup = game.Shown<FacebookInvitePopup>();
                 game.RunUntil(() => !popup.UIAnimation.IsPlaying);
                 Assert.False(popup.RewardCellArray[1].Button.interactable);
                 Assert.True(popup.RewardCellArray[0].Button.interactable);
@@ -182,7 +176,7 @@ namespace Lorvafen.Tests
                 MailService.Instance.AddMail("Deco", "", "icon", "Decoration", 6);
                 MailService.Instance.AddMail("Art", "", "icon", "Artifact", 2);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
-                MailBoxPopup popup = Shown<MailBoxPopup>(game);
+                MailBoxPopup popup = game.Shown<MailBoxPopup>();
                 game.RunUntil(() => !popup.UIAnimation.IsPlaying);
                 Assert.Equal(4, popup.Content.childCount);
                 foreach (MailBoxElementView mail in Enumerable.Range(0, 4).Select(i => popup.Content.GetChild(i).GetComponent<MailBoxElementView>()).ToList())
@@ -214,7 +208,7 @@ namespace Lorvafen.Tests
                     Assert.Equal("Music : Low", music.TextTitle.text);
                     Row(game, SettingElementView.SettingIndex.Sound).OnBtnClick();
                     Row(game, SettingElementView.SettingIndex.Language).OnBtnClick();
-                    Shown<LanguagePopup>(game).SetLanguage(6);
+                    game.Shown<LanguagePopup>().SetLanguage(6);
                     Assert.Equal("Sprache", Row(game, SettingElementView.SettingIndex.Language).TextTitle.text);
 
                     Row(game, SettingElementView.SettingIndex.MelsatraWebsite).OnBtnClick();
@@ -224,7 +218,7 @@ namespace Lorvafen.Tests
                     googlePlay.OnBtnClick();
                     Assert.Equal("Connect", googlePlay.TextTitle.text);
                     Row(game, SettingElementView.SettingIndex.RestoreIap).OnBtnClick();
-                    Assert.Equal("Restore failed", Shown<ConfirmPopup>(game).TextTitle.text);
+                    Assert.Equal("Restore failed", game.Shown<ConfirmPopup>().TextTitle.text);
                 }
 
                 using (StartedGame game = new StartedGame(folder))
@@ -243,7 +237,7 @@ namespace Lorvafen.Tests
             {
                 game.UserService.GainCurrency(Currency.Coin, 1000);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
-                MuseumUpgradeView upgrades = Shown<MuseumUpgradeView>(game);
+                MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 game.RunUntil(() => !upgrades.IsBusy());
                 upgrades.UpgradeList.First(e => e.UserMuseumUpgrade.MuseumUpgradeId == 1).OnUpgradeClicked();
                 Assert.Equal(1, game.UserService.GetUserAchievementType(4).Amount);
@@ -274,7 +268,7 @@ namespace Lorvafen.Tests
                 Assert.Equal(1234, game.UserService.Connection.ExecuteScalar<long>("select coin from user_data"));
                 Assert.InRange((DateTime.UtcNow - game.UserService.SignOutTime).TotalSeconds, 0, 5);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
-                Assert.Equal(1, Shown<MailBoxPopup>(game).Content.childCount);
+                Assert.Equal(1, game.Shown<MailBoxPopup>().Content.childCount);
             }
         }
 
@@ -288,7 +282,7 @@ namespace Lorvafen.Tests
                 foreach (int button in new[] { 1, 2, 17, 20 })
                 {
                     settings.OnBtnCheat(button);
-                    Shown<InputPopup>(game).InputField.text = button == 20 ? "3" : "500";
+                    game.Shown<InputPopup>().InputField.text = button == 20 ? "3" : "500";
                     StartedGame.View<InputPopup>().OnOkClicked();
                     CloseGainItemPopups(game);
                 }
@@ -354,17 +348,17 @@ namespace Lorvafen.Tests
                     SkipTutorial(game);
                     Enumerable.Range(1, 5).ToList().ForEach(id => game.Logic.ArtifactController.GainArtifact(id));
                     Row(game, SettingElementView.SettingIndex.MoreGames).OnBtnClick();
-                    Shown<MoreGamesPopup>(game).OnPlayNowClicked(1);
+                    game.Shown<MoreGamesPopup>().OnPlayNowClicked(1);
                     Assert.Equal("https://promo.example/mtd?pid=LORVAFENXpromo", EnginePlayer.LastOpenedUrl);
                     StartedGame.View<MoreGamesPopup>().OnBtnCloseClicked();
                     StartedGame.View<SettingView>().OnBtnCloseClick();
-                    Shown<RateUsPopup>(game).OnFiveStarClicked();
+                    game.Shown<RateUsPopup>().OnFiveStarClicked();
                     Assert.Equal("market://details?id=com.cynovo.lorvafen", EnginePlayer.LastOpenedUrl);
                 }
 
                 using (StartedGame game = new StartedGame(folder))
                 {
-                    Assert.Equal("Version 1.0.0", Shown<PatchNotesPopup>(game).TextVersion.text);
+                    Assert.Equal("Version 1.0.0", game.Shown<PatchNotesPopup>().TextVersion.text);
                 }
             }
         }
@@ -377,8 +371,8 @@ namespace Lorvafen.Tests
                 Enumerable.Range(1, 5).ToList().ForEach(id => game.Logic.ArtifactController.GainArtifact(id));
                 StartedGame.View<HUDView>().OnSettingClicked();
                 StartedGame.View<SettingView>().OnBtnCloseClick();
-                Shown<RateUsPopup>(game).OnOneToFourStarClicked();
-                Shown<ThanksForRatePopup>(game).OnSendFeedbackClicked();
+                game.Shown<RateUsPopup>().OnOneToFourStarClicked();
+                game.Shown<ThanksForRatePopup>().OnSendFeedbackClicked();
                 Assert.StartsWith("mailto:support@helpdesk.example", EnginePlayer.LastOpenedUrl);
                 Assert.Equal(new[] { 1, 1 }, new[] { LORVAFEN.Common.GetRateCount(), PlayerPrefs.GetInt("rate_star") });
             }

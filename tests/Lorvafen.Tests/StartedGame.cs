@@ -43,6 +43,22 @@ namespace Lorvafen.Tests
             return view != null && view.gameObject.activeInHierarchy ? view : null;
         }
 
+        /// <summary>Runs frames until a view of that type shows, a DefaultView done with its animation, and returns it.</summary>
+        public T Shown<T>() where T : Component
+        {
+            RunUntil(() => View<T>() != null && !(View<T>() is DefaultView view && view.IsBusy()));
+            return View<T>();
+        }
+
+        /// <summary>A value read from the player's database file.</summary>
+        public static T Saved<T>(string sql)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
+            {
+                return connection.ExecuteScalar<T>(sql);
+            }
+        }
+
         public void RunUntil(Func<bool> done, int maxFrames = 1200)
         {
             for (int i = 0; i < maxFrames && !done(); i++)

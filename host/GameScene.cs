@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LORVAFEN.Controllers;
+using LORVAFEN.Models;
+using LORVAFEN.UI;
 using LORVAFEN.Views;
 using Melsatra;
 using Melsatra.SocialPlatformService;
 using UnityEngine;
+using UnityEngine.UI;
 using static ViewManager;
 
 namespace Lorvafen.Host
@@ -28,6 +31,9 @@ namespace Lorvafen.Host
             { ViewState.WhatsNewPopup, typeof(PatchNotesPopup) },
         };
 
+        /// <summary>The trends that TrendController draws from.</summary>
+        private static readonly string[] Trends = { "Fantasy", "Art", "Historical", "Science" };
+
         /// <summary>Builds the scene in a fresh engine and wakes the GameManager, which starts the game.</summary>
         public static GameManager Build(string dataFolder, bool enableCheat = false)
         {
@@ -36,6 +42,11 @@ namespace Lorvafen.Host
             typeof(GameLogicController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Application.persistentDataPath = dataFolder;
 
+            // the one UIConfig prefab that every UIConfig field of the scene and its prefabs points at
+            UIConfig uiConfig = Resources.Load<GameObject>("UIConfig").AddComponent<UIConfig>();
+            FillUIConfig(uiConfig);
+            EnginePlayer.SharedAssets[typeof(UIConfig)] = uiConfig;
+
             GameObject viewManagerObject = new GameObject("ViewManager");
             viewManagerObject.SetActive(false);
             ViewManager viewManager = viewManagerObject.AddComponent<ViewManager>();
@@ -43,6 +54,16 @@ namespace Lorvafen.Host
             FillPrefabContent(viewManager);
             viewManagerObject.SetActive(true);
             viewManager.PanelCacheContainer.SetActive(false); // views parked there are hidden
+
+            // the UI canvas is the scene's root "Canvas", the layer containers under it
+            GameObject canvas = viewManager.UICanvasSource.gameObject;
+            canvas.name = "Canvas";
+            canvas.transform.SetParent(null);
+            foreach (GameObject layer in new[] { viewManager.PanelCacheContainer, viewManager.BackLayerContainer, viewManager.PanelLayerContainer,
+                                                 viewManager.FrontLayerContainer, viewManager.WaitAnimationFinishContainer })
+            {
+                layer.transform.SetParent(canvas.transform);
+            }
 
             GameObject mapViewObject = new GameObject("MapView");
             mapViewObject.AddComponent<MapView>();
@@ -103,30 +124,130 @@ namespace Lorvafen.Host
 
             // the hire buttons: one per shipped gacha (1 free, 2 gem)
             GameObject gacha = Prefab(viewManager, ViewState.Gacha);
-            gacha.GetComponent<GachaView>().GachaElementArray = new[] { 1, 2 }.Select(id =>
+            GachaView gachaView = gacha.GetComponent<GachaView>();
+            gachaView.GachaElementArray = new[] { 1, 2 }.Select(id =>
             {
                 GachaElementView element = Child<GachaElementView>(gacha, "Gacha" + id);
                 element.GachaId = id;
+                element.Button.onClick.AddPersistentListener(gachaView.OnGachaElementClicked, element);
                 return element;
             }).ToArray();
 
             // the page tabs (the shipped challenge has 2 pages; a spare tab hides)
             GameObject challenge = Prefab(viewManager, ViewState.Challenge);
-            challenge.GetComponent<ChallengeView>().ChallengeTabArray = Enumerable.Range(0, 3).Select(i => Child<LORVAFEN.UI.ChallengeTab>(challenge, "Tab" + i)).ToArray();
+            ChallengeView challengeView = challenge.GetComponent<ChallengeView>();
+            challengeView.ChallengeTabArray = Enumerable.Range(0, 3).Select(i => Child<LORVAFEN.UI.ChallengeTab>(challenge, "Tab" + i)).ToArray();
 
-            // the settings rows: one per SettingIndex; the language buttons: one per language (7)
+            // the HUD: a tab per tab type; the income bonus's frames; the challenge button
+            HUDView hud = Prefab(viewManager, ViewState.HUD).GetComponent<HUDView>();
+            hud.HomeBar.TabArray = Enum.GetValues(typeof(HomeBar.TabType)).Cast<HomeBar.TabType>().Where(t => t != HomeBar.TabType.None).Select(t =>
+            {
+                HomeBarTab tab = Child<HomeBarTab>(hud.HomeBar.gameObject, "Tab" + t);
+                tab.TabType = t;
+                return tab;
+            }).ToArray();
+            hud.IncomeBonusVideoAnimation.SpriteArray = new Sprite[2];
+            Button challengeButton = Wired(Child<Button>(hud.gameObject, "BtnChallenge"), hud.OnChallengeClicked);
+
+            // the tap bubbles' bonus colours: one per trend, per reward type (no trend) and the cooldown's default
+            TapIncomeTrendConfig[] tapTrendConfigArray = Trends.Concat(new[] { "Coin", "Gem", "Present", "Default" })
+                .Select(name => new TapIncomeTrendConfig { Name = name }).ToArray();
+            viewManager.EffectManagerSource.TapEffectPrefab.TrendConfigArray = tapTrendConfigArray;
+            viewManager.EffectManagerSource.TapCooldownEffectPrefab.TrendConfigArray = tapTrendConfigArray;
+
+            // the tutorial's tooltips, each step's in the order it asks for them, and the buttons they point at
+            AuctionEntryView auctionEntry = Prefab(viewManager, ViewState.AuctionEntry).GetComponent<AuctionEntryView>();
+            AuctionEntryElementView auctionEntryElement = auctionEntry.AuctionEntryElementViewPrefab;
+            Tooltip(auctionEntry.TutorialTooltipGoToAuction, TutorialFlag.GoToAuction, 0);
+            Wired(auctionEntryElement.BtnEnter.Button, auctionEntryElement.OnEnterClicked);
+            Tooltip(Child<TutorialTooltip>(auctionHud.gameObject, "TutorialTooltipStartAuction"), TutorialFlag.Auction, 0,
+                Wired(auctionHud.BtnStartAuction.Button, auctionHud.OnStartAuctionClicked));
+            Tooltip(Child<TutorialTooltip>(auctionHud.gameObject, "TutorialTooltipBid"), TutorialFlag.Auction, 1, Wired(auctionHud.BtnBid, auctionHud.OnBidClicked));
+
+            MuseumManageView museumManage = Prefab(viewManager, ViewState.MuseumManageView).GetComponent<MuseumManageView>();
+            MuseumManageElementView museumManageElement = museumManage.MuseumManageElementPrefab;
+            Tooltip(museumManage.TutorialTooltipGoToPlaceArtifact, TutorialFlag.GoToPlaceArtifact, 0);
+            Wired(museumManageElement.BtnArtifact, museumManageElement.OnArtifactClicked);
+            ArtifactSwapView artifactSwap = Prefab(viewManager, ViewState.ArtifactSwap).GetComponent<ArtifactSwapView>();
+            Tooltip(artifactSwap.TutorialTooltipGoToPlaceArtifact, TutorialFlag.GoToPlaceArtifact, 1);
+            Wired(artifactSwap.ArtifactElementPrefab.BtnAddSwapDisplay.Button, artifactSwap.ArtifactElementPrefab.OnButtonClick);
+
+            Tooltip(Child<TutorialTooltip>(hud.gameObject, "TutorialTooltipChallenge"), TutorialFlag.Challenge, 0, challengeButton);
+            Tooltip(Child<TutorialTooltip>(challenge, "TutorialTooltipClose"), TutorialFlag.Challenge, 1, Wired(Child<Button>(challenge, "BtnClose"), challengeView.OnClose));
+            Tooltip(Child<TutorialTooltip>(gacha, "TutorialTooltipFreeHire"), TutorialFlag.HireCaretaker, 0, gachaView.GachaElementArray[0].Button);
+
+            Tooltip(museumManage.TutorialTooltipAppointCaretaker, TutorialFlag.AppointCaretaker, 0);
+            Wired(museumManageElement.BtnCaretaker, museumManageElement.OnCaretakerClicked);
+            CaretakerSwapView caretakerSwap = Prefab(viewManager, ViewState.CaretakerSwap).GetComponent<CaretakerSwapView>();
+            Tooltip(caretakerSwap.TutorialTooltipAppointCaretaker, TutorialFlag.AppointCaretaker, 1);
+            Wired(caretakerSwap.CaretakerElementViewPrefab.BtnAppoint, caretakerSwap.CaretakerElementViewPrefab.OnButtonClick);
+
+            Tooltip(hud.TutorialTooltipBuyRequest, TutorialFlag.FirstRequest, 0);
+            Wired(hud.HUDRequestIconPrefab.BtnArea, hud.HUDRequestIconPrefab.OnClick);
+
+            // the settings rows: one per SettingIndex; the cheat buttons: one per cheat (1 to 20); the language buttons: one per language (7)
             GameObject setting = Prefab(viewManager, ViewState.Setting);
-            setting.GetComponent<SettingView>().SettingElementViews = Enum.GetValues(typeof(SettingElementView.SettingIndex)).Cast<SettingElementView.SettingIndex>().Select(i => SettingRow(setting, i)).ToArray();
+            SettingView settingView = setting.GetComponent<SettingView>();
+            settingView.SettingElementViews = Enum.GetValues(typeof(SettingElementView.SettingIndex)).Cast<SettingElementView.SettingIndex>().Select(i => SettingRow(setting, i)).ToArray();
+            settingView.CheatButton = Enumerable.Range(1, 20).Select(i => Child<Button>(setting, "BtnCheat" + i)).ToArray();
             GameObject language = Prefab(viewManager, ViewState.LanguagePopup);
             language.GetComponent<LanguagePopup>().BtnLanguageArray = Enumerable.Range(1, 7).Select(i => Child<LORVAFEN.UI.UIButton>(language, "BtnLanguage" + i)).ToArray();
 
-            // the request's target/reward cells: up to 3 (MaxRequestTargetOrReward); the buy cell's trend icons lie deeper than blank placeholders go
+            // the request's target/reward cells: up to 3 (MaxRequestTargetOrReward); the buy cell's trend icons lie deeper than blank placeholders go;
+            // an info row per kind of target, reward and time that the request screens show
             foreach (ViewState state in new[] { ViewState.Request, ViewState.RequestTapVisitor })
             {
                 RequestView requestView = Prefab(viewManager, state).GetComponent<RequestView>();
                 requestView.CollectionCellArray = Enumerable.Range(0, 3).Select(i => Child<LORVAFEN.UI.RequestRewardContainer>(requestView.gameObject, "CollectionCell" + i)).ToArray();
                 requestView.BuyArtifactContainer = Child<RequestBuyArtifactContainer>(requestView.gameObject, "BuyArtifactContainer");
+                requestView.InfoContainerArray = RequestInfoRows(requestView.gameObject);
             }
+            foreach (ViewState state in new[] { ViewState.RequestProgress, ViewState.RequestTapVisitorProgress })
+            {
+                RequestProgressView2 progressView = Prefab(viewManager, state).GetComponent<RequestProgressView2>();
+                progressView.InfoContainerArray = RequestInfoRows(progressView.gameObject);
+            }
+
+            // the request list row's ticks: one per artifact a PlaceArtifact request names (up to 3)
+            RequestPanelElementView requestRow = Prefab(viewManager, ViewState.RequestPanel).GetComponent<RequestPanelView>().ActiveRequestElementViewPrefab;
+            requestRow.ImageTickFrameArray = Enumerable.Range(0, 3).Select(i => Child<Image>(requestRow.TickContainer, "ImageTickFrame" + i)).ToArray();
+            requestRow.ImageTickArray = Enumerable.Range(0, 3).Select(i => Child<Image>(requestRow.TickContainer, "ImageTick" + i)).ToArray();
+        }
+
+        private static RequestInfoContainer[] RequestInfoRows(GameObject prefab)
+        {
+            return new[] { "TotalArtifact", "Tap", "Artifact", "Coin", "Gem", "RequestTime", "RequestTimeWide", "ExploreArtifact" }.Select(name =>
+            {
+                RequestInfoContainer row = Child<RequestInfoContainer>(prefab, "Info" + name);
+                row.Name = name;
+                return row;
+            }).ToArray();
+        }
+
+        /// <summary>The UIConfig prefab's icons: one per trend and one per caretaker job.</summary>
+        private static void FillUIConfig(UIConfig uiConfig)
+        {
+            uiConfig.TrendIconConfigArray = Trends.Select(trend => new UIConfig.TrendIconConfig { Name = trend }).ToArray();
+            uiConfig.JobIconConfigArray = new[] { CaretakerType.Buyer, CaretakerType.Seller, CaretakerType.Seeker, CaretakerType.Guard }
+                .Select(job => new UIConfig.JobIconConfig { Name = job }).ToArray();
+        }
+
+        /// <summary>
+        /// A tutorial tooltip that a prefab holds: its step's flag and its index; the button it points at, when the prefab
+        /// names it rather than the view.
+        /// </summary>
+        private static void Tooltip(TutorialTooltip tooltip, TutorialFlag flag, int index, Button target = null)
+        {
+            tooltip.TutorialFlag = flag;
+            tooltip.Index = index;
+            tooltip.BtnTarget = target ?? tooltip.BtnTarget;
+        }
+
+        /// <summary>A button of a prefab, wired to the handler the prefab gives it.</summary>
+        private static Button Wired(Button button, UnityEngine.Events.UnityAction handler)
+        {
+            button.onClick.AddListener(handler);
+            return button;
         }
 
         private static GameObject Prefab(ViewManager viewManager, ViewState state)

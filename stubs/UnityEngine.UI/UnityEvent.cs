@@ -3,6 +3,9 @@
 // Instantiate copies an event as a prefab's persistent listeners would be: a listener that is a method of
 // an engine object is kept, re-bound to that object's clone when the object was cloned too; a static
 // method is kept; a lambda or other closure (a runtime listener) is not copied.
+// AddPersistentListener (not Unity API) stands for a persistent call with an Object argument, as a prefab sets one
+// up in the inspector: the host's scene sets its calls up with it; Instantiate re-binds the method's object and
+// the argument to their clones.
 using System;
 using System.Collections.Generic;
 
@@ -21,6 +24,11 @@ namespace UnityEngine.Events
             {
                 this.listeners.Add(call);
             }
+        }
+
+        public void AddPersistentListener<T>(Action<T> call, T argument) where T : Object
+        {
+            this.listeners.Add(new PersistentCall<T>(call, argument).Invoke);
         }
 
         public void RemoveListener(UnityAction call)
@@ -47,7 +55,12 @@ namespace UnityEngine.Events
             foreach (UnityAction listener in this.listeners)
             {
                 object target = listener.Target;
-                if (target == null)
+                IPersistentCall persistentCall = target as IPersistentCall;
+                if (persistentCall != null)
+                {
+                    copy.listeners.Add(persistentCall.CloneFor(remap));
+                }
+                else if (target == null)
                 {
                     copy.listeners.Add(listener);
                 }
@@ -60,6 +73,34 @@ namespace UnityEngine.Events
                 }
             }
             return copy;
+        }
+
+        private interface IPersistentCall
+        {
+            UnityAction CloneFor(Func<object, object> remap);
+        }
+
+        private sealed class PersistentCall<T> : IPersistentCall where T : Object
+        {
+            private readonly Action<T> call;
+            private readonly T argument;
+
+            public PersistentCall(Action<T> call, T argument)
+            {
+                this.call = call;
+                this.argument = argument;
+            }
+
+            public void Invoke()
+            {
+                this.call(this.argument);
+            }
+
+            public UnityAction CloneFor(Func<object, object> remap)
+            {
+                Action<T> mapped = (Action<T>)Delegate.CreateDelegate(typeof(Action<T>), remap(this.call.Target), this.call.Method);
+                return new PersistentCall<T>(mapped, (T)remap(this.argument)).Invoke;
+            }
         }
     }
 }

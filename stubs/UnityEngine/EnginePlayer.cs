@@ -21,6 +21,10 @@ namespace UnityEngine
         // (see Placeholders.cs). Fields deeper than this stay null.
         public static int PlaceholderDepth = 3;
 
+        // The one asset that every serialized field of its type points at, at any depth, as every field of a
+        // scene's prefabs that names one prefab asset does (see Placeholders.cs). The host's scene sets them.
+        public static readonly System.Collections.Generic.Dictionary<Type, Object> SharedAssets = new System.Collections.Generic.Dictionary<Type, Object>();
+
         // Set by Application.Quit(): the host should send OnApplicationQuit and stop.
         public static bool QuitRequested { get; internal set; }
 
@@ -91,7 +95,7 @@ namespace UnityEngine
 
         // Tests: destroy every object at once (no messages are sent) and clear the stand-ins' static state:
         // scene, coroutines, time, input, screen, PlayerPrefs cache, Resources cache, DOTween tweens,
-        // random seed, quit request. Application's paths are left as they are.
+        // random seed, shared assets, quit request. Application's paths are left as they are.
         public static void Reset()
         {
             Lifecycle.Reset();
@@ -104,6 +108,7 @@ namespace UnityEngine
             Resources.Reset();
             Random.Reset();
             Application.Reset();
+            SharedAssets.Clear();
             QuitRequested = false;
             LastOpenedUrl = null;
             inFrame = false;

@@ -7,6 +7,7 @@
 // - a field whose name contains "Prefab": the same, but as an asset (not parented, not in the scene), since
 //   a prefab reference points at an asset that is never awake nor updated itself;
 // - Sprite and other asset types: a blank instance named after the field;
+// - a type in EnginePlayer.SharedAssets: that one asset, whatever the field's name and depth;
 // - string: ""; arrays and List<T>: empty ones; a [Serializable] class: a new instance whose own fields get
 //   the same treatment; a [Serializable] struct: its fields get the same treatment.
 // Termination rule: a placeholder object sits one level deeper than the object whose field it fills; none
@@ -103,6 +104,11 @@ namespace UnityEngine
 
         private static Object MakePlaceholder(Type type, string fieldName, GameObject owner, int depth)
         {
+            Object shared;
+            if (EnginePlayer.SharedAssets.TryGetValue(type, out shared))
+            {
+                return shared;
+            }
             if (depth > EnginePlayer.PlaceholderDepth || type.IsAbstract || type.ContainsGenericParameters)
             {
                 return null;

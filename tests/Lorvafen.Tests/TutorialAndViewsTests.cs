@@ -6,9 +6,7 @@ using LORVAFEN.Service;
 using LORVAFEN.UI;
 using LORVAFEN.Views;
 using UnityEngine;
-using UnityEngine.UI;
 using static LORVAFEN.Views.Popup;
-using static ViewManager;
 
 namespace Lorvafen.Tests
 {
@@ -28,28 +26,6 @@ namespace Lorvafen.Tests
         {
             T view = StartedGame.View<T>();
             return view != null && view.GetType() == typeof(T) ? view : null;
-        }
-
-        /// <summary>The view on its state's prefab (a placeholder prefab adds what GetComponent asks for: ask the right one).</summary>
-        private static T Prefab<T>(StartedGame game, ViewState state) where T : DefaultView
-        {
-            return ((ViewManager)game.Logic.ViewManager).ViewPrefabArr.First(p => p.State == state).Prefab.GetComponent<T>();
-        }
-
-        /// <summary>The flag and index that the prefab gives its tooltip.</summary>
-        private static void SetTooltip(TutorialTooltip tooltip, TutorialFlag flag, int index)
-        {
-            tooltip.TutorialFlag = flag;
-            tooltip.Index = index;
-        }
-
-        /// <summary>A tooltip that a prefab holds, no view naming it, on a button wired to its handler.</summary>
-        private static void Tooltip(TutorialFlag flag, int index, Button target, UnityEngine.Events.UnityAction handler)
-        {
-            target.onClick.AddListener(handler);
-            TutorialTooltip tooltip = new GameObject("TutorialTooltip").AddComponent<TutorialTooltip>();
-            SetTooltip(tooltip, flag, index);
-            tooltip.BtnTarget = target;
         }
 
         /// <summary>Runs frames, tapping through the dialogues and cutscene lines on screen, until done.</summary>
@@ -79,12 +55,6 @@ namespace Lorvafen.Tests
             {
                 UserService user = game.UserService;
                 HUDView hud = StartedGame.View<HUDView>();
-                SetTooltip(Prefab<AuctionEntryView>(game, ViewState.AuctionEntry).TutorialTooltipGoToAuction, TutorialFlag.GoToAuction, 0);
-                SetTooltip(Prefab<MuseumManageView>(game, ViewState.MuseumManageView).TutorialTooltipGoToPlaceArtifact, TutorialFlag.GoToPlaceArtifact, 0);
-                SetTooltip(Prefab<ArtifactSwapView>(game, ViewState.ArtifactSwap).TutorialTooltipGoToPlaceArtifact, TutorialFlag.GoToPlaceArtifact, 1);
-                SetTooltip(Prefab<MuseumManageView>(game, ViewState.MuseumManageView).TutorialTooltipAppointCaretaker, TutorialFlag.AppointCaretaker, 0);
-                SetTooltip(Prefab<CaretakerSwapView>(game, ViewState.CaretakerSwap).TutorialTooltipAppointCaretaker, TutorialFlag.AppointCaretaker, 1);
-                SetTooltip(hud.TutorialTooltipBuyRequest, TutorialFlag.FirstRequest, 0);
 
                 // intro, character, the pan over the museum, the coin gift
                 TapDialoguesUntil(game, () => Showing<SelectCharacterView>() is SelectCharacterView v && !v.UIAnimation.IsPlaying);
@@ -98,15 +68,10 @@ namespace Lorvafen.Tests
 
                 // the auction: enter, find the real piece among the previews, start, bid when told, leave the results
                 hud.OnTabClicked(HomeBar.TabType.Auction);
-                AuctionEntryElementView entry = Showing<AuctionEntryView>().ElementList[0];
-                entry.BtnEnter.Button.onClick.AddListener(entry.OnEnterClicked);
                 TapTooltip(game);
                 IUserMapAuction auction = null;
                 TapDialoguesUntil(game, () => (auction = game.Logic.AuctionController.GetCurrentAuction())?.State == AuctionState.PreviewArtifact);
                 TutorialAuctionPreviewArtTooltipPopup preview = Showing<TutorialAuctionPreviewArtTooltipPopup>();
-                AuctionHUDView auctionHud = Showing<AuctionHUDView>();
-                Tooltip(TutorialFlag.Auction, 0, auctionHud.BtnStartAuction.Button, auctionHud.OnStartAuctionClicked);
-                Tooltip(TutorialFlag.Auction, 1, auctionHud.BtnBid, auctionHud.OnBidClicked);
                 while (auction.CurrentItem.IsFake)
                 {
                     preview.OnSwipeCallback(-1);
@@ -120,12 +85,8 @@ namespace Lorvafen.Tests
 
                 // display the won piece: the exhibit's artifact slot, then Display
                 hud.OnTabClicked(HomeBar.TabType.Artifact);
-                MuseumManageElementView slot = Showing<MuseumManageView>().ElementList[0];
-                slot.BtnArtifact.onClick.AddListener(slot.OnArtifactClicked);
                 TapTooltip(game);
                 game.RunUntil(() => Showing<ArtifactSwapView>() != null);
-                ArtifactElementView won = Showing<ArtifactSwapView>().ArtifactSlotList[0];
-                won.BtnAddSwapDisplay.Button.onClick.AddListener(won.OnButtonClick);
                 TapTooltip(game);
                 game.RunUntil(() => user.HasTutorialFlag(TutorialFlag.GoToPlaceArtifact));
                 Showing<MuseumManageView>().OnClose();
@@ -138,17 +99,12 @@ namespace Lorvafen.Tests
                 Showing<ChallengeInviteView>().OnClose();
 
                 // the challenge: the HUD's challenge icon, then its screen's close button
-                Tooltip(TutorialFlag.Challenge, 0, new GameObject("BtnChallenge").AddComponent<Button>(), hud.OnChallengeClicked);
-                Tooltip(TutorialFlag.Challenge, 1, new GameObject("BtnClose").AddComponent<Button>(), () => Showing<ChallengeView>().OnClose());
                 TapTooltip(game);
                 TapTooltip(game);
 
                 // hire: the gacha tab, the free hire gives the tutorial caretaker
                 TapDialoguesUntil(game, () => user.HasTutorialFlag(TutorialFlag.Challenge) && Showing<TutorialTooltipPopup>() != null && Showing<DialoguePopup>() == null);
                 hud.OnTabClicked(HomeBar.TabType.Gacha);
-                GachaView gacha = Showing<GachaView>();
-                GachaElementView free = gacha.GachaElementArray.First(e => e.UserGacha.GachaType == "Free");
-                Tooltip(TutorialFlag.HireCaretaker, 0, free.Button, () => gacha.OnGachaElementClicked(free));
                 TapTooltip(game);
                 game.RunUntil(() => Showing<GachaResultPopup>() is GachaResultPopup r && !r.UIAnimation.IsPlaying, 3000);
                 Showing<GachaResultPopup>().OnCloseClicked();
@@ -156,20 +112,14 @@ namespace Lorvafen.Tests
 
                 // appoint him: the exhibit's caretaker slot, then Appoint
                 hud.OnTabClicked(HomeBar.TabType.Artifact);
-                slot = Showing<MuseumManageView>().ElementList[0];
-                slot.BtnCaretaker.onClick.AddListener(slot.OnCaretakerClicked);
                 TapTooltip(game);
                 game.RunUntil(() => Showing<CaretakerSwapView>() != null);
-                CaretakerElementView hired = Showing<CaretakerSwapView>().CaretakerElementList[0];
-                hired.BtnAppoint.onClick.AddListener(hired.OnButtonClick);
                 TapTooltip(game);
                 game.RunUntil(() => user.HasTutorialFlag(TutorialFlag.AppointCaretaker));
                 Showing<MuseumManageView>().OnClose();
 
                 // the first request's icon
                 game.RunUntil(() => StartedGame.View<HUDRequestIcon>() != null);
-                HUDRequestIcon icon = StartedGame.View<HUDRequestIcon>();
-                icon.BtnArea.onClick.AddListener(icon.OnClick);
                 TapTooltip(game);
                 game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && Showing<RequestView>() != null);
 

@@ -292,10 +292,8 @@ namespace Lorvafen.Tests
         {
             using (TempDataFolder folder = new TempDataFolder())
             {
-                using (StartedGame game = new StartedGame(folder))
+                using (StartedGame game = StartedGame.PastTutorial(folder))
                 {
-                    StartedGame.View<DialoguePopup>().OnTutorialSkipClicked();
-                    game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && StartedGame.View<DialoguePopup>() == null);
                     game.UserService.GainCurrency(Currency.Gem, 100);
                     game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
                     Hire(game, 0).Back();

@@ -13,12 +13,6 @@ namespace Lorvafen.Tests
 {
     public class ShopAndSettingsJobTests
     {
-        private static void SkipTutorial(StartedGame game)
-        {
-            StartedGame.View<DialoguePopup>().OnTutorialSkipClicked();
-            game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && StartedGame.View<DialoguePopup>() == null);
-        }
-
         private static void CloseGainItemPopups(StartedGame game)
         {
             for (GainItemPopup popup; (popup = StartedGame.View<GainItemPopup>()) != null;)
@@ -151,7 +145,7 @@ namespace Lorvafen.Tests
         [Fact]
         public void InviteRewardsUnlockByAcceptedInvitesAndAreClaimedOnce()
         {
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 game.Logic.FacebookManager.CheatAddInviteExtraCount();
                 StartedGame.View<HUDView>().OnBtnFBInviteClick();
@@ -275,7 +269,7 @@ namespace Lorvafen.Tests
         [Fact]
         public void CheatButtonsGiveCurrenciesItemsAndResetTheData()
         {
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 Row(game, SettingElementView.SettingIndex.Music);
                 SettingView settings = StartedGame.View<SettingView>();
@@ -343,9 +337,8 @@ namespace Lorvafen.Tests
         {
             using (TempDataFolder folder = new TempDataFolder())
             {
-                using (StartedGame game = new StartedGame(folder))
+                using (StartedGame game = StartedGame.PastTutorial(folder))
                 {
-                    SkipTutorial(game);
                     Enumerable.Range(1, 5).ToList().ForEach(id => game.Logic.ArtifactController.GainArtifact(id));
                     Row(game, SettingElementView.SettingIndex.MoreGames).OnBtnClick();
                     game.Shown<MoreGamesPopup>().OnPlayNowClicked(1);
@@ -383,9 +376,8 @@ namespace Lorvafen.Tests
         {
             using (TempDataFolder folder = new TempDataFolder())
             {
-                using (StartedGame game = new StartedGame(folder))
+                using (StartedGame game = StartedGame.PastTutorial(folder))
                 {
-                    SkipTutorial(game);
                     for (int video = 0; video < 5; video++)
                     {
                         game.Logic.IncomeBonusVideoController.IncreaseBuffTime(3600f);

@@ -23,10 +23,10 @@ namespace Lorvafen.Tests
             RunUntil(() => View<HUDView>() != null);
         }
 
-        /// <summary>A new player who skipped the tutorial with the first dialogue's skip button.</summary>
-        public static StartedGame PastTutorial(bool enableCheat = false)
+        /// <summary>A new player who skipped the tutorial with the first dialogue's skip button (shown with the cheat switch on).</summary>
+        public static StartedGame PastTutorial(TempDataFolder folder = null)
         {
-            StartedGame game = new StartedGame(null, enableCheat);
+            StartedGame game = new StartedGame(folder, true);
             View<DialoguePopup>().OnTutorialSkipClicked();
             game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && View<DialoguePopup>() == null);
             return game;

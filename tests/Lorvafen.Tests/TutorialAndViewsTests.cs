@@ -231,7 +231,7 @@ namespace Lorvafen.Tests
         public void EveryScreenAndPopupOfTheJobsEntersWithoutError()
         {
             using (Thrown thrown = new Thrown())
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 ViewManager vm = (ViewManager)game.Logic.ViewManager;
                 UserService user = game.UserService;

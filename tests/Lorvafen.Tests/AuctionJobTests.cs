@@ -19,6 +19,7 @@ namespace Lorvafen.Tests
             {
                 AuctionPreviewArtController auction = Enter(game);
                 int shownArtifact = (int)auction.CurrentAuction.CurrentItem.AuctionItemValue;
+                Assert.Equal(new[] { 3, 4, 5 }, auction.CurrentAuction.AuctionItemList.Select(x => (int)x.AuctionItemValue).OrderBy(id => id)); // each pool item once
                 IUserAuction userAuction = game.Logic.AuctionHouseController.GetUserAuctionList()[0];
                 Assert.InRange(userAuction.RemainTime, 590f, 600f);
                 Leave(game);

@@ -234,7 +234,7 @@ public class AuctionHouseNoFakeController : Disposable, IAuctionHouseController,
             var poolItemList = AuctionHouseService.GetAuctionPoolItemList(auctionId)
                 .Where(x => x.UnlockMuseumLevel <= MuseumUpgradeController.MuseumLevel && !x.IsOwned && !pickedArtifactIdList.Contains(x.ArtifactId)).ToList();
 
-            for (int i = 0; i < auction.ItemCount; i++)
+            for (int i = 0; i < auction.ItemCount && poolItemList.Count > 0; i++)
             {
                 UserAuctionPoolItem pickItem = null;
                 if (auctionRiggingList != null)
@@ -271,6 +271,7 @@ public class AuctionHouseNoFakeController : Disposable, IAuctionHouseController,
 
                 var userAuctionItem = GenerateUserAuctionItem(pickItem.ArtifactId, auctionPrice);
                 pickedArtifactIdList.Add((int)userAuctionItem.AuctionItemValue);
+                poolItemList.Remove(pickItem);
                 result.Add(userAuctionItem);
             }   
         }

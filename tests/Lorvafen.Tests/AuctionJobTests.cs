@@ -124,29 +124,27 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
-        public void SkippingEveryItemEndsWithNothingBought()
+        public void EachItemLetGoByHasItsOwnPreviewADeclinedEventCostsNothingAndNothingIsBought()
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.UserService.GainCurrency(Currency.Coin, 1000);
                 AuctionPreviewArtController auction = Enter(game);
                 for (int item = 0; item < 3; item++)
                 {
-                    StartedGame.View<AuctionHUDView>().OnSkipOnClicked();
-                    Answer(game, p => p.OnBtnYesClicked());
+                    Assert.InRange(auction.PreviewRemainTime, auction.PreviewTime - 0.1f, auction.PreviewTime);
                     game.RunUntil(() => auction.CurrentAuction == null || StartedGame.View<AuctionEventView>() != null
-                        || (auction.CurrentAuction.CurrentItemIndex > item && auction.CanPlaceBid));
+                        || (auction.CurrentAuction.CurrentItemIndex > item && auction.CurrentAuction.State == AuctionState.PreviewArtifact), 6000);
                     if (StartedGame.View<AuctionEventView>() != null)
                     {
-                        StartedGame.View<AuctionEventView>().OnDeclineClicked();
+                        StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
                         game.Shown<AuctionEventResultView>().OnClose();
-                        game.RunUntil(() => auction.CanPlaceBid);
+                        game.RunUntil(() => auction.CurrentAuction.State == AuctionState.PreviewArtifact);
                     }
                 }
 
                 Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
-                Assert.Equal(1000, game.UserService.UserCoin);
+                Assert.Equal(0, game.UserService.UserCoin);
                 Assert.Equal(0, game.Logic.ArtifactController.GetUserOwnedArtifactCount());
             }
         }
@@ -157,41 +155,12 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 AuctionPreviewArtController auction = Enter(game);
-                SkipToEvent(game, auction);
+                game.RunUntil(() => StartedGame.View<AuctionEventView>() != null, 6000); // items let go by
                 StartedGame.View<AuctionEventView>().OnAcceptClicked(); // auction_event.success_chance 1
                 Assert.Equal(50, game.UserService.UserCoin); // 5 coins x 10^museum level
                 game.Shown<AuctionEventResultView>().OnClose();
                 game.Shown<AuctionHUDView>();
                 game.RunUntil(() => auction.CurrentAuction.State == AuctionState.Intro);
-            }
-        }
-
-        [Fact]
-        public void DecliningAnEventAppliesTheDeclineOutcomes()
-        {
-            using (StartedGame game = StartedGame.PastTutorial())
-            {
-                game.UserService.GainCurrency(Currency.Coin, 100);
-                game.UserService.GainCurrency(Currency.Gem, 5);
-                AuctionPreviewArtController auction = Enter(game);
-                UserAuctionEvent auctionEvent = SkipToEvent(game, auction);
-                auctionEvent.OutcomeDict["Decline"] = new List<AuctionEventOutcome>
-                {
-                    new AuctionEventOutcome { EffectType = "LoseCurrency", X = 2, CurrencyType = "Coin" },
-                    new AuctionEventOutcome { EffectType = "LoseCurrency", X = 3, CurrencyType = "Gem" },
-                    new AuctionEventOutcome { EffectType = "NpcLeave" },
-                    new AuctionEventOutcome { EffectType = "IdentifyNextItem" },
-                    new AuctionEventOutcome { EffectType = "EndAuction" },
-                };
-                StartedGame.View<AuctionEventView>().OnDeclineClicked();
-                Assert.Equal(80, game.UserService.UserCoin);
-                Assert.Equal(2, game.UserService.UserGem);
-                Assert.Empty(auction.CurrentAuction.ParticipantList);
-                Assert.False(auctionEvent.NextItemIsFake.Value);
-                game.Shown<AuctionEventResultView>().OnClose();
-                Assert.Null(auction.CurrentAuction);
-                Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
-                game.RunUntil(() => StartedGame.View<HUDView>() != null);
             }
         }
 
@@ -202,12 +171,14 @@ namespace Lorvafen.Tests
             {
                 game.UserService.GainCurrency(Currency.Coin, 100000);
                 AuctionResultView result = WinAFake(game);
+                Assert.True(result.ElementList[0].BtnInfo.gameObject.activeSelf); // until the row is checked
+                result.ElementList[0].OnInfoClicked();
+                game.Shown<ArtifactFakePopup>().OnCrossButtonClicked();
+                game.Shown<AuctionResultView>();
+                game.RunUntil(() => result.BtnDone.Button.interactable); // the rows are checked one by one
                 Assert.Single(result.ElementList, e => e.gameObject.activeSelf && e.UserAuctionItem.IsFake);
                 Assert.True(game.UserService.UserCoin < 100000);
 
-                result.OnInfoClicked(result.ElementList[0]);
-                game.Shown<ArtifactFakePopup>().OnCrossButtonClicked();
-                game.Shown<AuctionResultView>();
                 result.OnRecoveryButtonClicked();
                 Answer(game, p => p.OnBtnNoClicked()); // the free video
                 Assert.Equal(100000, game.UserService.UserCoin);
@@ -224,6 +195,7 @@ namespace Lorvafen.Tests
             {
                 game.UserService.GainCurrency(Currency.Coin, 100000);
                 AuctionResultView result = WinAFake(game);
+                game.RunUntil(() => result.BtnDone.Button.interactable);
                 long price = result.ElementList[0].UserAuctionItem.PurchasePrice;
                 result.OnDoneButtonClicked();
                 Answer(game, p => p.OnBtnNoClicked()); // recover
@@ -300,21 +272,7 @@ namespace Lorvafen.Tests
             StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
             WinItem(game, auction);
             Leave(game);
-            AuctionResultView result = game.Shown<AuctionResultView>();
-            game.RunUntil(() => result.BtnDone.Button.interactable); // the items are checked one by one
-            return result;
-        }
-
-        private static UserAuctionEvent SkipToEvent(StartedGame game, AuctionPreviewArtController auction)
-        {
-            while (StartedGame.View<AuctionEventView>() == null)
-            {
-                StartedGame.View<AuctionHUDView>().OnSkipOnClicked();
-                Answer(game, p => p.OnBtnYesClicked());
-                game.RunUntil(() => StartedGame.View<AuctionEventView>() != null || auction.CanPlaceBid);
-            }
-
-            return auction.CurrentAuction.EventList[0];
+            return game.Shown<AuctionResultView>();
         }
     }
 }

@@ -508,6 +508,7 @@ namespace LORVAFEN.Controllers
                         this.ChangeState(AuctionState.Tutorial);
                         break;
                     case AuctionState.CurtainClose:
+                        this.InitPreviewArtifact();
                         this.ChangeState(AuctionState.Init);
                         break;
                     case AuctionState.PreviewArtifact:

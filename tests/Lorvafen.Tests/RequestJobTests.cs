@@ -198,6 +198,9 @@ namespace Lorvafen.Tests
                 game.RunUntil(() => game.UserService.UserTicket == 1);
                 Assert.Equal("1", StartedGame.View<HUDView>().TicketContainer.Text.text);
                 Assert.InRange(game.Logic.TicketController.TicketRemainTime, 590f, 600f);
+                game.UserService.SpawnTicketRemainTime = 90f;
+                StartedGame.View<HUDView>().OnTicketContainerClicked(); // its bubble tells the time to the next
+                Assert.Equal("01:30", StartedGame.View<HUDView>().TicketContainer.TextRemainTime.text);
 
                 game.UserService.SpawnTicketRemainTime = 1f; // instead of ticket_spawn_time
                 game.RunUntil(() => game.UserService.UserTicket == 2, 120);

@@ -592,6 +592,7 @@ namespace LORVAFEN.Views
 
         public void OnTicketContainerClicked()
         {
+            TicketContainer.SetTimerText(((int)TicketController.TicketRemainTime).TimerText());
             TicketContainer.OnClicked();
         }
 

@@ -133,9 +133,14 @@ namespace Lorvafen.Tests
                     hud.OnBtnFBClick();
                     FacebookLoginView view = game.Shown<FacebookLoginView>();
                     game.RunUntil(() => !view.IsBusy());
+                    string offer = view.TextDescription.text;
                     view.OnConnectClicked();
                     Assert.Equal(20, game.UserService.UserGem);
                     Assert.Equal(login == 0, StartedGame.View<FacebookRewardView>() != null);
+                    if (login == 0)
+                    {
+                        Assert.Equal(new[] { "Connect to Facebook and get 20 gems.", "You got 20 gems." }, new[] { offer, StartedGame.View<FacebookRewardView>().TextDescription.text });
+                    }
                 }
 
                 Assert.False(hud.BtnFB.activeSelf);

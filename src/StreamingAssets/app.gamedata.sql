@@ -33,11 +33,12 @@ INSERT INTO "museum_upgrade_level" ("museum_upgrade_level_id", "museum_upgrade_i
 (62, 6, 2, 100, 2.0, 1000, 0, 0);
 CREATE TABLE "museum_block" ("museum_block_id" INTEGER PRIMARY KEY, "layout" INTEGER, "sequence" INTEGER, "unlock_order" INTEGER, "type" TEXT, "exhibit_index" INTEGER, "param" TEXT);
 INSERT INTO "museum_block" ("museum_block_id", "layout", "sequence", "unlock_order", "type", "exhibit_index", "param") VALUES
-(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior","entrance_booth","gift_shop"]}'),
-(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
-(3, 1, 3, 2, 'exhibit', 2, '{"slots":["interior","lights"],"lights_2":"lights"}'),
-(4, 1, 4, 0, 'fountain', 0, '{"slots":["interior","fountain"]}'),
-(5, 1, 5, 0, 'construction', 0, '{"slots":["interior"]}'),
+(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior"]}'),
+(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights","entrance_booth"]}'),
+(9, 1, 3, 1, 'exhibit', 5, '{"slots":["interior","lights","gift_shop"]}'),
+(3, 1, 4, 2, 'exhibit', 6, '{"slots":["interior","lights"],"lights_2":"lights"}'),
+(4, 1, 5, 0, 'fountain', 0, '{"slots":["interior","fountain"]}'),
+(5, 1, 6, 0, 'construction', 0, '{"slots":["interior"]}'),
 (6, 2, 1, 0, 'buffer', 0, '{"slots":["interior"]}'),
 (7, 2, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
 (8, 2, 3, 0, 'buffer', 0, '{"slots":["interior"]}');

@@ -146,7 +146,7 @@ namespace Lorvafen.Tests
                 element(2).OnUpgradeClicked();
                 Assert.Equal(0, game.UserService.UserCoin);
                 Assert.Equal(2, StartedGame.Saved<int>("select user_level from user_museum_upgrade where user_museum_upgrade_id = 1"));
-                Assert.Equal(2, game.Logic.MapController.GetUserMuseumBlock(2).ExhibitIndex);
+                Assert.Equal(6, game.Logic.MapController.GetUserMuseumBlock(3).ExhibitIndex);
                 Assert.Equal(20, Bubble(game, x => x.DecorationType == "entrance_booth").RewardValueMax);
                 Assert.False(element(2).BtnUpgrade.gameObject.activeSelf);
 
@@ -172,17 +172,17 @@ namespace Lorvafen.Tests
                 swipe(-1);
                 swipe(-1);
                 swipe(-1);
-                Assert.Equal(2, game.Logic.SwipeController.CurrentIndex);
+                Assert.Equal(3, game.Logic.SwipeController.CurrentIndex);
                 hud.UITapView.OnDecorationClicked();
                 game.Shown<MuseumUpgradeView>().OnClose();
                 game.RunUntil(() => StartedGame.View<MuseumUpgradeView>() == null);
 
-                swipe(1);
-                hud.UITapView.OnDecorationClicked();
-                Assert.Contains(StartedGame.View<MapTapView>().MapObjectToEffectList, x => x.DecorationType == "fountain" && x.Type == TapContainer.TapType.Cooldown);
-
-                swipe(1);
-                swipe(1);
+                foreach (string decoration in new[] { "fountain", "gift_shop", "entrance_booth" })
+                {
+                    swipe(1);
+                    hud.UITapView.OnDecorationClicked();
+                    Assert.Contains(StartedGame.View<MapTapView>().MapObjectToEffectList, x => x.DecorationType == decoration && x.Type == TapContainer.TapType.Cooldown);
+                }
                 Assert.Equal(0, game.Logic.SwipeController.CurrentIndex);
                 hud.OnTabClicked(HomeBar.TabType.Artifact);
                 Assert.NotNull(game.Shown<MuseumManageView>());
@@ -272,19 +272,19 @@ namespace Lorvafen.Tests
             using (StartedGame game = Museum(false, 2))
             {
                 IMapController map = game.Logic.MapController;
-                Assert.Equal(new[] { true, true, false, true, true }, map.TriggerLoadMuseum.Select(x => x.IsUnlocked));
-                Assert.Single(game.UserService.MapActionLookupDict[5]);
+                Assert.Equal(new[] { true, true, true, false, true, true }, map.TriggerLoadMuseum.Select(x => x.IsUnlocked));
+                Assert.Equal(2, game.UserService.MapActionLookupDict[5].Count); // exhibits 1 and 5
 
                 game.Logic.MuseumUpgradeController.Upgrade(1);
                 Assert.All(map.TriggerUpdateMuseumLayout, x => Assert.True(x.IsUnlocked));
-                Assert.Equal(4, ((SwipeController)game.Logic.SwipeController).SwipableBlockCount);
-                Assert.Equal(2, game.UserService.MapActionLookupDict[5].Count);
-                Assert.True(StartedGame.Saved<bool>("select is_unlocked from user_map_artifact where exhibit_index = 2"));
+                Assert.Equal(5, ((SwipeController)game.Logic.SwipeController).SwipableBlockCount);
+                Assert.Equal(3, game.UserService.MapActionLookupDict[5].Count);
+                Assert.True(StartedGame.Saved<bool>("select is_unlocked from user_map_artifact where exhibit_index = 6"));
 
-                game.Logic.ArtifactController.SetArtifact(2, 2);
-                Assert.Equal(2, map.TriggerLoadMapArtifact.ExhibitIndex);
-                Assert.True(map.GetUserMuseumBlock(2).HasArtifact);
-                Assert.NotNull(StartedGame.View<MapView>().MapTapArtifactDict[2]);
+                game.Logic.ArtifactController.SetArtifact(6, 2);
+                Assert.Equal(6, map.TriggerLoadMapArtifact.ExhibitIndex);
+                Assert.True(map.GetUserMuseumBlock(3).HasArtifact);
+                Assert.NotNull(StartedGame.View<MapView>().MapTapArtifactDict[6]);
 
                 game.Logic.DecorationController.UnlockDecoration(7);
                 game.Logic.DecorationController.SetDecoration("lights", 7);

@@ -223,6 +223,14 @@ namespace Lorvafen.Tests
                     entryView.OnEnterAuctionClicked(entryView.ElementList[0].UserAuction);
                     game.RunUntil(() => game.Logic.AuctionController.GetCurrentAuction()?.State == AuctionState.Tutorial);
                     Assert.Equal(1000, game.UserService.UserCoin);
+                    game.UserService.SetTutorialFlag(TutorialFlag.Auction | TutorialFlag.GoToPlaceArtifact | TutorialFlag.ScrollToArtifact
+                        | TutorialFlag.StolenMonaLisaDialogue | TutorialFlag.StolenMonaLisa); // and quits again before the fire
+                }
+
+                using (StartedGame game = new StartedGame(folder))
+                {
+                    // the fire burns the tutorial museum's exhibit 5
+                    game.RunUntil(() => game.Logic.MapController.TriggerLoadMuseum.Any(x => x.ExhibitIndex == 5 && x.TriggerFireEffect));
                 }
             }
         }

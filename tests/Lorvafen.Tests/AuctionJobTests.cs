@@ -79,7 +79,7 @@ namespace Lorvafen.Tests
                 Leave(game);
 
                 game.Shown<AuctionResultView>();
-                Assert.Equal(100000 - price, game.UserService.UserCoin);
+                Assert.Equal(1500 + 100000 - price, game.UserService.UserCoin);
                 using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
                 {
                     Assert.Equal(1, connection.ExecuteScalar<int>("select count(*) from user_artifact where artifact_id = ? and is_owned = 1 and obtain_method = 'Auction' and purchase_price = ?", artifactId, price));
@@ -92,6 +92,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
+                game.Cheat(1, -1500); // the skip's coins spent
                 AuctionPreviewArtController auction = Enter(game);
                 StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
                 game.RunUntil(() => auction.CanPlaceBid);
@@ -144,8 +145,8 @@ namespace Lorvafen.Tests
 
                 Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
-                Assert.Equal(0, game.UserService.UserCoin);
-                Assert.Equal(0, game.Logic.ArtifactController.GetUserOwnedArtifactCount());
+                Assert.Equal(1500, game.UserService.UserCoin);
+                Assert.Equal(2, game.Logic.ArtifactController.GetUserOwnedArtifactCount()); // the skip's
             }
         }
 
@@ -157,7 +158,7 @@ namespace Lorvafen.Tests
                 AuctionPreviewArtController auction = Enter(game);
                 game.RunUntil(() => StartedGame.View<AuctionEventView>() != null, 6000); // items let go by
                 StartedGame.View<AuctionEventView>().OnAcceptClicked(); // auction_event.success_chance 1
-                Assert.Equal(50, game.UserService.UserCoin); // 5 coins x 10^museum level
+                Assert.Equal(1500 + 50, game.UserService.UserCoin); // 5 coins x 10^museum level
                 game.Shown<AuctionEventResultView>().OnClose();
                 game.Shown<AuctionHUDView>();
                 game.RunUntil(() => auction.CurrentAuction.State == AuctionState.Intro);
@@ -177,12 +178,12 @@ namespace Lorvafen.Tests
                 game.Shown<AuctionResultView>();
                 game.RunUntil(() => result.BtnDone.Button.interactable); // the rows are checked one by one
                 Assert.Single(result.ElementList, e => e.gameObject.activeSelf && e.UserAuctionItem.IsFake);
-                Assert.True(game.UserService.UserCoin < 100000);
+                Assert.True(game.UserService.UserCoin < 101500);
 
                 result.OnRecoveryButtonClicked();
                 Answer(game, p => p.OnBtnNoClicked()); // the free video
-                Assert.Equal(100000, game.UserService.UserCoin);
-                Assert.Equal(0, game.Logic.ArtifactController.GetUserOwnedArtifactCount());
+                Assert.Equal(101500, game.UserService.UserCoin);
+                Assert.Equal(2, game.Logic.ArtifactController.GetUserOwnedArtifactCount()); // the skip's
                 result.OnDoneButtonClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
             }
@@ -204,7 +205,7 @@ namespace Lorvafen.Tests
                 game.Shown<NotEnoughCurrencyPopup>().OnBtnClosePopup();
                 Answer(game, p => p.OnBtnYesClicked());
                 Assert.Equal(3 - (price + 999) / 1000, game.UserService.UserGem); // gem_to_coin: a gem per 1000 coins
-                Assert.Equal(100000, game.UserService.UserCoin);
+                Assert.Equal(101500, game.UserService.UserCoin);
                 result.OnDoneButtonClicked();
                 game.RunUntil(() => StartedGame.View<HUDView>() != null);
             }

@@ -62,7 +62,6 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.Logic.CaretakerController.UnlockCaretaker(1);
                 CaretakerCollectionView collection = Collection(game);
                 Assert.Equal(6, collection.CellList.Count);
                 Assert.Equal(new[] { 1 }, collection.CellList.Where(x => x.IsUnlocked).Select(x => x.Data.CaretakerId));
@@ -77,8 +76,6 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.Logic.CaretakerController.UnlockCaretaker(1);
-                game.UserService.GainCurrency(Currency.Coin, 1500);
                 Collection(game).OnPositionClicked();
                 AvatarCell slot = game.Shown<CaretakerView>().CellList.Single(x => !x.IsUnlocked);
                 slot.OnButtonClick();
@@ -101,7 +98,6 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.Logic.CaretakerController.UnlockCaretaker(1);
                 SetPresents(game, 1, 2);
                 SetPresents(game, 2, 1);
                 CaretakerInfoView info = Info(game, 1);
@@ -159,11 +155,14 @@ namespace Lorvafen.Tests
             {
                 game.UserService.GainCurrency(Currency.Gem, 100);
                 game.Shown<HUDView>().OnTabClicked(HomeBar.TabType.Gacha);
-                GachaResultPopup free = Assert.IsType<GachaResultPopup>(Hire(game, 0));
-                IUserCaretaker hired = game.UserService.GetUserCaretakerList().Single(x => x.IsOwned);
-                Assert.Equal(game.UserService.GetTranslatedText("Character_" + hired.CaretakerId), free.TextTitle.text);
+                Func<int[]> owned = () => game.UserService.GetUserCaretakerList().Where(x => x.IsOwned).Select(x => x.CaretakerId).ToArray();
+                int[] before = owned();
+                Popup free = Hire(game, 0);
+                int[] hired = owned().Except(before).ToArray(); // none if it drew the skip's caretaker 1 again
+                Assert.Equal(hired.Length == 0, free is GachaDuplicateResultPopup);
+                Assert.All(hired, id => Assert.Equal(game.UserService.GetTranslatedText("Character_" + id), ((GachaResultPopup)free).TextTitle.text));
                 Assert.InRange(StartedGame.Saved<float>("select free_gacha_remain_time from user_gacha where gacha_id = 1"), 3500f, 3600f);
-                free.OnCloseClicked();
+                free.Back();
 
                 Hire(game, 1).Back();
                 Assert.Equal(70, game.UserService.UserGem);
@@ -208,7 +207,6 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.Logic.CaretakerController.UnlockCaretaker(1);
                 MapTapView mapTap = StartedGame.View<MapTapView>();
                 Time.timeScale = 20f; // visitors come and go faster
                 TapContainer tap = null;
@@ -233,7 +231,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.Logic.CaretakerController.UnlockCaretaker(1);
+                game.Cheat(1, -1500); // the skip's coins spent
                 game.Logic.ArtifactController.SetCaretakerSlot(1, 1);
                 UserRequest request = game.UserService.GetUserRequest(8);
                 request.State = RequestState.Accepted;
@@ -330,15 +328,15 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                long coin = game.UserService.UserCoin;
                 game.Shown<HUDView>().OnChallengeClicked();
                 ChallengeView challenge = game.Shown<ChallengeView>();
-                game.Logic.ArtifactController.GainArtifact(1);
+                game.Logic.ArtifactController.GainArtifact(3); // page 2 opens at three artifacts and asks for 3 and 4
+                challenge.OnTabClicked(1);
                 challenge.OnClaimClicked();
                 Frames(game, 30);
                 Assert.Null(StartedGame.View<GainItemPopup>());
-                Assert.Equal(coin, game.UserService.UserCoin);
-                Assert.Equal(0, StartedGame.Saved<int>("select is_finished from user_challenge_page where challenge_page_id = 1"));
+                Assert.Equal(0, game.UserService.UserGem);
+                Assert.Equal(0, StartedGame.Saved<int>("select is_finished from user_challenge_page where challenge_page_id = 2"));
             }
         }
     }

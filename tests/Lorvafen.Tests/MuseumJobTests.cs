@@ -44,9 +44,10 @@ namespace Lorvafen.Tests
                 ((TapEffect)Bubble(game, x => x.DecorationType == "fountain").Effect).OnClicked();
                 game.RunUntil(() => game.UserService.UserGem == 1);
 
+                long coins = game.UserService.UserCoin;
                 ((TapEffect)Bubble(game, x => x.ExhibitId == 1 && x.RewardValue == 10).Effect).OnClicked();
-                Assert.Equal(0, game.UserService.UserCoin);
-                game.RunUntil(() => game.UserService.UserCoin == 10);
+                Assert.Equal(coins, game.UserService.UserCoin);
+                game.RunUntil(() => game.UserService.UserCoin == coins + 10);
                 Assert.Equal(10f, StartedGame.Saved<float>("select tap_cooldown_remain_time from user_map_artifact where exhibit_index = 1"), 0);
             }
         }
@@ -56,11 +57,11 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = Museum(false, 1, 5))
             {
-                for (int pick = 0; pick < 2; pick++)
+                foreach (int pick in new[] { 1, 5 })
                 {
                     StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
                     game.Shown<MuseumManageView>().ElementList[0].OnArtifactClicked();
-                    game.Shown<ArtifactSwapView>().ArtifactSlotList[pick].OnButtonClick();
+                    game.Shown<ArtifactSwapView>().ArtifactSlotList.First(x => x.UserArtifact.Id == pick).OnButtonClick();
                     game.RunUntil(() => StartedGame.View<ArtifactSwapView>() == null);
                     game.Shown<MuseumManageView>().OnClose();
                     game.RunUntil(() => StartedGame.View<MuseumManageView>() == null);
@@ -83,7 +84,7 @@ namespace Lorvafen.Tests
                 ArtifactCollectionView collection = game.Shown<ArtifactCollectionView>();
                 CollectionCell[] cells = collection.CollectionDict[1].CellList.ToArray();
                 Assert.Equal(7, cells.Length);
-                Assert.Equal(new[] { 3 }, cells.Where(x => x.Data.IsOwned).Select(x => x.Data.Id));
+                Assert.Equal(new[] { 1, 2, 3 }, cells.Where(x => x.Data.IsOwned).Select(x => x.Data.Id));
 
                 collection.OnElementClicked(cells.First(x => x.Data.Id == 3));
                 Assert.NotNull(game.Shown<ArtifactInfoView>());
@@ -96,7 +97,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = Museum(true, 1))
             {
-                game.UserService.GainCurrency(Currency.Coin, 150);
+                game.Cheat(1, -1350); // 150 of the skip's coins left
                 Bubble(game, x => x.ExhibitId == 1 && x.RewardValueBase == 5);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
                 MuseumManageElementView element = game.Shown<MuseumManageView>().ElementList[0];
@@ -118,14 +119,13 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.UserService.GainCurrency(Currency.Coin, 600);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Decoration);
                 foreach (int decorationId in new[] { 6, 1 })
                 {
                     game.Shown<DecorationView>().DecorationSlotList.First(x => x.UserDecoration.Type == "interior").OnButtonClick();
                     game.Shown<DecorationSwapView>().DecorationSlotList.First(x => x.UserDecoration.Id == decorationId).OnButtonClick();
                     game.RunUntil(() => StartedGame.View<DecorationSwapView>() == null);
-                    Assert.Equal(100, game.UserService.UserCoin);
+                    Assert.Equal(1000, game.UserService.UserCoin);
                     Assert.Equal(decorationId, StartedGame.Saved<int>("select decoration_id from user_map_deco_config where layout_id = 1 and type = 'interior'"));
                     Assert.Equal(decorationId, game.Logic.MapController.TriggerLoadInterior.DecorationId);
                 }
@@ -138,7 +138,6 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.UserService.GainCurrency(Currency.Coin, 1500);
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
                 MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 Func<int, UpgradeElementView> element = id => upgrades.UpgradeList.First(x => x.UserMuseumUpgrade.MuseumUpgradeId == id);
@@ -211,16 +210,15 @@ namespace Lorvafen.Tests
         [Fact]
         public void NewArtifactsAndCaretakersLightTheirBadgesUntilEachIsViewed()
         {
-            using (StartedGame game = Museum(false, 3, 4))
+            using (StartedGame game = Museum(false)) // the skip's artifacts 1 and 2 and caretaker 1 are new
             {
-                game.Logic.CaretakerController.UnlockCaretaker(2);
                 HUDView hud = StartedGame.View<HUDView>();
                 hud.OnTabClicked(HomeBar.TabType.Caretaker);
                 CaretakerCollectionView caretakers = game.Shown<CaretakerCollectionView>();
                 Assert.True(caretakers.NotifyIcon.gameObject.activeSelf);
-                caretakers.OnElementClicked(caretakers.CellList.First(x => x.Data.CaretakerId == 2));
+                caretakers.OnElementClicked(caretakers.CellList.First(x => x.Data.CaretakerId == 1));
                 Assert.False(caretakers.NotifyIcon.gameObject.activeSelf);
-                Assert.False(StartedGame.Saved<bool>("select is_new from user_caretaker where caretaker_id = 2"));
+                Assert.False(StartedGame.Saved<bool>("select is_new from user_caretaker where caretaker_id = 1"));
 
                 StartedGame.View<CaretakerInfoView>().Back();
                 caretakers.OnClose();
@@ -230,7 +228,7 @@ namespace Lorvafen.Tests
                 Assert.True(museum.NotifyIcon.gameObject.activeSelf);
                 museum.OnCollectionButtonClicked();
                 ArtifactCollectionView collection = game.Shown<ArtifactCollectionView>();
-                foreach (int artifactId in new[] { 3, 4 })
+                foreach (int artifactId in new[] { 1, 2 })
                 {
                     Assert.True(collection.NotifyIcon.gameObject.activeSelf);
                     collection.OnElementClicked(collection.CollectionDict[1].CellList.First(x => x.Data.Id == artifactId));

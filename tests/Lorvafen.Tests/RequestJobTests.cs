@@ -74,7 +74,7 @@ namespace Lorvafen.Tests
             {
                 TapContainer tap = TapVisitor(game);
                 LORVAFEN.Service.UserService user = game.UserService;
-                Func<long> gained = () => tap.RewardType == "Coin" ? user.UserCoin : tap.RewardType == "Gem" ? user.UserGem
+                Func<long> gained = () => tap.RewardType == "Coin" ? user.UserCoin - 1500 : tap.RewardType == "Gem" ? user.UserGem
                     : tap.RewardType == "Cash" ? user.UserCash : user.GetUserPresent((int)tap.RewardValueMax).Quantity;
                 game.RunUntil(() => gained() > 0 && gained() == (tap.RewardType == "Present" ? 1 : tap.RewardValueMax));
             }
@@ -90,7 +90,7 @@ namespace Lorvafen.Tests
                 IUserRequest request = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(request);
                 game.Shown<RequestView>().OnAcceptClicked();
-                Assert.Equal(5000 - request.CostValue, game.UserService.UserCoin);
+                Assert.Equal(1500 + 5000 - request.CostValue, game.UserService.UserCoin);
 
                 TapIcon(request);
                 game.Shown<RequestProgressView2>().OnGemRushClicked();
@@ -249,6 +249,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
+                game.Cheat(1, -1500); // the skip's coins spent
                 IUserRequest buy = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(buy);
                 RequestView view = game.Shown<RequestView>();

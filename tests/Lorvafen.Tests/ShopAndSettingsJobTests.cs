@@ -56,7 +56,7 @@ namespace Lorvafen.Tests
                 IAPService.SucceedNextPurchase("lorvafen.bundle.1");
                 store.ElementList.OfType<IapStoreBundleElementView>().Single().OnButtonClick();
                 Assert.Equal(150, game.UserService.UserGem);
-                Assert.Equal(20 * 1000, game.UserService.UserCoin);
+                Assert.Equal(1500 + 20 * 1000, game.UserService.UserCoin);
             }
         }
 
@@ -89,6 +89,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
+                game.Cheat(1, -1500); // the skip's coins spent
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
                 MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 game.RunUntil(() => !upgrades.IsBusy());
@@ -173,7 +174,7 @@ namespace Lorvafen.Tests
                 int gemMail = MailService.Instance.AddMail("Gift", "", "icon", "Gem", 7);
                 MailService.Instance.AddMail("Hire", "", "icon", "Caretaker", 6);
                 MailService.Instance.AddMail("Deco", "", "icon", "Decoration", 6);
-                MailService.Instance.AddMail("Art", "", "icon", "Artifact", 2);
+                MailService.Instance.AddMail("Art", "", "icon", "Artifact", 3);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
                 MailBoxPopup popup = game.Shown<MailBoxPopup>();
                 game.RunUntil(() => !popup.UIAnimation.IsPlaying);
@@ -187,8 +188,8 @@ namespace Lorvafen.Tests
                 Assert.Equal(7, game.UserService.UserGem);
                 Assert.True(game.Logic.CaretakerController.GetUserCaretaker(6).IsOwned);
                 Assert.True(game.Logic.DecorationController.GetUserDecoration(6).IsOwned);
-                Assert.True(game.Logic.ArtifactController.GetUserArtifact(2).IsOwned);
-                Assert.Equal(1, game.UserService.GetUserAchievementType(2).Amount);
+                Assert.True(game.Logic.ArtifactController.GetUserArtifact(3).IsOwned);
+                Assert.Equal(3, game.UserService.GetUserAchievementType(2).Amount); // the skip's artifacts 1 and 2 and this one
                 MailService.Instance.GetMailList(list => Assert.Empty(list));
                 MailService.Instance.RemoveMail(gemMail, Assert.Null);
             }
@@ -258,13 +259,12 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.UserService.GainCurrency(Currency.Coin, 1234);
                 MailService.Instance.AddMail("Gift", "", "icon", "Gem", 7);
                 SQLiteConnection before = game.UserService.Connection;
                 game.Logic.CloudController.CloudSaveProcess();
 
                 Assert.NotSame(before, game.UserService.Connection);
-                Assert.Equal(1234, game.UserService.Connection.ExecuteScalar<long>("select coin from user_data"));
+                Assert.Equal(1500, game.UserService.Connection.ExecuteScalar<long>("select coin from user_data"));
                 Assert.InRange((DateTime.UtcNow - game.UserService.SignOutTime).TotalSeconds, 0, 5);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
                 Assert.Equal(1, game.Shown<MailBoxPopup>().Content.childCount);
@@ -286,7 +286,7 @@ namespace Lorvafen.Tests
                     CloseGainItemPopups(game);
                 }
 
-                Assert.Equal(new long[] { 500, 500, 500 }, new[] { game.UserService.UserCoin, game.UserService.UserGem, game.UserService.UserCash });
+                Assert.Equal(new long[] { 1500 + 500, 500, 500 }, new[] { game.UserService.UserCoin, game.UserService.UserGem, game.UserService.UserCash });
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(3).IsOwned);
                 settings.OnBtnCheat(11);
                 Assert.All(game.Logic.CaretakerController.GetUserCaretakerList(), c => Assert.True(c.IsOwned));

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using LORVAFEN.Models;
+using LORVAFEN.UI;
 using LORVAFEN.Views;
 using Melsatra.Data;
 using UnityEngine;
@@ -22,13 +24,19 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
-        public void SkippedTutorialEndsAsAFinishedOne()
+        public void SkippedTutorialEndsAsAFinishedOneWithWhatItsStepsGive()
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 Assert.True(game.UserService.HasTutorialFlag(TutorialFlag.EndTutorial));
-                Assert.NotNull(StartedGame.View<HUDView>());
                 Assert.NotNull(StartedGame.View<MuseumBlockView>());
+                Assert.Equal(1500, game.UserService.UserCoin); // tutorial_give_coin and the loan
+                Assert.True(game.Logic.CaretakerController.GetUserCaretaker(game.Logic.TutorialController.TutorialGainCaretakerId).IsOwned);
+
+                // the first main quest shows artifact 1: the exhibit offers the tutorial artifacts
+                StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Artifact);
+                game.Shown<MuseumManageView>().ElementList[0].OnArtifactClicked();
+                Assert.Equal(new[] { 1, 2 }, game.Shown<ArtifactSwapView>().ArtifactSlotList.Select(x => x.UserArtifact.Id));
             }
         }
 

@@ -50,6 +50,19 @@ namespace Lorvafen.Tests
             return View<T>();
         }
 
+        /// <summary>The player types a value into a settings cheat button's input (the cheat switch is on) and closes the settings.</summary>
+        public void Cheat(int button, long value)
+        {
+            View<HUDView>().OnSettingClicked();
+            SettingView settings = Shown<SettingView>();
+            settings.OnBtnCheat(button);
+            Shown<InputPopup>().InputField.text = value.ToString();
+            View<InputPopup>().OnOkClicked();
+            RunUntil(() => View<InputPopup>() == null);
+            settings.OnBtnCloseClick();
+            RunUntil(() => View<HUDView>() != null);
+        }
+
         /// <summary>A value read from the player's database file.</summary>
         public static T Saved<T>(string sql)
         {

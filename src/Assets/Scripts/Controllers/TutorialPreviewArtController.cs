@@ -253,7 +253,8 @@ namespace LORVAFEN.Controllers
         }
 
         /// <summary>
-        /// Ends the tutorial at once, as a finished one ends, in the player's own museum.
+        /// Ends the tutorial at once, as a finished one ends, in the player's own museum, with what its steps give:
+        /// the coin gift and the loan, the tutorial artifacts and the tutorial caretaker.
         /// </summary>
         public void SkipTutorial()
         {
@@ -262,6 +263,12 @@ namespace LORVAFEN.Controllers
                 return;
             }
 
+            UserDataService.GainCurrency(Currency.Coin, TutorialService.TutorialGiveCoin + TutorialService.TutorialLoanCoin);
+            foreach (int artifactId in TutorialService.TutorialArtifactList)
+            {
+                ArtifactController.GainArtifact(artifactId, ObtainMethod);
+            }
+            CaretakerController.UnlockCaretaker(TutorialGainCaretakerId);
             MapController.LoadMuseum(UserDataService.CurrentLayoutId, MuseumName);
             SwipeController.SetBlock(0);
             ChallengeController.InitChallenge(); // as the skipped ChallengeInvite step does

@@ -103,30 +103,29 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
-        public void APayLoanRequestPaysTheLoanAndFinishes()
+        public void MainQuestsStartedByTheCheatButtonGiveTheirCaretakerAndPayTheLoan()
         {
-            using (TempDataFolder folder = new TempDataFolder())
+            using (StartedGame game = StartedGame.PastTutorial())
             {
-                using (StartedGame game = new StartedGame(folder))
-                {
-                    game.UserService.SetTutorialFlag(TutorialFlag.EndTutorial);
-                    game.UserService.GainCurrency(Currency.Coin, 800);
-                }
+                game.Cheat(3, 4); // main quest 4: own three artifacts
+                IUserRequest total = game.Logic.RequestController.GetUserRequest(4);
+                TapIcon(total);
+                game.Shown<RequestView>().OnAcceptClicked();
+                game.Logic.ArtifactController.GainArtifact(3); // beside the skip's 1 and 2
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                TapIcon(total);
+                game.Shown<RequestResultView>().OnClose();
+                game.RunUntil(() => { StartedGame.View<DialoguePopup>()?.OnScreenClicked(); return StartedGame.View<GachaResultPopup>() != null; });
+                Assert.True(game.Logic.CaretakerController.GetUserCaretaker(6).IsOwned); // request_reward_caretaker
+                game.Shown<GachaResultPopup>().OnCloseClicked();
 
-                using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
-                {
-                    connection.Execute("update user_request set state = 'Finished', finish_count = 1 where request_id < 5");
-                }
-
-                using (StartedGame game = new StartedGame(folder))
-                {
-                    IUserRequest loan = Spawned(game, RequestType.PayLoan);
-                    TapIcon(loan);
-                    game.Shown<RequestPayLoanView>().OnAcceptClicked();
-                    game.Shown<RequestPayLoanResultView>();
-                    Assert.Equal(300, game.UserService.UserCoin);
-                    Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 5"));
-                }
+                game.Cheat(3, 5); // main quest 5: pay the loan
+                long coins = game.UserService.UserCoin;
+                TapIcon(game.Logic.RequestController.GetUserRequest(5));
+                game.Shown<RequestPayLoanView>().OnAcceptClicked();
+                game.Shown<RequestPayLoanResultView>();
+                Assert.Equal(coins - 500, game.UserService.UserCoin);
+                Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 5"));
             }
         }
 

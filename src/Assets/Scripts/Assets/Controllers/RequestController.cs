@@ -785,6 +785,7 @@ namespace LORVAFEN.Controllers {
 				}
 				var rrc = RequestService.GetRequestRewardCaretaker (requestId);
 				if (rrc != null) {
+					CaretakerController.UnlockCaretaker (rrc.RewardCaretakerId);
 					TriggerRequestRewardCaretaker = rrc;
 				}
 			}

@@ -33,11 +33,12 @@ INSERT INTO "museum_upgrade_level" ("museum_upgrade_level_id", "museum_upgrade_i
 (62, 6, 2, 100, 2.0, 1000, 0, 0);
 CREATE TABLE "museum_block" ("museum_block_id" INTEGER PRIMARY KEY, "layout" INTEGER, "sequence" INTEGER, "unlock_order" INTEGER, "type" TEXT, "exhibit_index" INTEGER, "param" TEXT);
 INSERT INTO "museum_block" ("museum_block_id", "layout", "sequence", "unlock_order", "type", "exhibit_index", "param") VALUES
-(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior","entrance_booth","gift_shop"]}'),
-(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
-(3, 1, 3, 2, 'exhibit', 2, '{"slots":["interior","lights"],"lights_2":"lights"}'),
-(4, 1, 4, 0, 'fountain', 0, '{"slots":["interior","fountain"]}'),
-(5, 1, 5, 0, 'construction', 0, '{"slots":["interior"]}'),
+(1, 1, 1, 0, 'buffer', 0, '{"slots":["interior"]}'),
+(2, 1, 2, 1, 'exhibit', 1, '{"slots":["interior","lights","entrance_booth"]}'),
+(9, 1, 3, 1, 'exhibit', 5, '{"slots":["interior","lights","gift_shop"]}'),
+(3, 1, 4, 2, 'exhibit', 6, '{"slots":["interior","lights"],"lights_2":"lights"}'),
+(4, 1, 5, 0, 'fountain', 0, '{"slots":["interior","fountain"]}'),
+(5, 1, 6, 0, 'construction', 0, '{"slots":["interior"]}'),
 (6, 2, 1, 0, 'buffer', 0, '{"slots":["interior"]}'),
 (7, 2, 2, 1, 'exhibit', 1, '{"slots":["interior","lights"]}'),
 (8, 2, 3, 0, 'buffer', 0, '{"slots":["interior"]}');
@@ -515,9 +516,9 @@ INSERT INTO "translation_text" ("translation_text_id", "key", "eng", "s_chi", "t
 (57, 'UI_Collection', 'Collection', 'Collection', 'Collection', 'Collection', 'Collection', 'Collection', 'Collection'),
 (58, 'UI_Collection_UnlockInfo', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].', 'Unlocks at museum level [Amount].'),
 (59, 'UI_Connect', 'Connect', 'Connect', 'Connect', 'Connect', 'Connect', 'Connect', 'Connect'),
-(60, 'UI_ConnectFBReward', 'You got [Amount] gems.', 'You got [Amount] gems.', 'You got [Amount] gems.', 'You got [Amount] gems.', 'You got [Amount] gems.', 'You got [Amount] gems.', 'You got [Amount] gems.'),
+(60, 'UI_ConnectFBReward', 'You got 20 gems.', 'You got 20 gems.', 'You got 20 gems.', 'You got 20 gems.', 'You got 20 gems.', 'You got 20 gems.', 'You got 20 gems.'),
 (61, 'UI_ConnectToFB', 'Connect to Facebook', 'Connect to Facebook', 'Connect to Facebook', 'Connect to Facebook', 'Connect to Facebook', 'Connect to Facebook', 'Connect to Facebook'),
-(62, 'UI_ConnectToFBWithReward', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.', 'Connect to Facebook and get [Amount] gems.'),
+(62, 'UI_ConnectToFBWithReward', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.', 'Connect to Facebook and get 20 gems.'),
 (63, 'UI_DaysLater', 'Days later...', 'Days later...', 'Days later...', 'Days later...', 'Days later...', 'Days later...', 'Days later...'),
 (64, 'UI_DecorationSwap_Title', 'Choose a decoration', 'Choose a decoration', 'Choose a decoration', 'Choose a decoration', 'Choose a decoration', 'Choose a decoration', 'Choose a decoration'),
 (65, 'UI_Decoration_Title', 'Decorations', 'Decorations', 'Decorations', 'Decorations', 'Decorations', 'Decorations', 'Decorations'),

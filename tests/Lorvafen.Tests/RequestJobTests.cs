@@ -74,7 +74,7 @@ namespace Lorvafen.Tests
             {
                 TapContainer tap = TapVisitor(game);
                 LORVAFEN.Service.UserService user = game.UserService;
-                Func<long> gained = () => tap.RewardType == "Coin" ? user.UserCoin : tap.RewardType == "Gem" ? user.UserGem
+                Func<long> gained = () => tap.RewardType == "Coin" ? user.UserCoin - 1500 : tap.RewardType == "Gem" ? user.UserGem
                     : tap.RewardType == "Cash" ? user.UserCash : user.GetUserPresent((int)tap.RewardValueMax).Quantity;
                 game.RunUntil(() => gained() > 0 && gained() == (tap.RewardType == "Present" ? 1 : tap.RewardValueMax));
             }
@@ -90,7 +90,7 @@ namespace Lorvafen.Tests
                 IUserRequest request = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(request);
                 game.Shown<RequestView>().OnAcceptClicked();
-                Assert.Equal(5000 - request.CostValue, game.UserService.UserCoin);
+                Assert.Equal(1500 + 5000 - request.CostValue, game.UserService.UserCoin);
 
                 TapIcon(request);
                 game.Shown<RequestProgressView2>().OnGemRushClicked();
@@ -103,30 +103,29 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
-        public void APayLoanRequestPaysTheLoanAndFinishes()
+        public void MainQuestsStartedByTheCheatButtonGiveTheirCaretakerAndPayTheLoan()
         {
-            using (TempDataFolder folder = new TempDataFolder())
+            using (StartedGame game = StartedGame.PastTutorial())
             {
-                using (StartedGame game = new StartedGame(folder))
-                {
-                    game.UserService.SetTutorialFlag(TutorialFlag.EndTutorial);
-                    game.UserService.GainCurrency(Currency.Coin, 800);
-                }
+                game.Cheat(3, 4); // main quest 4: own three artifacts
+                IUserRequest total = game.Logic.RequestController.GetUserRequest(4);
+                TapIcon(total);
+                game.Shown<RequestView>().OnAcceptClicked();
+                game.Logic.ArtifactController.GainArtifact(3); // beside the skip's 1 and 2
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                TapIcon(total);
+                game.Shown<RequestResultView>().OnClose();
+                game.RunUntil(() => { StartedGame.View<DialoguePopup>()?.OnScreenClicked(); return StartedGame.View<GachaResultPopup>() != null; });
+                Assert.True(game.Logic.CaretakerController.GetUserCaretaker(6).IsOwned); // request_reward_caretaker
+                game.Shown<GachaResultPopup>().OnCloseClicked();
 
-                using (SQLiteConnection connection = new SQLiteConnection(LORVAFEN.Common.GetFilePath("user.gamedata")))
-                {
-                    connection.Execute("update user_request set state = 'Finished', finish_count = 1 where request_id < 5");
-                }
-
-                using (StartedGame game = new StartedGame(folder))
-                {
-                    IUserRequest loan = Spawned(game, RequestType.PayLoan);
-                    TapIcon(loan);
-                    game.Shown<RequestPayLoanView>().OnAcceptClicked();
-                    game.Shown<RequestPayLoanResultView>();
-                    Assert.Equal(300, game.UserService.UserCoin);
-                    Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 5"));
-                }
+                game.Cheat(3, 5); // main quest 5: pay the loan
+                long coins = game.UserService.UserCoin;
+                TapIcon(game.Logic.RequestController.GetUserRequest(5));
+                game.Shown<RequestPayLoanView>().OnAcceptClicked();
+                game.Shown<RequestPayLoanResultView>();
+                Assert.Equal(coins - 500, game.UserService.UserCoin);
+                Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 5"));
             }
         }
 
@@ -198,6 +197,9 @@ namespace Lorvafen.Tests
                 game.RunUntil(() => game.UserService.UserTicket == 1);
                 Assert.Equal("1", StartedGame.View<HUDView>().TicketContainer.Text.text);
                 Assert.InRange(game.Logic.TicketController.TicketRemainTime, 590f, 600f);
+                game.UserService.SpawnTicketRemainTime = 90f;
+                StartedGame.View<HUDView>().OnTicketContainerClicked(); // its bubble tells the time to the next
+                Assert.Equal("01:30", StartedGame.View<HUDView>().TicketContainer.TextRemainTime.text);
 
                 game.UserService.SpawnTicketRemainTime = 1f; // instead of ticket_spawn_time
                 game.RunUntil(() => game.UserService.UserTicket == 2, 120);
@@ -246,6 +248,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
+                game.Cheat(1, -1500); // the skip's coins spent
                 IUserRequest buy = Spawned(game, RequestType.BuyArtifact);
                 TapIcon(buy);
                 RequestView view = game.Shown<RequestView>();

@@ -13,12 +13,6 @@ namespace Lorvafen.Tests
 {
     public class ShopAndSettingsJobTests
     {
-        private static void SkipTutorial(StartedGame game)
-        {
-            StartedGame.View<DialoguePopup>().OnTutorialSkipClicked();
-            game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && StartedGame.View<DialoguePopup>() == null);
-        }
-
         private static void CloseGainItemPopups(StartedGame game)
         {
             for (GainItemPopup popup; (popup = StartedGame.View<GainItemPopup>()) != null;)
@@ -62,7 +56,7 @@ namespace Lorvafen.Tests
                 IAPService.SucceedNextPurchase("lorvafen.bundle.1");
                 store.ElementList.OfType<IapStoreBundleElementView>().Single().OnButtonClick();
                 Assert.Equal(150, game.UserService.UserGem);
-                Assert.Equal(20 * 1000, game.UserService.UserCoin);
+                Assert.Equal(1500 + 20 * 1000, game.UserService.UserCoin);
             }
         }
 
@@ -95,6 +89,7 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
+                game.Cheat(1, -1500); // the skip's coins spent
                 StartedGame.View<HUDView>().OnTabClicked(HomeBar.TabType.Upgrade);
                 MuseumUpgradeView upgrades = game.Shown<MuseumUpgradeView>();
                 game.RunUntil(() => !upgrades.IsBusy());
@@ -139,9 +134,14 @@ namespace Lorvafen.Tests
                     hud.OnBtnFBClick();
                     FacebookLoginView view = game.Shown<FacebookLoginView>();
                     game.RunUntil(() => !view.IsBusy());
+                    string offer = view.TextDescription.text;
                     view.OnConnectClicked();
                     Assert.Equal(20, game.UserService.UserGem);
                     Assert.Equal(login == 0, StartedGame.View<FacebookRewardView>() != null);
+                    if (login == 0)
+                    {
+                        Assert.Equal(new[] { "Connect to Facebook and get 20 gems.", "You got 20 gems." }, new[] { offer, StartedGame.View<FacebookRewardView>().TextDescription.text });
+                    }
                 }
 
                 Assert.False(hud.BtnFB.activeSelf);
@@ -151,7 +151,7 @@ namespace Lorvafen.Tests
         [Fact]
         public void InviteRewardsUnlockByAcceptedInvitesAndAreClaimedOnce()
         {
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 game.Logic.FacebookManager.CheatAddInviteExtraCount();
                 StartedGame.View<HUDView>().OnBtnFBInviteClick();
@@ -174,7 +174,7 @@ namespace Lorvafen.Tests
                 int gemMail = MailService.Instance.AddMail("Gift", "", "icon", "Gem", 7);
                 MailService.Instance.AddMail("Hire", "", "icon", "Caretaker", 6);
                 MailService.Instance.AddMail("Deco", "", "icon", "Decoration", 6);
-                MailService.Instance.AddMail("Art", "", "icon", "Artifact", 2);
+                MailService.Instance.AddMail("Art", "", "icon", "Artifact", 3);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
                 MailBoxPopup popup = game.Shown<MailBoxPopup>();
                 game.RunUntil(() => !popup.UIAnimation.IsPlaying);
@@ -188,8 +188,8 @@ namespace Lorvafen.Tests
                 Assert.Equal(7, game.UserService.UserGem);
                 Assert.True(game.Logic.CaretakerController.GetUserCaretaker(6).IsOwned);
                 Assert.True(game.Logic.DecorationController.GetUserDecoration(6).IsOwned);
-                Assert.True(game.Logic.ArtifactController.GetUserArtifact(2).IsOwned);
-                Assert.Equal(1, game.UserService.GetUserAchievementType(2).Amount);
+                Assert.True(game.Logic.ArtifactController.GetUserArtifact(3).IsOwned);
+                Assert.Equal(3, game.UserService.GetUserAchievementType(2).Amount); // the skip's artifacts 1 and 2 and this one
                 MailService.Instance.GetMailList(list => Assert.Empty(list));
                 MailService.Instance.RemoveMail(gemMail, Assert.Null);
             }
@@ -259,13 +259,12 @@ namespace Lorvafen.Tests
         {
             using (StartedGame game = StartedGame.PastTutorial())
             {
-                game.UserService.GainCurrency(Currency.Coin, 1234);
                 MailService.Instance.AddMail("Gift", "", "icon", "Gem", 7);
                 SQLiteConnection before = game.UserService.Connection;
                 game.Logic.CloudController.CloudSaveProcess();
 
                 Assert.NotSame(before, game.UserService.Connection);
-                Assert.Equal(1234, game.UserService.Connection.ExecuteScalar<long>("select coin from user_data"));
+                Assert.Equal(1500, game.UserService.Connection.ExecuteScalar<long>("select coin from user_data"));
                 Assert.InRange((DateTime.UtcNow - game.UserService.SignOutTime).TotalSeconds, 0, 5);
                 Row(game, SettingElementView.SettingIndex.MailBox).OnBtnClick();
                 Assert.Equal(1, game.Shown<MailBoxPopup>().Content.childCount);
@@ -275,7 +274,7 @@ namespace Lorvafen.Tests
         [Fact]
         public void CheatButtonsGiveCurrenciesItemsAndResetTheData()
         {
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 Row(game, SettingElementView.SettingIndex.Music);
                 SettingView settings = StartedGame.View<SettingView>();
@@ -287,7 +286,7 @@ namespace Lorvafen.Tests
                     CloseGainItemPopups(game);
                 }
 
-                Assert.Equal(new long[] { 500, 500, 500 }, new[] { game.UserService.UserCoin, game.UserService.UserGem, game.UserService.UserCash });
+                Assert.Equal(new long[] { 1500 + 500, 500, 500 }, new[] { game.UserService.UserCoin, game.UserService.UserGem, game.UserService.UserCash });
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(3).IsOwned);
                 settings.OnBtnCheat(11);
                 Assert.All(game.Logic.CaretakerController.GetUserCaretakerList(), c => Assert.True(c.IsOwned));
@@ -343,9 +342,8 @@ namespace Lorvafen.Tests
         {
             using (TempDataFolder folder = new TempDataFolder())
             {
-                using (StartedGame game = new StartedGame(folder))
+                using (StartedGame game = StartedGame.PastTutorial(folder))
                 {
-                    SkipTutorial(game);
                     Enumerable.Range(1, 5).ToList().ForEach(id => game.Logic.ArtifactController.GainArtifact(id));
                     Row(game, SettingElementView.SettingIndex.MoreGames).OnBtnClick();
                     game.Shown<MoreGamesPopup>().OnPlayNowClicked(1);
@@ -383,9 +381,8 @@ namespace Lorvafen.Tests
         {
             using (TempDataFolder folder = new TempDataFolder())
             {
-                using (StartedGame game = new StartedGame(folder))
+                using (StartedGame game = StartedGame.PastTutorial(folder))
                 {
-                    SkipTutorial(game);
                     for (int video = 0; video < 5; video++)
                     {
                         game.Logic.IncomeBonusVideoController.IncreaseBuffTime(3600f);

@@ -23,10 +23,10 @@ namespace Lorvafen.Tests
             RunUntil(() => View<HUDView>() != null);
         }
 
-        /// <summary>A new player who skipped the tutorial with the first dialogue's skip button.</summary>
-        public static StartedGame PastTutorial(bool enableCheat = false)
+        /// <summary>A new player who skipped the tutorial with the first dialogue's skip button (shown with the cheat switch on).</summary>
+        public static StartedGame PastTutorial(TempDataFolder folder = null)
         {
-            StartedGame game = new StartedGame(null, enableCheat);
+            StartedGame game = new StartedGame(folder, true);
             View<DialoguePopup>().OnTutorialSkipClicked();
             game.RunUntil(() => game.Logic.TutorialController.IsTutorialFinished() && View<DialoguePopup>() == null);
             return game;
@@ -48,6 +48,19 @@ namespace Lorvafen.Tests
         {
             RunUntil(() => View<T>() != null && !(View<T>() is DefaultView view && view.IsBusy()));
             return View<T>();
+        }
+
+        /// <summary>The player types a value into a settings cheat button's input (the cheat switch is on) and closes the settings.</summary>
+        public void Cheat(int button, long value)
+        {
+            View<HUDView>().OnSettingClicked();
+            SettingView settings = Shown<SettingView>();
+            settings.OnBtnCheat(button);
+            Shown<InputPopup>().InputField.text = value.ToString();
+            View<InputPopup>().OnOkClicked();
+            RunUntil(() => View<InputPopup>() == null);
+            settings.OnBtnCloseClick();
+            RunUntil(() => View<HUDView>() != null);
         }
 
         /// <summary>A value read from the player's database file.</summary>

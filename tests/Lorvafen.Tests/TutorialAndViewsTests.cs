@@ -173,6 +173,14 @@ namespace Lorvafen.Tests
                     entryView.OnEnterAuctionClicked(entryView.ElementList[0].UserAuction);
                     game.RunUntil(() => game.Logic.AuctionController.GetCurrentAuction()?.State == AuctionState.Tutorial);
                     Assert.Equal(1000, game.UserService.UserCoin);
+                    game.UserService.SetTutorialFlag(TutorialFlag.Auction | TutorialFlag.GoToPlaceArtifact | TutorialFlag.ScrollToArtifact
+                        | TutorialFlag.StolenMonaLisaDialogue | TutorialFlag.StolenMonaLisa); // and quits again before the fire
+                }
+
+                using (StartedGame game = new StartedGame(folder))
+                {
+                    // the fire burns the tutorial museum's exhibit 5
+                    game.RunUntil(() => game.Logic.MapController.TriggerLoadMuseum.Any(x => x.ExhibitIndex == 5 && x.TriggerFireEffect));
                 }
             }
         }
@@ -181,7 +189,7 @@ namespace Lorvafen.Tests
         public void EveryScreenAndPopupOfTheJobsEntersWithoutError()
         {
             using (Thrown thrown = new Thrown())
-            using (StartedGame game = StartedGame.PastTutorial(enableCheat: true))
+            using (StartedGame game = StartedGame.PastTutorial())
             {
                 ViewManager vm = (ViewManager)game.Logic.ViewManager;
                 UserService user = game.UserService;

@@ -91,9 +91,15 @@ namespace Lorvafen.Tests
                 game.RunUntil(() => user.HasTutorialFlag(TutorialFlag.GoToPlaceArtifact));
                 Showing<MuseumManageView>().OnClose();
 
-                // the theft, the fire, the new museum, the loan, the thief card, the challenge invitation
+                // the theft, the fire on exhibit 5, the new museum, the loan, the thief card, the challenge invitation
                 long coinBeforeLoan = user.UserCoin;
-                TapDialoguesUntil(game, () => Showing<ChallengeInviteView>() is ChallengeInviteView v && !v.UIAnimation.IsPlaying);
+                bool fire = false;
+                TapDialoguesUntil(game, () =>
+                {
+                    fire |= game.Logic.MapController.TriggerLoadMuseum.Any(x => x.ExhibitIndex == 5 && x.TriggerFireEffect);
+                    return Showing<ChallengeInviteView>() is ChallengeInviteView v && !v.UIAnimation.IsPlaying;
+                });
+                Assert.True(fire);
                 Assert.Equal(coinBeforeLoan + 500, user.UserCoin);
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(2).IsOwned);
                 Showing<ChallengeInviteView>().OnClose();
@@ -173,14 +179,6 @@ namespace Lorvafen.Tests
                     entryView.OnEnterAuctionClicked(entryView.ElementList[0].UserAuction);
                     game.RunUntil(() => game.Logic.AuctionController.GetCurrentAuction()?.State == AuctionState.Tutorial);
                     Assert.Equal(1000, game.UserService.UserCoin);
-                    game.UserService.SetTutorialFlag(TutorialFlag.Auction | TutorialFlag.GoToPlaceArtifact | TutorialFlag.ScrollToArtifact
-                        | TutorialFlag.StolenMonaLisaDialogue | TutorialFlag.StolenMonaLisa); // and quits again before the fire
-                }
-
-                using (StartedGame game = new StartedGame(folder))
-                {
-                    // the fire burns the tutorial museum's exhibit 5
-                    game.RunUntil(() => game.Logic.MapController.TriggerLoadMuseum.Any(x => x.ExhibitIndex == 5 && x.TriggerFireEffect));
                 }
             }
         }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Purchasing.Product and ProductMetadata (Unity IAP): a store product as the
-// billing stand-in (Melsatra.IAPService.IAPService) hands it out, with a placeholder price.
+// billing stand-in (Melsatra.IAPService.IAPService) hands it out, with an empty price (no store).
 namespace UnityEngine.Purchasing
 {
     public class Product

@@ -91,7 +91,7 @@ namespace UnityEngine
 
         // Tests: destroy every object at once (no messages are sent) and clear the stand-ins' static state:
         // scene, coroutines, time, input, screen, PlayerPrefs cache, Resources cache, DOTween tweens,
-        // random seed, quit request. Application's paths are left as they are.
+        // random generator (seeded anew), quit request. Application's paths are left as they are.
         public static void Reset()
         {
             Lifecycle.Reset();

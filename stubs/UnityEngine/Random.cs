@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Random (Unity engine): Range(int, int) excludes the maximum, Range(float, float)
-// includes it; value lies in [0, 1]. EnginePlayer.Reset reseeds it with a fixed seed so tests repeat.
+// includes it; value lies in [0, 1]. As in Unity, it gets a new seed at each start (and at EnginePlayer.Reset);
+// InitState(seed) sets a fixed one, for a test that needs a fixed draw.
 namespace UnityEngine
 {
     public static class Random
     {
-        private const int ResetSeed = 12345;
-
         private static System.Random generator = new System.Random();
 
         public static float value
@@ -27,9 +26,14 @@ namespace UnityEngine
             return minInclusive + (maxInclusive - minInclusive) * value;
         }
 
+        public static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
+
         internal static void Reset()
         {
-            generator = new System.Random(ResetSeed);
+            generator = new System.Random();
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Lorvafen.Tests
                 IapStoreView store = game.Shown<IapStoreView>();
                 Assert.Equal(5, store.ElementList.Count);
                 IapStoreElementView gemPack = store.ElementList.OfType<IapStoreElementView>().Single(e => e.IapStore.IapStoreId == 2);
-                Assert.Equal(IAPService.PlaceholderPrice, gemPack.TextCost.text);
+                Assert.Equal("US$0.99", gemPack.TextCost.text);
 
                 gemPack.OnButtonClick();
                 game.Shown<AlertPopup>().OnBtnClosePopup();
@@ -294,6 +294,13 @@ namespace Lorvafen.Tests
                 settings.OnBtnCheatResetGameClick();
                 Assert.False(System.IO.File.Exists(LORVAFEN.Common.GetFilePath("user.gamedata")));
                 Assert.True(EnginePlayer.QuitRequested);
+                Exception thrown = null;
+                Action<Exception> onThrown = e => thrown = e;
+                EnginePlayer.ExceptionThrown += onThrown;
+                game.Quit();
+                EnginePlayer.ExceptionThrown -= onThrown;
+                Assert.Null(thrown);
+                Assert.False(System.IO.File.Exists(LORVAFEN.Common.GetFilePath("user.gamedata")));
             }
         }
 

@@ -97,6 +97,7 @@ namespace Lorvafen.Tests
                 Assert.Equal(102, user.UserCharacterId);
 
                 // the auction: enter, find the real piece among the previews, start, bid when told, leave the results
+                UnityEngine.Random.InitState(2); // the bidders are drawn: a fixed draw in which they do not outbid the player
                 hud.OnTabClicked(HomeBar.TabType.Auction);
                 AuctionEntryElementView entry = Showing<AuctionEntryView>().ElementList[0];
                 entry.BtnEnter.Button.onClick.AddListener(entry.OnEnterClicked);

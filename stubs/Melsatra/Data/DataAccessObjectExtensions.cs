@@ -10,11 +10,11 @@ namespace Melsatra.Data
             SQLiteDatabaseService.Current.Connection.Insert(o);
         }
 
-        /// <summary>Writes the row back, inserting it when it is not there yet.</summary>
+        /// <summary>Writes the row back, inserting it when it is not there yet; with no database open, nothing.</summary>
         public static void Save(this IDataAccessObject o)
         {
-            SQLiteConnection connection = SQLiteDatabaseService.Current.Connection;
-            if (connection.Update(o) == 0)
+            SQLiteConnection connection = SQLiteDatabaseService.Current?.Connection;
+            if (connection != null && connection.Update(o) == 0)
             {
                 connection.Insert(o);
             }

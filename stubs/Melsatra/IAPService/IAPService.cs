@@ -1,7 +1,7 @@
 // Stand-in for Melsatra.IAPService.IAPService (the maker's framework) over Unity IAP: there is no store,
 // so nothing is paid. A purchase fails (the failure callback runs at once) unless a test's own call to
 // the stand-in-only SucceedNextPurchase(productId) has allowed it; restore finds nothing. Products have
-// the ids the game asks for and a placeholder price.
+// the ids the game asks for and an empty price, so the views show the game data's price.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,8 +11,6 @@ namespace Melsatra.IAPService
 {
     public class IAPService : IIAPService
     {
-        public const string PlaceholderPrice = "$0.99";
-
         // Stand-in only: how many purchases of each product a test has allowed to succeed.
         private static readonly Dictionary<string, int> AllowedPurchases = new Dictionary<string, int>();
 
@@ -69,7 +67,7 @@ namespace Melsatra.IAPService
             Product product;
             if (!this.products.TryGetValue(productId, out product))
             {
-                product = new Product(productId, new ProductMetadata(PlaceholderPrice));
+                product = new Product(productId, new ProductMetadata(string.Empty));
                 this.products[productId] = product;
             }
 

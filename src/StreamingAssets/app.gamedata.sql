@@ -136,8 +136,8 @@ INSERT INTO "auction_rigging" ("auction_rigging_id", "auction_id", "rig_order", 
 (1, 1, 1, 3, 0, 1);
 CREATE TABLE "auction_npc" ("auction_npc_id" INTEGER PRIMARY KEY, "cunning_bid_chance" REAL, "double_bid_chance" REAL, "ai_decisiveness" INTEGER, "unlock_museum_level" INTEGER, "wallet_factor" REAL, "reference_name" TEXT, "bid_price_factor_min" REAL, "bid_price_factor_max" REAL);
 INSERT INTO "auction_npc" ("auction_npc_id", "cunning_bid_chance", "double_bid_chance", "ai_decisiveness", "unlock_museum_level", "wallet_factor", "reference_name", "bid_price_factor_min", "bid_price_factor_max") VALUES
-(1, 0.2, 0.1, 50, 1, 2.0, 'npc_a', 0.8, 1.2),
-(2, 0.2, 0.1, 40, 1, 2.0, 'npc_b', 0.8, 1.2);
+(1, 0.2, 0.1, 50, 1, 0.9, 'npc_a', 0.8, 1.2),
+(2, 0.2, 0.1, 40, 1, 0.9, 'npc_b', 0.8, 1.2);
 CREATE TABLE "auction_detail" ("auction_detail_id" INTEGER PRIMARY KEY, "auction_id" INTEGER, "auction_npc_id" INTEGER, "apperance_id" INTEGER);
 INSERT INTO "auction_detail" ("auction_detail_id", "auction_id", "auction_npc_id", "apperance_id") VALUES
 (1, 1, 1, 1),

@@ -134,7 +134,7 @@ namespace Lorvafen.Tests
                 {
                     Assert.InRange(auction.PreviewRemainTime, auction.PreviewTime - 0.1f, auction.PreviewTime);
                     game.RunUntil(() => auction.CurrentAuction == null || StartedGame.View<AuctionEventView>() != null
-                        || (auction.CurrentAuction.CurrentItemIndex > item && auction.CurrentAuction.State == AuctionState.PreviewArtifact), 6000);
+                        || (auction.CurrentAuction.CurrentItemIndex > item && auction.CurrentAuction.State == AuctionState.PreviewArtifact), 12000);
                     if (StartedGame.View<AuctionEventView>() != null)
                     {
                         StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
@@ -156,7 +156,7 @@ namespace Lorvafen.Tests
             using (StartedGame game = StartedGame.PastTutorial())
             {
                 AuctionPreviewArtController auction = Enter(game);
-                game.RunUntil(() => StartedGame.View<AuctionEventView>() != null, 6000); // items let go by
+                game.RunUntil(() => StartedGame.View<AuctionEventView>() != null, 24000); // items let go by, each as long as the bidders bid
                 StartedGame.View<AuctionEventView>().OnAcceptClicked(); // auction_event.success_chance 1
                 Assert.Equal(1500 + 50, game.UserService.UserCoin); // 5 coins x 10^museum level
                 game.Shown<AuctionEventResultView>().OnClose();

@@ -11,12 +11,24 @@ namespace Lorvafen.Tests
 {
     public class RequestJobTests
     {
-        /// <summary>Waits for a request of that type to spawn, the spawn timer cut short.</summary>
+        /// <summary>Waits for a request of that type to spawn, the spawn timer cut short; the player declines the other requests that spawn meanwhile.</summary>
         private static IUserRequest Spawned(StartedGame game, string type)
         {
-            Func<IUserRequest> find = () => game.Logic.RequestController.GetUserRequestList().FirstOrDefault(x => x.RequestType == type && x.State == RequestState.Available);
-            game.RunUntil(() => { game.UserService.RequestSpawnRemainTime = 0f; return find() != null; }, 60);
-            return find();
+            Func<bool, IUserRequest> find = wanted => game.Logic.RequestController.GetUserRequestList()
+                .FirstOrDefault(x => x.State == RequestState.Available && x.QuestLineId == 0 && (x.RequestType == type) == wanted);
+            for (int i = 0; i < 30 && find(true) == null; i++)
+            {
+                if (find(false) != null)
+                {
+                    TapIcon(find(false));
+                    game.Shown<RequestView>().OnDeclineClicked();
+                    game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                }
+                game.UserService.RequestSpawnRemainTime = 0f;
+                EnginePlayer.RunFrame();
+            }
+            Assert.NotNull(find(true));
+            return find(true);
         }
 
         /// <summary>The player taps the HUD icon of the request.</summary>

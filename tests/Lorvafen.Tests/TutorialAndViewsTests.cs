@@ -67,7 +67,6 @@ namespace Lorvafen.Tests
                 Assert.Equal(102, user.UserCharacterId);
 
                 // the auction: enter, find the real piece among the previews, start, bid when told, leave the results
-                UnityEngine.Random.InitState(2); // the bidders are drawn: a fixed draw in which they do not outbid the player
                 hud.OnTabClicked(HomeBar.TabType.Auction);
                 TapTooltip(game);
                 IUserMapAuction auction = null;
@@ -79,9 +78,16 @@ namespace Lorvafen.Tests
                     game.RunUntil(() => auction.State == AuctionState.PreviewArtifact);
                 }
                 preview.OnTargetButtonClicked();
-                TapDialoguesUntil(game, () => game.Logic.AuctionController.IsPaused && Showing<DialoguePopup>() == null);
-                preview.OnTargetButtonClicked();
-                game.RunUntil(() => { Showing<AuctionResultView>()?.OnDoneButtonClicked(); return user.HasTutorialFlag(TutorialFlag.Auction); }, 3000);
+                game.RunUntil(() =>
+                {
+                    Showing<DialoguePopup>()?.OnScreenClicked();
+                    if (game.Logic.AuctionController.IsPaused && Showing<DialoguePopup>() == null)
+                    {
+                        preview.OnTargetButtonClicked(); // outbid: bid again
+                    }
+                    Showing<AuctionResultView>()?.OnDoneButtonClicked();
+                    return user.HasTutorialFlag(TutorialFlag.Auction);
+                }, 12000);
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(1).IsOwned);
 
                 // display the won piece: the exhibit's artifact slot, then Display

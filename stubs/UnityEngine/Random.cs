@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Random (Unity engine): Range(int, int) excludes the maximum, Range(float, float)
-// includes it; value lies in [0, 1]. As in Unity, it gets a new seed at each start (and at EnginePlayer.Reset);
-// InitState(seed) sets a fixed one, for a test that needs a fixed draw.
+// includes it; value lies in [0, 1]. As in Unity, it gets a new seed at each start (and at EnginePlayer.Reset).
 namespace UnityEngine
 {
     public static class Random
@@ -24,11 +23,6 @@ namespace UnityEngine
         public static float Range(float minInclusive, float maxInclusive)
         {
             return minInclusive + (maxInclusive - minInclusive) * value;
-        }
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
         }
 
         internal static void Reset()

@@ -293,12 +293,11 @@ namespace Lorvafen.Tests
                 settings.OnBtnCheatResetGameClick();
                 Assert.False(System.IO.File.Exists(LORVAFEN.Common.GetFilePath("user.gamedata")));
                 Assert.True(EnginePlayer.QuitRequested);
-                Exception thrown = null;
-                Action<Exception> onThrown = e => thrown = e;
-                EnginePlayer.ExceptionThrown += onThrown;
-                game.Quit();
-                EnginePlayer.ExceptionThrown -= onThrown;
-                Assert.Null(thrown);
+                using (Thrown thrown = new Thrown())
+                {
+                    game.Quit();
+                    Assert.Empty(thrown.List);
+                }
                 Assert.False(System.IO.File.Exists(LORVAFEN.Common.GetFilePath("user.gamedata")));
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Lorvafen.Host;
 using LORVAFEN.Controllers;
 using LORVAFEN.Service;
@@ -100,5 +101,15 @@ namespace Lorvafen.Tests
                 _folder.Dispose();
             }
         }
+    }
+
+    /// <summary>What the frame loop caught while the game ran, as text.</summary>
+    internal sealed class Thrown : IDisposable
+    {
+        public readonly List<string> List = new List<string>();
+        public string Step;
+        public Thrown() { EnginePlayer.ExceptionThrown += OnThrown; }
+        private void OnThrown(Exception e) { List.Add(Step + ": " + e); }
+        public void Dispose() { EnginePlayer.ExceptionThrown -= OnThrown; }
     }
 }

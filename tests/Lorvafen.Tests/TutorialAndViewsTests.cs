@@ -12,16 +12,6 @@ namespace Lorvafen.Tests
 {
     public class TutorialAndViewsTests
     {
-        /// <summary>What the frame loop caught while the game ran, as text.</summary>
-        private sealed class Thrown : IDisposable
-        {
-            public readonly List<string> List = new List<string>();
-            public string Step;
-            public Thrown() { EnginePlayer.ExceptionThrown += OnThrown; }
-            private void OnThrown(Exception e) { List.Add(Step + ": " + e); }
-            public void Dispose() { EnginePlayer.ExceptionThrown -= OnThrown; }
-        }
-
         private static T Showing<T>() where T : Component
         {
             T view = StartedGame.View<T>();
@@ -29,14 +19,14 @@ namespace Lorvafen.Tests
         }
 
         /// <summary>Runs frames, tapping through the dialogues and cutscene lines on screen, until done.</summary>
-        private static void TapDialoguesUntil(StartedGame game, Func<bool> done)
+        private static void TapDialoguesUntil(StartedGame game, Func<bool> done, int maxFrames = 3000)
         {
             game.RunUntil(() =>
             {
                 Showing<DialoguePopup>()?.OnScreenClicked();
                 Showing<ThiefCutsceneView>()?.OnScreenClicked();
                 return done();
-            }, 3000);
+            }, maxFrames);
         }
 
         /// <summary>Taps the button the tooltip points at, once it points (dialogues on the way tapped through).</summary>
@@ -78,9 +68,8 @@ namespace Lorvafen.Tests
                     game.RunUntil(() => auction.State == AuctionState.PreviewArtifact);
                 }
                 preview.OnTargetButtonClicked();
-                game.RunUntil(() =>
+                TapDialoguesUntil(game, () =>
                 {
-                    Showing<DialoguePopup>()?.OnScreenClicked();
                     if (game.Logic.AuctionController.IsPaused && Showing<DialoguePopup>() == null)
                     {
                         preview.OnTargetButtonClicked(); // outbid: bid again

@@ -42,10 +42,10 @@ namespace Lorvafen.Host
             typeof(GameLogicController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Application.persistentDataPath = dataFolder;
 
-            // the one UIConfig prefab that every UIConfig field of the scene and its prefabs points at
+            // the one UIConfig prefab that every UIConfig field of the scene and its prefabs (its own among them) points at
+            EnginePlayer.SharedAssets[typeof(UIConfig)] = null; // null: the UIConfig added next, before its prefabs are filled
             UIConfig uiConfig = Resources.Load<GameObject>("UIConfig").AddComponent<UIConfig>();
             FillUIConfig(uiConfig);
-            EnginePlayer.SharedAssets[typeof(UIConfig)] = uiConfig;
 
             GameObject viewManagerObject = new GameObject("ViewManager");
             viewManagerObject.SetActive(false);
@@ -138,14 +138,25 @@ namespace Lorvafen.Host
             ChallengeView challengeView = challenge.GetComponent<ChallengeView>();
             challengeView.ChallengeTabArray = Enumerable.Range(0, 3).Select(i => Child<LORVAFEN.UI.ChallengeTab>(challenge, "Tab" + i)).ToArray();
 
-            // the HUD: a tab per tab type; the income bonus's frames; the challenge button
+            // the HUD: the home bar's two groups of four tabs, a tab per tab type, a home image per group and the home button;
+            // the income bonus's frames; the challenge button
             HUDView hud = Prefab(viewManager, ViewState.HUD).GetComponent<HUDView>();
-            hud.HomeBar.TabArray = Enum.GetValues(typeof(HomeBar.TabType)).Cast<HomeBar.TabType>().Where(t => t != HomeBar.TabType.None).Select(t =>
+            HomeBar homeBar = hud.HomeBar;
+            HomeBar.TabType[] tabTypes = Enum.GetValues(typeof(HomeBar.TabType)).Cast<HomeBar.TabType>().Where(t => t != HomeBar.TabType.None).ToArray();
+            homeBar.BarArray = Enumerable.Range(0, 2).Select(i =>
             {
-                HomeBarTab tab = Child<HomeBarTab>(hud.HomeBar.gameObject, "Tab" + t);
-                tab.TabType = t;
-                return tab;
+                HomeBarTabGroup group = Child<HomeBarTabGroup>(homeBar.gameObject, "TabGroup" + i);
+                group.TabArray = tabTypes.Skip(i * 4).Take(4).Select(t =>
+                {
+                    HomeBarTab tab = Child<HomeBarTab>(group.gameObject, "Tab" + t);
+                    tab.TabType = t;
+                    return tab;
+                }).ToArray();
+                return group;
             }).ToArray();
+            homeBar.TabArray = homeBar.BarArray.SelectMany(group => group.TabArray).ToArray();
+            homeBar.ImageTabHomeArray = Enumerable.Range(0, 2).Select(i => Child<Image>(homeBar.gameObject, "ImageTabHome" + i)).ToArray();
+            Wired(homeBar.BtnHome, homeBar.OnHomeButtonClicked);
             hud.IncomeBonusVideoAnimation.SpriteArray = new Sprite[2];
             Button challengeButton = Wired(Child<Button>(hud.gameObject, "BtnChallenge"), hud.OnChallengeClicked);
 
@@ -224,12 +235,31 @@ namespace Lorvafen.Host
             }).ToArray();
         }
 
-        /// <summary>The UIConfig prefab's icons: one per trend and one per caretaker job.</summary>
+        /// <summary>
+        /// The UIConfig prefab's icons: one per trend (its art a blank sprite named for it) and one per caretaker job;
+        /// a shop card frame per frame_style of the game data.
+        /// </summary>
         private static void FillUIConfig(UIConfig uiConfig)
         {
-            uiConfig.TrendIconConfigArray = Trends.Select(trend => new UIConfig.TrendIconConfig { Name = trend }).ToArray();
+            uiConfig.TrendIconConfigArray = Trends.Select(trend => new UIConfig.TrendIconConfig
+            {
+                Name = trend,
+                Icon = Resources.Load<Sprite>("Trends/" + trend),
+                IconSmall = Resources.Load<Sprite>("Trends/Small/" + trend),
+            }).ToArray();
             uiConfig.JobIconConfigArray = new[] { CaretakerType.Buyer, CaretakerType.Seller, CaretakerType.Seeker, CaretakerType.Guard }
                 .Select(job => new UIConfig.JobIconConfig { Name = job }).ToArray();
+            uiConfig.ShopCellBundleConfigArray = new[]
+            {
+                new UIConfig.ShopBundleCellConfig
+                {
+                    Name = "Normal",
+                    ImageFrameBg = Resources.Load<Sprite>("ShopFrames/Normal"),
+                    ImageFrameBg2 = Resources.Load<Sprite>("ShopFrames/Normal2"),
+                    TextHighlightColor = Color.white,
+                    TextCurrencyColor = Color.white,
+                },
+            };
         }
 
         /// <summary>

@@ -72,7 +72,8 @@ INSERT INTO "map_character_slot" ("map_character_slot_id", "x", "y", "character_
 (1, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Default', 0, 0),
 (2, 100.0, -450.0, 0, 'StandIdleFront', 2, 1, 'Default', 0, 0),
 (3, 100.0, -450.0, 0, 'StandIdleFront', 3, 1, 'Default', 0, 0),
-(4, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Tutorial', 0, 0);
+(4, 0.0, -450.0, 301, 'WheelChairNPCIdleFront', 1, 0, 'Tutorial', 0, 0),
+(5, 100.0, -450.0, 0, 'StandIdleFront', 9, 1, 'Default', 0, 0);
 
 -- Decorations
 CREATE TABLE "decoration_type" ("decoration_type_id" INTEGER PRIMARY KEY, "type" TEXT, "parent_type" INTEGER, "customizable" INTEGER);
@@ -84,13 +85,13 @@ INSERT INTO "decoration_type" ("decoration_type_id", "type", "parent_type", "cus
 (5, 'fountain', 0, 0);
 CREATE TABLE "decoration" ("decoration_id" INTEGER PRIMARY KEY, "type" TEXT, "prefab" TEXT, "param" TEXT, "x" REAL, "y" REAL, "z" REAL, "trend_1" TEXT, "trend_2" TEXT, "cost_currency" TEXT, "cost" INTEGER, "parent_id" INTEGER, "is_default" INTEGER, "tap_cooldown_time" REAL, "icon" TEXT, "theme_music" TEXT);
 INSERT INTO "decoration" ("decoration_id", "type", "prefab", "param", "x", "y", "z", "trend_1", "trend_2", "cost_currency", "cost", "parent_id", "is_default", "tap_cooldown_time", "icon", "theme_music") VALUES
-(1, 'interior', 'interior_1', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 0, 0, 1, 0.0, 'icon_decoration_1', 'MainTheme'),
-(2, 'lights', 'lights_1', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 0, 0, 1, 0.0, 'icon_decoration_2', NULL),
-(3, 'entrance_booth', 'entrance_booth_1', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 0, 0, 1, 10.0, 'icon_decoration_3', NULL),
-(4, 'gift_shop', 'gift_shop_1', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 0, 0, 1, 20.0, 'icon_decoration_4', NULL),
-(5, 'fountain', 'fountain_1', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 0, 0, 1, 30.0, 'icon_decoration_5', NULL),
-(6, 'interior', 'interior_2', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Coin', 500, 0, 0, 0.0, 'icon_decoration_6', 'MainTheme'),
-(7, 'lights', 'lights_2', NULL, 0.0, 0.0, 0.0, 'None', 'None', 'Gem', 10, 0, 0, 0.0, 'icon_decoration_7', NULL);
+(1, 'interior', 'interior_1', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 0, 0, 1, 0.0, 'icon_decoration_1', 'MainTheme'),
+(2, 'lights', 'lights_1', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 0, 0, 1, 0.0, 'icon_decoration_2', NULL),
+(3, 'entrance_booth', 'entrance_booth_1', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 0, 0, 1, 10.0, 'icon_decoration_3', NULL),
+(4, 'gift_shop', 'gift_shop_1', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 0, 0, 1, 20.0, 'icon_decoration_4', NULL),
+(5, 'fountain', 'fountain_1', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 0, 0, 1, 30.0, 'icon_decoration_5', NULL),
+(6, 'interior', 'interior_2', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Coin', 500, 0, 0, 0.0, 'icon_decoration_6', 'MainTheme'),
+(7, 'lights', 'lights_2', NULL, 0.0, 0.0, 0.0, NULL, NULL, 'Gem', 10, 0, 0, 0.0, 'icon_decoration_7', NULL);
 
 -- Artifacts
 CREATE TABLE "artifact_collection" ("artifact_collection_id" INTEGER PRIMARY KEY);
@@ -617,7 +618,7 @@ INSERT INTO "translation_text" ("translation_text_id", "key", "eng", "s_chi", "t
 (158, 'Gems', 'gems', 'gems', 'gems', 'gems', 'gems', 'gems', 'gems'),
 (159, 'NotEnoughCurrency_Gem', 'You need more gems.', 'You need more gems.', 'You need more gems.', 'You need more gems.', 'You need more gems.', 'You need more gems.', 'You need more gems.'),
 (160, 'Cash', 'cash', 'cash', 'cash', 'cash', 'cash', 'cash', 'cash'),
-(161, 'Cashs', 'cashs', 'cashs', 'cashs', 'cashs', 'cashs', 'cashs', 'cashs'),
+(161, 'Cashs', 'cash', 'cash', 'cash', 'cash', 'cash', 'cash', 'cash'),
 (162, 'NotEnoughCurrency_Cash', 'You need more cashs.', 'You need more cashs.', 'You need more cashs.', 'You need more cashs.', 'You need more cashs.', 'You need more cashs.', 'You need more cashs.'),
 (163, 'Ticket', 'ticket', 'ticket', 'ticket', 'ticket', 'ticket', 'ticket', 'ticket'),
 (164, 'Tickets', 'tickets', 'tickets', 'tickets', 'tickets', 'tickets', 'tickets', 'tickets'),
@@ -752,7 +753,7 @@ INSERT INTO "translation_text" ("translation_text_id", "key", "eng", "s_chi", "t
 (293, 'ChallengeDialogue_2_2', 'Find it. [Tip]', 'Find it. [Tip]', 'Find it. [Tip]', 'Find it. [Tip]', 'Find it. [Tip]', 'Find it. [Tip]', 'Find it. [Tip]'),
 (294, 'ChallengeInvite_Title_1', 'A challenge', 'A challenge', 'A challenge', 'A challenge', 'A challenge', 'A challenge', 'A challenge'),
 (295, 'ChallengeInvite_Message_1', 'Can you collect them all?', 'Can you collect them all?', 'Can you collect them all?', 'Can you collect them all?', 'Can you collect them all?', 'Can you collect them all?', 'Can you collect them all?'),
-(296, 'ChallengeInvite_DearPlayer_1', 'Dear curator,', 'Dear curator,', 'Dear curator,', 'Dear curator,', 'Dear curator,', 'Dear curator,', 'Dear curator,'),
+(296, 'ChallengeInvite_DearPlayer_1', 'Dear [Name],', 'Dear [Name],', 'Dear [Name],', 'Dear [Name],', 'Dear [Name],', 'Dear [Name],', 'Dear [Name],'),
 (297, 'ChallengeInvite_Sign_1', 'Silver Fox', 'Silver Fox', 'Silver Fox', 'Silver Fox', 'Silver Fox', 'Silver Fox', 'Silver Fox'),
 (298, 'ChallengeInvite_SignTitle_1', 'Thief', 'Thief', 'Thief', 'Thief', 'Thief', 'Thief', 'Thief'),
 (299, 'Decoration_1', 'Old interior', 'Old interior', 'Old interior', 'Old interior', 'Old interior', 'Old interior', 'Old interior'),

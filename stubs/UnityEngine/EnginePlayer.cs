@@ -22,7 +22,8 @@ namespace UnityEngine
         public static int PlaceholderDepth = 3;
 
         // The one asset that every serialized field of its type points at, at any depth, as every field of a
-        // scene's prefabs that names one prefab asset does (see Placeholders.cs). The host's scene sets them.
+        // scene's prefabs that names one prefab asset does (see Placeholders.cs). The host's scene sets them;
+        // a type set to null makes the next component of that type added the shared one, before its own fields are filled.
         public static readonly System.Collections.Generic.Dictionary<Type, Object> SharedAssets = new System.Collections.Generic.Dictionary<Type, Object>();
 
         // Set by Application.Quit(): the host should send OnApplicationQuit and stop.

@@ -105,6 +105,11 @@ namespace UnityEngine
             }
             Component component = (Component)Activator.CreateInstance(type, true);
             this.Attach(component);
+            Object shared;
+            if (EnginePlayer.SharedAssets.TryGetValue(type, out shared) && (object)shared == null)
+            {
+                EnginePlayer.SharedAssets[type] = component; // the shared asset being made: its own prefabs point at it too
+            }
             Placeholders.Fill(component);
             MonoBehaviour behaviour = component as MonoBehaviour;
             if ((object)behaviour != null)

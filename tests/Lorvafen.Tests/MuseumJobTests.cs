@@ -213,6 +213,9 @@ namespace Lorvafen.Tests
             using (StartedGame game = Museum(false)) // the skip's artifacts 1 and 2 and caretaker 1 are new
             {
                 HUDView hud = StartedGame.View<HUDView>();
+                hud.HomeBar.BtnHome.onClick.Invoke(); // the home button swaps the bar to its other group of tabs
+                game.RunUntil(() => hud.HomeBar.BarArray[0].transform.localScale == Vector3.zero);
+                Assert.Equal(Vector3.one, hud.HomeBar.BarArray[1].transform.localScale);
                 hud.OnTabClicked(HomeBar.TabType.Caretaker);
                 CaretakerCollectionView caretakers = game.Shown<CaretakerCollectionView>();
                 Assert.True(caretakers.NotifyIcon.gameObject.activeSelf);

@@ -66,6 +66,26 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
+        public void EachCooldownThatRunsOutLightsTheAuctionTabAndIsSavedAsEnded()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                UserAuction userAuction = (UserAuction)game.Logic.AuctionHouseController.GetUserAuctionList()[0];
+                GameObject badge = StartedGame.View<HUDView>().HomeBar.TabArray.First(t => t.TabType == HomeBar.TabType.Auction).NotifyIcon.gameObject;
+                for (int cooldown = 0; cooldown < 2; cooldown++)
+                {
+                    Enter(game);
+                    Leave(game);
+                    Answer(game, p => p.OnBtnYesClicked()); // "you got nothing"
+                    game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                    userAuction.RemainTime = 1f; // instead of auction.cooldown_time
+                    game.RunUntil(() => badge.activeSelf, 120);
+                    Assert.Equal(0f, StartedGame.Saved<float>("select remain_time from user_auction where auction_id = 1"));
+                }
+            }
+        }
+
+        [Fact]
         public void WinningABidSpendsItsCoinsAndTheArtifactIsOwned()
         {
             using (StartedGame game = StartedGame.PastTutorial())
@@ -76,6 +96,15 @@ namespace Lorvafen.Tests
                 int artifactId = (int)auction.CurrentAuction.CurrentItem.AuctionItemValue;
                 StartedGame.View<ArtifactPhotoPopup>().OnStartAuctionClicked();
                 long price = WinItem(game, auction);
+                game.RunUntil(() => auction.CurrentAuction.State == AuctionState.CurtainOpen || StartedGame.View<AuctionEventView>() != null); // the next item
+                Assert.Null(auction.CurrentAuction.HighestBidder);
+                Assert.False(auction.CurrentAuction.IsPlayerHighestBid); // the bid button is for this item again
+                if (StartedGame.View<AuctionEventView>() != null)
+                {
+                    StartedGame.View<AuctionEventView>().OnDeclineClicked();
+                    game.Shown<AuctionEventResultView>().OnClose();
+                    game.Shown<AuctionHUDView>();
+                }
                 Leave(game);
 
                 game.Shown<AuctionResultView>();
@@ -137,7 +166,7 @@ namespace Lorvafen.Tests
                         || (auction.CurrentAuction.CurrentItemIndex > item && auction.CurrentAuction.State == AuctionState.PreviewArtifact), 12000);
                     if (StartedGame.View<AuctionEventView>() != null)
                     {
-                        StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
+                    StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
                         game.Shown<AuctionEventResultView>().OnClose();
                         game.RunUntil(() => auction.CurrentAuction.State == AuctionState.PreviewArtifact);
                     }

@@ -619,6 +619,8 @@ namespace LORVAFEN.Controllers
                 this.PlayerEntity = new UserAuctionNpc();
                 this.CurrentAuction.BidAmount = this.CurrentAuction.CurrentItem.BidAmount;
                 this.CurrentAuction.HighestBid = this.CurrentAuction.BidAmount;
+                this.CurrentAuction.HighestBidder = null;
+                this.CurrentAuction.IsPlayerHighestBid = false;
                 this.CurrentAuction.MaxAIBuyPrice = this.CurrentAuction.CurrentItem.MarketValue;
                 this.ChangeState(AuctionState.CheckEvent);
             }

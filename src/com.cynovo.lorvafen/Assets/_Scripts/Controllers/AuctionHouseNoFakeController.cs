@@ -359,6 +359,7 @@ public class AuctionHouseNoFakeController : Disposable, IAuctionHouseController,
         {
             userAuction.InProgress = true;
             userAuction.RemainTime = userAuction.Auction.CooldownTime;
+            userAuction.IsNotified = false;
             userAuction.Save();
 
             TriggerAuctionEntered = auctionId;

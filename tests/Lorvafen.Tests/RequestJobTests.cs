@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using LORVAFEN.Controllers;
 using LORVAFEN.Models;
@@ -115,6 +116,26 @@ namespace Lorvafen.Tests
         }
 
         [Fact]
+        public void SellingAnArtifactAsksForNoCurrencyAndGivesTheArtifactUp()
+        {
+            using (StartedGame game = StartedGame.PastTutorial())
+            {
+                IUserRequest sell = Spawned(game, RequestType.SellArtifact);
+                TextWriter stderr = Console.Error;
+                StringWriter errors = new StringWriter();
+                Console.SetError(errors);
+                TapIcon(sell);
+                game.Shown<RequestView>().OnAcceptClicked();
+                Console.SetError(stderr);
+                Assert.Equal("", errors.ToString()); // no currency asked of a request that costs nothing
+                game.RunUntil(() => game.Logic.RequestController.CanCompleteRequest(sell), 3700); // request_time: 60 s
+                TapIcon(sell);
+                game.Shown<RequestResultView>();
+                Assert.False(StartedGame.Saved<bool>("select is_owned from user_artifact where artifact_id = 2"));
+            }
+        }
+
+        [Fact]
         public void MainQuestsStartedByTheCheatButtonGiveTheirCaretakerAndPayTheLoan()
         {
             using (StartedGame game = StartedGame.PastTutorial())
@@ -212,6 +233,13 @@ namespace Lorvafen.Tests
                 game.UserService.SpawnTicketRemainTime = 90f;
                 StartedGame.View<HUDView>().OnTicketContainerClicked(); // its bubble tells the time to the next
                 Assert.Equal("01:30", StartedGame.View<HUDView>().TicketContainer.TextRemainTime.text);
+                Transform bubble = StartedGame.View<HUDView>().TicketContainer.ImageTimerBg.transform;
+                game.RunUntil(() => bubble.localScale.x == 1f);
+                game.RunUntil(() => bubble.localScale.x == 0f, 400); // it hides itself after 5 s
+                StartedGame.View<HUDView>().OnTicketContainerClicked(); // one tap shows it again
+                game.RunUntil(() => bubble.localScale.x == 1f, 60);
+                StartedGame.View<HUDView>().OnTicketContainerClicked(); // a tap while shown hides it
+                game.RunUntil(() => bubble.localScale.x == 0f, 60);
 
                 game.UserService.SpawnTicketRemainTime = 1f; // instead of ticket_spawn_time
                 game.RunUntil(() => game.UserService.UserTicket == 2, 120);

@@ -22,6 +22,7 @@ namespace LORVAFEN.Controllers
         bool IsCaretakerEquipped(int caretakerId);
         int GetEquippedCaretaker(int artifactId);
         void GainArtifact(int artifactId, string obtainMethod = "None", long purchasePrice = 0);
+        void LoseArtifact(int artifactId);
         void SetArtifact(int exhibitId, int artifactId);
         void UnsetArtifact(int artifactId);
         void SetArtifactSeen(int artifactId);

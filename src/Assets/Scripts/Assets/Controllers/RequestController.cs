@@ -572,7 +572,7 @@ namespace LORVAFEN.Controllers {
 			switch (requestContainer.RequestType) {
 				case "SellArtifact":
 					var artifact = ArtifactService.GetUserArtifact ((int)requestContainer.TargetValue);
-					return artifact.IsOwned && UserDataService.CanSpend (requestContainer.CostType, requestContainer.CostValue);
+					return artifact.IsOwned && (requestContainer.CostValue == 0 || UserDataService.CanSpend (requestContainer.CostType, requestContainer.CostValue));
 				case "BuyArtifact":
 				case "Explore":
 				case "PayLoan":
@@ -769,6 +769,8 @@ namespace LORVAFEN.Controllers {
 					if (ur != null) {
 						if (ur.IsSuccess) {
 							GainRequestReward (ur);
+							if (requestType == "SellArtifact")
+								ArtifactController.LoseArtifact ((int)ur.TargetValue);
 							ur.State = "Finished";
 							ur.FinishCount++;
 						} else {

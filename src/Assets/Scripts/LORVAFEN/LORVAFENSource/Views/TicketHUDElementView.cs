@@ -20,12 +20,13 @@ namespace LORVAFEN.Views
 
         public void OnClicked()
         {
+            bool isShowingTimer = _isShowingTimer;
             if (_seq != null && _seq.IsPlaying())
             {
                 _seq.Complete();
             }
 
-            if (_isShowingTimer)
+            if (isShowingTimer)
             {
                 PlayHideAnimation();
             }
@@ -34,7 +35,7 @@ namespace LORVAFEN.Views
                 PlayShowAnimation();
             }
 
-            _isShowingTimer = !_isShowingTimer;
+            _isShowingTimer = !isShowingTimer;
         }
 
         private void PlayShowAnimation()
@@ -44,7 +45,7 @@ namespace LORVAFEN.Views
             _seq.Append(ImageTimerBg.transform.DOScale(new Vector3(0.95f, 0.95f, 1f), 0.1f));
             _seq.Append(ImageTimerBg.transform.DOScale(new Vector3(1f, 1f, 1f), 0.1f));
             _seq.AppendInterval(5f);
-            _seq.OnComplete(PlayHideAnimation);
+            _seq.OnComplete(() => { _isShowingTimer = false; PlayHideAnimation(); });
 
             _seq.Play();
         }

@@ -166,7 +166,7 @@ namespace Lorvafen.Tests
                         || (auction.CurrentAuction.CurrentItemIndex > item && auction.CurrentAuction.State == AuctionState.PreviewArtifact), 12000);
                     if (StartedGame.View<AuctionEventView>() != null)
                     {
-                    StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
+                        StartedGame.View<AuctionEventView>().OnDeclineClicked(); // auction_event_outcome: Decline, Nothing
                         game.Shown<AuctionEventResultView>().OnClose();
                         game.RunUntil(() => auction.CurrentAuction.State == AuctionState.PreviewArtifact);
                     }

@@ -330,7 +330,7 @@ namespace LORVAFEN.Service {
                 int maxKey = 0;
 
                 foreach(var item in ArtifactCostDict.Keys) {
-                    int difference = item - artifactCount;
+                    int difference = item > artifactCount ? item - artifactCount : artifactCount - item;
 
                     if(difference < maxValue) {
                         maxValue = difference;

@@ -71,7 +71,8 @@ namespace LORVAFEN.Controllers
 
                 userMapDecoration.UserDecoration = newUserDeco;
                 userMapDecoration.DecorationId = decorationId;
-                userMapDecoration.TapCooldownRemainTime = newUserDeco.Decoration.TapCooldownTime;
+                if (newUserDeco != null)
+                    userMapDecoration.TapCooldownRemainTime = newUserDeco.Decoration.TapCooldownTime;
                 userMapDecoration.Save();
 
                 if (newUserDeco != null)

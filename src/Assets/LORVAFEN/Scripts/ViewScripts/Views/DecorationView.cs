@@ -71,7 +71,7 @@ namespace LORVAFEN.Views
 
             UpdateTranslateText();
 
-            if (param.ContainsKey(IsPlayShowAnimationKey))
+            if (param != null && param.ContainsKey(IsPlayShowAnimationKey))
             {
                 _isShowAnimation = (bool)param[IsPlayShowAnimationKey];
             }

@@ -215,8 +215,10 @@ namespace LORVAFEN.Controllers {
 					if (_needUpdateRequestAvailability) {
 						UpdateRequestAvailability ();
 					}
-					if(ThiefController.TriggerThiefStart != null && !ThiefController.TriggerThiefStart.IsRequestGenerated)
+					if(ThiefController.TriggerThiefStart != null && !ThiefController.TriggerThiefStart.IsRequestGenerated) {
+						RequestService.RequestSpawnRemainTime = RequestConfig.RequestSpawnTime;
 						AttemptSpawnRetrieveArtifactRequest();
+					}
 					else
 						AttemptSpawnRequest ();
 				}

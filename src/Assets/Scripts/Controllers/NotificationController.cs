@@ -236,7 +236,7 @@ namespace LORVAFEN.Controllers {
 
                                                                 if (art != null) {
                                                                       if (!art.IsOwned)
-                                                                          TargetArtifactIdDict.Add (artifactId, pageIdx);
+                                                                          TargetArtifactIdDict [artifactId] = pageIdx;
                                                                 } else {
                                                                       Debug.LogError (string.Format (
                                                                           "artifact not found in challenge: " +

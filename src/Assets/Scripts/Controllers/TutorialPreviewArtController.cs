@@ -263,7 +263,9 @@ namespace LORVAFEN.Controllers
                 return;
             }
 
-            UserDataService.GainCurrency(Currency.Coin, TutorialService.TutorialGiveCoin + TutorialService.TutorialLoanCoin);
+            UserDataService.GainCurrency(Currency.Coin,
+                (IsTutorialFinished(TutorialFlag.GoToAuction) ? 0 : TutorialService.TutorialGiveCoin) +
+                (IsTutorialFinished(TutorialFlag.LoanCoin) ? 0 : TutorialService.TutorialLoanCoin));
             foreach (int artifactId in TutorialService.TutorialArtifactList)
             {
                 ArtifactController.GainArtifact(artifactId, ObtainMethod);

@@ -101,6 +101,10 @@ namespace LORVAFEN.Views
 					int dialoguedSetId = (int)param[DialogueSetIdKey];
 					DialogueList = DialogueService.GetDialogueList(dialoguedSetId).ToList();
 				}
+				else
+				{
+					DialogueList = null;
+				}
 
 				if (DialogueList == null)
 				{

@@ -601,7 +601,6 @@ namespace LORVAFEN.Views
         {
             _currentScriptSequence = _skipThiefLoseIndex;
             LoadGuards(_guardSuccessCharacterId, 0);
-            LoadScriptSequence(_currentScriptSequence);
         }
 
         public void Close()

@@ -196,7 +196,8 @@ namespace Lorvafen.Tests
                 Assert.Equal(gem + 10, game.UserService.UserGem);
                 Assert.True(challenge.BtnComplete.gameObject.activeSelf);
                 challenge.OnCompleteClicked();
-                game.Shown<GachaResultPopup>();
+                GachaResultPopup result = game.Shown<GachaResultPopup>();
+                Assert.True(result.JobIcon1.gameObject.activeSelf || result.JobIconDouble1.gameObject.activeSelf); // its job is shown
                 Assert.Equal(1, StartedGame.Saved<int>("select is_owned from user_caretaker where caretaker_id = 5"));
                 Assert.Equal(1, StartedGame.Saved<int>("select is_finished from user_challenge where challenge_id = 1"));
             }

@@ -73,15 +73,15 @@ namespace LORVAFEN.Views
 
 						if (string.IsNullOrEmpty(UserCaretaker.Type2))
 						{
-							JobIcon1.gameObject.SetActive(false);
+							JobIcon1.gameObject.SetActive(true);
 							JobIcon1.SetJob(UserCaretaker.Type1);
 						}
 						else
 						{
-							JobIconDouble1.gameObject.SetActive(false);
+							JobIconDouble1.gameObject.SetActive(true);
 							JobIconDouble1.SetJob(UserCaretaker.Type1);
 
-							JobIconDouble2.gameObject.SetActive(false);
+							JobIconDouble2.gameObject.SetActive(true);
 							JobIconDouble2.SetJob(UserCaretaker.Type2);
 						}
 
@@ -121,7 +121,6 @@ namespace LORVAFEN.Views
 							}
 						}
 						_seq.Play();
-					}
 
 					TextTitle.text = TranslationService.GetTranslatedText(string.Format("Character_{0}", UserCaretaker.CaretakerId));
 
@@ -148,6 +147,7 @@ namespace LORVAFEN.Views
 					else
 					{
 						Debug.LogError(string.Format("no skill for this caretaker: {0}", UserCaretaker.CaretakerId));
+					}
 					}
 				}
 

@@ -363,16 +363,21 @@ namespace LORVAFEN.Views
 
 				var caretaker = CaretakerController.GetUserCaretaker((int)UserChallenge.FinalRewardValue);
 
-				GachaItem gachaItem = new GachaItem()
+				if (caretaker != null)
 				{
-					CaretakerId = caretaker.CaretakerId,
-					Rarity = caretaker.Rarity,
-				};
+					GachaItem gachaItem = new GachaItem()
+					{
+						CaretakerId = caretaker.CaretakerId,
+						Rarity = caretaker.Rarity,
+					};
 
-				ViewManager.GoToGachaResultPopup(gachaItem, (index) =>
-				{
+					ViewManager.GoToGachaResultPopup(gachaItem, (index) =>
+					{
+						NotificationController.OnView("Challenge", challengeId);
+					});
+				}
+				else
 					NotificationController.OnView("Challenge", challengeId);
-				});
 			}
 
 			SoundManager.Play("LORVAFEN_SFX_GENERAL_OpenPanel", 0.0f);

@@ -67,7 +67,7 @@ public class IncomeBonusVideoPopup : Popup
 
 	public override void ShowPopup(Dictionary<string, object> param)
 	{
-		if (param != null)
+		if (param != null || _videoRewardWilfredInstance == null)
 		{
 			if(_videoRewardWilfredInstance == null)
 			{

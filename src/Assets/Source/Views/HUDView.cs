@@ -372,6 +372,7 @@ namespace LORVAFEN.Views
                 }
 
                 requestCell.SetData(userRequest, OnAvailableRequestClicked);
+                RequestIconList.Remove(requestCell);
 
                 int insertIndex = 0;
                 if (userRequest.QuestLineId == 0)

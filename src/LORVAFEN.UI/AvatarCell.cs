@@ -276,8 +276,8 @@ namespace LORVAFEN.UI
 		{
 			ImageAddBg.gameObject.SetActive(true);
 			
-			ImageBusyTagBg.gameObject.SetActive(false);
-			ImageNewBg.gameObject.SetActive(false);
+			if(ImageBusyTagBg!=null)ImageBusyTagBg.gameObject.SetActive(false);
+			if(ImageNewBg!=null)ImageNewBg.gameObject.SetActive(false);
 
 			ImageIcon.sprite = null;
 			ImageIcon.gameObject.SetActive(false);

@@ -144,7 +144,7 @@ namespace LORVAFEN.UI
 		{
 			ImageAddBg.gameObject.SetActive(true);
 			
-			ImageBusyTagBg.gameObject.SetActive(false);
+			if(ImageBusyTagBg!=null)ImageBusyTagBg.gameObject.SetActive(false);
 
 			ImageIcon.sprite = null;
 			ImageIcon.gameObject.SetActive(false);

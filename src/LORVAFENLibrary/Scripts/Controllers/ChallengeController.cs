@@ -48,6 +48,7 @@ namespace LORVAFEN.Controllers {
 
         #region Fields
         private bool _isInit = false;
+        private bool _isSubscribed = false;
         #endregion
 
         #region Methods
@@ -80,7 +81,10 @@ namespace LORVAFEN.Controllers {
                     break;
                 }
             }
-            AddDisposable (PropertyWeakSubscription.Subscribe (ArtifactController, () => ArtifactController.TriggerGainArtifact, CheckNewPageUnlock));
+            if (!_isSubscribed) {
+                _isSubscribed = true;
+                AddDisposable (PropertyWeakSubscription.Subscribe (ArtifactController, () => ArtifactController.TriggerGainArtifact, CheckNewPageUnlock));
+            }
         }
 
         private void CheckNewPageUnlock () {
@@ -144,9 +148,11 @@ namespace LORVAFEN.Controllers {
                 uc.Save ();
                 GainChallengeReward (uc.FinalRewardType, uc.FinalRewardValue);
 
-                InitChallenge ();
                 ActiveChallengeId = 0;
+                LatestChallengePage = 0;
                 TriggerChallengeUpdated = 0;
+                _isInit = false;
+                InitChallenge ();
             }
         }
 

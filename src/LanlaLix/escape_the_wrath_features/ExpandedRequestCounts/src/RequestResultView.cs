@@ -129,7 +129,7 @@ namespace LORVAFEN.Views
                                     else
                                     {
                                         TextDescription.text = TranslationService.GetTranslatedText(string.Format("UI_{0}_Fail", _userRequest.RequestType))
-                                            .Replace("[Name]", string.Format("Artifact_{0}", value))
+                                            .Replace("[Name]", TranslationService.GetTranslatedText(string.Format("Artifact_{0}", value)))
                                             .Replace("[Amount]", Converters.ShortenNumberText(_userRequest.CostValue));
                                     }
                                 }

@@ -424,6 +424,13 @@ namespace LORVAFEN.Views
                     AdsService.PlayAd(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey, (bool played) =>
                     {
                         SoundManager.PauseGame(false, false);
+                        if (!played)
+                        {
+                            AddDisposable(Melsatra.PropertyWeakSubscription.Subscribe<IRequestController, IUserRequest>(
+                                RequestController, () => RequestController.TriggerRequestChanged, OnRequestChanged));
+                            OnRequestChanged();
+                            return;
+                        }
                         RequestController.RushRequest(_userRequest.RequestId);
                         if (_userRequest.RemainTime <= 0)
                         {

@@ -27,11 +27,6 @@ namespace UnityEngine
             get { return (float)scaledTime; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)scaledTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)unscaledTime; }

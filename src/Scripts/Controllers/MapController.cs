@@ -269,7 +269,7 @@ namespace LORVAFEN.Controllers
 				TriggerLoadMapDecoration = userMapDecoration;
 			}
 
-			if (userMapDecoration.Type == MapSlotType.Interior && decoration != null)
+			if (userMapDecoration.Type == MapSlotType.Interior && decoration != null && userMapDecoration.LayoutId == _layoutId)
 			{
 				TriggerLoadInterior = decoration;
 			}

@@ -56,7 +56,6 @@ namespace Lorvafen.Tests
             game.Logic.ArtifactController.SetArtifact(1, 1);
             if (guarded)
             {
-                game.UserService.GetUserRequest(3).State = RequestState.Finished; // unlock_thief_request_id: the thief counts down past equipping
                 game.Logic.CaretakerController.UnlockCaretaker(4);
                 game.Logic.ArtifactController.SetCaretakerSlot(1, 4);
                 ((UserCaretaker)game.Logic.CaretakerController.GetUserCaretaker(4)).HasNewGachaBonus = true; // a guard fresh from the gacha defends for sure

@@ -121,7 +121,10 @@ namespace LORVAFEN.Controllers
 
 		private void OnCaretakerEquipped()
 		{
-			InitCheckGuardSlots();
+			if (!IsCountDown)
+			{
+				InitCheckGuardSlots();
+			}
 			
 			if (IsCountDown && TriggerThiefStart != null && !TriggerThiefStart.IsPlayedAnimation)
 			{

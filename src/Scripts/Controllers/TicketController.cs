@@ -155,7 +155,7 @@ namespace LORVAFEN.Controllers
 		{
 			switch (tapContainer.RewardType)
 			{
-				case "Cash":
+				case "Ticket":
 					UserDataService.GainCurrency(Common.GetCurrencyByString(tapContainer.RewardType),
 						tapContainer.RewardValueMax);
 					break;

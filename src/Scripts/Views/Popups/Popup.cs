@@ -56,15 +56,15 @@ namespace LORVAFEN.Views
             base.OnEnterView(param);
             _toViewManagerCB = null;
             _realCB = null;
-            if (param.ContainsKey(PopupToViewManagerCBKey))
+            if (param != null && param.ContainsKey(PopupToViewManagerCBKey))
             {
                 _toViewManagerCB = (Action<CallBackIndex, Action<CallBackIndex>, Popup>)param[PopupToViewManagerCBKey];
             }
-            if(param.ContainsKey(RealCBKey))
+            if(param != null && param.ContainsKey(RealCBKey))
             {
                 _realCB = (Action<CallBackIndex>)param[RealCBKey];
             }
-            if (param.ContainsKey(ShowBlockKey))
+            if (param != null && param.ContainsKey(ShowBlockKey))
             {
                 var show = (bool)param[ShowBlockKey];
                 ShowBlock(show);

@@ -146,6 +146,7 @@ namespace LORVAFEN.Views
                 _bottomBarY = this.BottomBar.localPosition.y;
             
             HideBottomBar(false);
+            if (this.CurrentAuction != null)
             ViewManager.ShowArtifactPhotoPopup((int)CurrentAuction.CurrentItem.AuctionItemValue, false, index =>
             {
                 if (_isLeavingAuction) return;

@@ -89,9 +89,12 @@ namespace LORVAFEN.Views
             }
 
             UpdateTranslateText();
-            TutorialTooltipGoToPlaceArtifact.BtnTarget = ArtifactSlotList[0].BtnAddSwapDisplay.Button;
-            TutorialTooltipGoToPlaceArtifact.transform.SetParent(TutorialTooltipGoToPlaceArtifact.BtnTarget.transform);
-            TutorialTooltipGoToPlaceArtifact.transform.localPosition = new Vector3(0, -100, 0);
+            if (ArtifactSlotList.Count > 0)
+            {
+                TutorialTooltipGoToPlaceArtifact.BtnTarget = ArtifactSlotList[0].BtnAddSwapDisplay.Button;
+                TutorialTooltipGoToPlaceArtifact.transform.SetParent(TutorialTooltipGoToPlaceArtifact.BtnTarget.transform);
+                TutorialTooltipGoToPlaceArtifact.transform.localPosition = new Vector3(0, -100, 0);
+            }
 
             UIAnimation.PlayShowAnimation();
             for (int elementIndex = 0; elementIndex < ArtifactSlotList.Count; elementIndex++)

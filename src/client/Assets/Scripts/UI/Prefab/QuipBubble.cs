@@ -54,6 +54,7 @@ namespace LORVAFEN.UI
         internal void SetRandomEmoji(bool isReal)
         {
             ImageTextBubbleBg.gameObject.SetActive(false);
+            ImageEmojiBubbleBg.gameObject.SetActive(true);
             if (isReal)
             {
                 int index = UnityEngine.Random.Range(0, PositiveEmojiIconArray.Length);

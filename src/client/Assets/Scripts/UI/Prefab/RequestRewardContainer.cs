@@ -115,6 +115,7 @@ namespace LORVAFEN.UI
         public void SetDecoration(IUserDecoration userDecoration)
         {
             HideAll();
+            CollectionCell.gameObject.SetActive(true);
             CollectionCell.SetData(userDecoration);
         }
 

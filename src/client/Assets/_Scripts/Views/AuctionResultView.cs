@@ -185,7 +185,8 @@ namespace LORVAFEN.Views
                     AdsService.PlayAd(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey, (played) =>
                     {
                         SoundManager.PauseGame(false, false);
-                        RecoverCoin();
+                        if (played)
+                            RecoverCoin();
                     });
                 }
                 else if (index == Popup.CallBackIndex.Yes)

@@ -372,7 +372,7 @@ public class AuctionHouseNoFakeController : Disposable, IAuctionHouseController,
 
         if(userAuction != null)
         {
-            if(userAuction.RemainTime > reduceTime)
+            if(userAuction.RemainTime < reduceTime)
             {
                 reduceTime = userAuction.RemainTime;
             }

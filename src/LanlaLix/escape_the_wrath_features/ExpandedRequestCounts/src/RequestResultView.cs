@@ -285,7 +285,8 @@ namespace LORVAFEN.Views
                 AdsService.PlayAd(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey, played =>
                 {
                     SoundManager.PauseGame(false, false);
-                    RequestController.RestartRequest(_userRequest.RequestId);
+                    if (played)
+                        RequestController.RestartRequest(_userRequest.RequestId);
                     OnClose();
                 });
             }

@@ -159,10 +159,10 @@ namespace LORVAFEN.Controllers
 
 		public void AttemptSpawnThief()
 		{
-			List<UserThief> stolenThieves = ThiefService.GetUserThiefList();
+			List<UserThief> userThieves = ThiefService.GetUserThiefList();
 
 			// can't have multiple thief at same time 
-			if (stolenThieves.Any(x => x.ArtifactId > 0 && !x.IsDefendSuccess))
+			if (userThieves.Any(x => x.ArtifactId > 0 && !x.IsDefendSuccess))
 			{
 				return;
 			}
@@ -179,7 +179,7 @@ namespace LORVAFEN.Controllers
 			UserMapArtifact targetArtifact = validMapArtifacts.ElementAt(UnityEngine.Random.Range(0, validMapArtifacts.Count()));
 
 			List<IWeightedItem> availableThieves = new List<IWeightedItem>();
-			foreach (UserThief item in stolenThieves)
+			foreach (UserThief item in userThieves)
 			{
 				if (item.Thief.UnlockArtifactCount > ArtifactController.GetUserOwnedArtifactCount())
 				{
@@ -202,7 +202,7 @@ namespace LORVAFEN.Controllers
 			
 			UserThief stolenThief = (UserThief)WeightController.PickWeightedItem(availableThieves);
 
-			float valueRate = 0f;
+			float guardChance = 0f;
 			bool isDefendSuccess = false;
 			UserCaretaker equippedCaretaker = targetArtifact.UserCaretaker;
 			bool hasSkill = false;
@@ -211,9 +211,9 @@ namespace LORVAFEN.Controllers
 				foreach (int skillId in equippedCaretaker.CaretakerSkillList)
 				{
 					IUserCaretakerSkill skill = CaretakerSkillController.GetUserCaretakerSkill(skillId);
-					if (skill.SkillType == 4)
+					if (skill.SkillType == CaretakerSkillType.GuardArtifactId)
 					{
-						valueRate = skill.SkillValue;
+						guardChance = skill.SkillValue;
 						hasSkill = true;
 						break;
 					}
@@ -228,7 +228,7 @@ namespace LORVAFEN.Controllers
 				}
 				else
 				{
-					isDefendSuccess = UnityEngine.Random.Range(0f, 1f) <= valueRate;
+					isDefendSuccess = UnityEngine.Random.Range(0f, 1f) <= guardChance;
 				}
 			}
 			

@@ -155,14 +155,14 @@ namespace LORVAFEN.Controllers
 		// trigger function
 		public void OnMapArtifactChanged()
 		{
-			IUserMapArtifact umg = ArtifactController.TriggerMapArtifactChanged;
+			IUserMapArtifact userMapArtifact = ArtifactController.TriggerMapArtifactChanged;
 			if (MapService.UserMapLayout != null)
 			{
-				UserMuseumBlock block = MapService.UserMapLayout.FirstOrDefault(x => x.ExhibitIndex == umg.ExhibitIndex);
+				UserMuseumBlock block = MapService.UserMapLayout.FirstOrDefault(x => x.ExhibitIndex == userMapArtifact.ExhibitIndex);
 				if (block != null)
 				{
 					CheckTrend(block);
-					block.HasArtifact = umg.ArtifactId > 0;
+					block.HasArtifact = userMapArtifact.ArtifactId > 0;
 				}
 				else
 				{

@@ -39,7 +39,7 @@ namespace LORVAFEN.Models
 			}
 		}
 
-		public int SkillIdValue
+		public int TargetId
 		{
 			get
 			{

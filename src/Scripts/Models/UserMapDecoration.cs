@@ -15,7 +15,7 @@ namespace LORVAFEN.Models
 		[PrimaryKey]
 		[AutoIncrement]
 		[Column("user_map_deco_config_id")]
-		public int UserMapDecoConfIdig { get; set; }
+		public int UserMapDecoConfigId { get; set; }
 
 		[Column("layout_id")]
 		public int LayoutId { get; set; }

@@ -115,11 +115,11 @@ namespace LORVAFEN.Service
 		{
 			get
 			{
-				if(_auctionEvent == null)
+				if(_auctionEventDictionary == null)
 				{
-					_auctionEvent = Connection.Table<AuctionEvent>().ToDictionary(x => x.AuctionEventId);
+					_auctionEventDictionary = Connection.Table<AuctionEvent>().ToDictionary(x => x.AuctionEventId);
 				}
-				return _auctionEvent;
+				return _auctionEventDictionary;
 			}
 		}
 

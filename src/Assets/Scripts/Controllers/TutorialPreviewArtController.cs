@@ -154,9 +154,9 @@ namespace LORVAFEN.Controllers
         /// <summary>
         /// A step is finished once its flag is set; every step is, once the tutorial is over (finished or skipped).
         /// </summary>
-        public bool IsTutorialFinished(TutorialFlag endTutorial = TutorialFlag.EndTutorial)
+        public bool IsTutorialFinished(TutorialFlag tutorialFlag = TutorialFlag.EndTutorial)
         {
-            return TutorialService.HasTutorialFlag(TutorialFlag.EndTutorial) || TutorialService.HasTutorialFlag(endTutorial);
+            return TutorialService.HasTutorialFlag(TutorialFlag.EndTutorial) || TutorialService.HasTutorialFlag(tutorialFlag);
         }
 
         public void RegisterTutorialTooltip(TutorialTooltip tutorialTooltip)

@@ -67,7 +67,7 @@ namespace LORVAFEN.Service
         private int _triggerCompleteAuction;
         private int _triggerAuctionEnterable;
 
-        private Dictionary<int, AuctionEvent> _auctionEvent;
+        private Dictionary<int, AuctionEvent> _auctionEventDictionary;
         private Dictionary<int, List<AuctionEventOutcome>> _auctionEventOutcomeDict;
         private Dictionary<int, List<AuctionEventChance>> _auctionEventChanceDict;
 

@@ -74,16 +74,16 @@ namespace LORVAFEN.Controllers {
             }
         }
 
-        public void CheatCaretaker (long amount) {
+        public void CheatCaretaker (long caretakerId) {
             CheatService.SetUserCheat ();
-            CaretakerController.UnlockCaretaker ((int) amount);
-            GameLogicController.Instance.ViewManager.ShowGainItemPopup ("Cheat Unlock Caretaker", "Caretaker", amount);
+            CaretakerController.UnlockCaretaker ((int) caretakerId);
+            GameLogicController.Instance.ViewManager.ShowGainItemPopup ("Cheat Unlock Caretaker", "Caretaker", caretakerId);
         }
 
-        public void CheatArtifact (long amount) {
+        public void CheatArtifact (long artifactId) {
             CheatService.SetUserCheat ();
-            ArtifactController.GainArtifact ((int) amount, "None", 0L);
-            GameLogicController.Instance.ViewManager.ShowGainItemPopup ("Cheat Unlock Artifact", "Artifact", amount);
+            ArtifactController.GainArtifact ((int) artifactId, "None", 0L);
+            GameLogicController.Instance.ViewManager.ShowGainItemPopup ("Cheat Unlock Artifact", "Artifact", artifactId);
         }
 
         public void CheatStartRequest (long requestId) {

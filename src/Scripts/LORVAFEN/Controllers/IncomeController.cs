@@ -259,8 +259,8 @@ namespace LORVAFEN.Controllers
 
         public void ProgressTime(float deltaTime)
         {
-            var refreshTime = Time.time - this._lastSaveTime >= TickTime;
-            if (refreshTime)
+            var shouldRefresh = Time.time - this._lastSaveTime >= TickTime;
+            if (shouldRefresh)
             {
                 this._lastSaveTime += TickTime;
             }
@@ -287,10 +287,10 @@ namespace LORVAFEN.Controllers
                         if (userMapArtifact.CurrentTapAmount > 0)
                         {
                             this.TriggerSpawnTapEffect = CreateMapArtifactTapIncome(userMapArtifact);
-                            refreshTime = true;
+                            shouldRefresh = true;
                         }
                         //~ update records
-                        if (refreshTime) userMapArtifact.Save();
+                        if (shouldRefresh) userMapArtifact.Save();
                     }
                 }
             }
@@ -322,17 +322,17 @@ namespace LORVAFEN.Controllers
                                 if (userMapDecoration.CurrentTapAmount > 0)
                                 {
                                     this.TriggerSpawnTapEffect = CreateMapDecorationTapIncome(userMapDecoration);
-                                    refreshTime = true;
+                                    shouldRefresh = true;
                                 }
                                 //~ update records
-                                if (refreshTime) userMapDecoration.Save();
+                                if (shouldRefresh) userMapDecoration.Save();
                             }
                         }
                         break;
                 }
             }
 
-            if (refreshTime)
+            if (shouldRefresh)
             {
                 this.TriggerRefreshTapIncomeTime = true;
             }

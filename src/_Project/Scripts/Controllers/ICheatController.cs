@@ -5,8 +5,8 @@ namespace LORVAFEN.Controllers
         void CheatCoin(long amount);
         void CheatGem(long amount);
         void CheatCash(long amount);
-        void CheatCaretaker(long amount);
-        void CheatArtifact(long amount);
+        void CheatCaretaker(long caretakerId);
+        void CheatArtifact(long artifactId);
         void CheatStartRequest(long requestId);
         void CheatGetPresent(long id);
         void CheatTriggerRealThief();

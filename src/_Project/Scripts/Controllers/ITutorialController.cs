@@ -14,7 +14,7 @@ namespace LORVAFEN.Controllers
         int TutorialArtifactId { get; }
 
         bool CheckStartTutorial();
-        bool IsTutorialFinished(TutorialFlag endTutorial = TutorialFlag.EndTutorial);
+        bool IsTutorialFinished(TutorialFlag tutorialFlag = TutorialFlag.EndTutorial);
         void RegisterTutorialTooltip(TutorialTooltip tutorialTooltip);
         List<TutorialTooltip> GetTutorialTooltipList(TutorialFlag tutorialFlag);
         void FinishTutorial(TutorialFlag tutorialFlag);

@@ -5,7 +5,7 @@ namespace LORVAFEN.Models
         int CaretakerSkillId { get; }
         int SkillType { get; }
         float SkillValue { get; }
-        int SkillIdValue { get; }
+        int TargetId { get; }
         int UserLevel { get; }
         CaretakerSkill CaretakerSkill { get; }
     }

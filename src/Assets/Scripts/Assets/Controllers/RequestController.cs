@@ -1186,10 +1186,10 @@ namespace LORVAFEN.Controllers {
 						var skill = CaretakerSkillController.GetUserCaretakerSkill(skillId);
 						if(skill.SkillType == 6 && skill.UserLevel > 0)
 						{
-							if(!SkillUnlockedExploreLocationDict.ContainsKey(skill.SkillIdValue))
-								SkillUnlockedExploreLocationDict[skill.SkillIdValue] = new List<int>();
+							if(!SkillUnlockedExploreLocationDict.ContainsKey(skill.TargetId))
+								SkillUnlockedExploreLocationDict[skill.TargetId] = new List<int>();
 
-							SkillUnlockedExploreLocationDict[skill.SkillIdValue].Add(art.CaretakerId);
+							SkillUnlockedExploreLocationDict[skill.TargetId].Add(art.CaretakerId);
 						}
 
 					}

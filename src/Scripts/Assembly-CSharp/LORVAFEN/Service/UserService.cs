@@ -219,8 +219,8 @@ namespace LORVAFEN.Service
       {
          if (_AuctionConfig == null)
         {
-          IEnumerable<AuctionConfig> generalConfig = Connection.Table<AuctionConfig>();
-          foreach (AuctionConfig item in generalConfig)
+          IEnumerable<AuctionConfig> auctionConfigs = Connection.Table<AuctionConfig>();
+          foreach (AuctionConfig item in auctionConfigs)
           {
             _AuctionConfig = item;
             break;
@@ -350,11 +350,11 @@ namespace LORVAFEN.Service
     {
       long lookup = IapCoinBaseLookupList.First();
 
-      foreach (long unlockArtifactCount in IapCoinBaseLookupList)
+      foreach (long incomePerSecond in IapCoinBaseLookupList)
       {
-        if (playerIncomeVariables >= unlockArtifactCount)
+        if (playerIncomeVariables >= incomePerSecond)
         {
-          lookup = unlockArtifactCount;
+          lookup = incomePerSecond;
         }
         else
         {
@@ -695,8 +695,7 @@ namespace LORVAFEN.Service
         {
           foreach (MapActionChance chance in MapActionChanceDict[setId][id])
           {
-            float test = chance.Chance;
-            if (UnityEngine.Random.Range(0f, 1f) <= test)
+            if (UnityEngine.Random.Range(0f, 1f) <= chance.Chance)
             {
               if (!result.ContainsKey(id))
               {
@@ -756,7 +755,7 @@ namespace LORVAFEN.Service
       }
     }
 
-    UserMapAction GetMapActionContainer(int id)
+    UserMapAction GetUserMapAction(int id)
     {
       if (UserMapActionDict.ContainsKey(id))
       {
@@ -771,15 +770,15 @@ namespace LORVAFEN.Service
       Dictionary<int, int> mapActionDict = GenerateActionDict(visitorActionChanceSetId);
       List<MapActionContainer> returnList = new List<MapActionContainer>();
 
-      foreach (int decoType in mapActionDict.Keys)
+      foreach (int mapActionId in mapActionDict.Keys)
       {
-        if (MapActionLookupDict.ContainsKey(decoType))
+        if (MapActionLookupDict.ContainsKey(mapActionId))
         {
-          MapActionLookupDict[decoType].Shuffle();
-          for (int j = 0; j < mapActionDict[decoType] && j < MapActionLookupDict[decoType].Count; j++)
+          MapActionLookupDict[mapActionId].Shuffle();
+          for (int j = 0; j < mapActionDict[mapActionId] && j < MapActionLookupDict[mapActionId].Count; j++)
           {
-            UserMapAction userMapAction = GetMapActionContainer(MapActionLookupDict[decoType][j]);
-            MapActionContainer mapActionContainer = new MapActionContainer(decoType, userMapAction.InstanceId,
+            UserMapAction userMapAction = GetUserMapAction(MapActionLookupDict[mapActionId][j]);
+            MapActionContainer mapActionContainer = new MapActionContainer(mapActionId, userMapAction.InstanceId,
               userMapAction.EntryPoint.Id, userMapAction.EntryPoint.Sequence, userMapAction.ExhibitId);
 
             foreach (AnimationSequence sequence in userMapAction.AnimationSequenceList)

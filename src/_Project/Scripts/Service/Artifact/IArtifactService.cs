@@ -12,7 +12,7 @@ namespace LORVAFEN.Service
         float ArtifactPricingMin { get; }
         float ArtifactPricingMax { get; }
         Artifact GetArtifact(int artifactId);
-        UserArtifact GetUserArtifact(int userArtifactId);
+        UserArtifact GetUserArtifact(int artifactId);
         UserMapArtifact GetUserMapArtifact(int exhibitId);
         List<UserArtifact> GetUserArtifactList();
         List<UserMapArtifact> GetUserMapArtifactList();

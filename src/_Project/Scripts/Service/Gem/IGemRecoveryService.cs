@@ -5,6 +5,6 @@ namespace LORVAFEN.Service
     public interface IGemRecoveryService : INotifyPropertyChanged
     {
         int GetRushGemCost(float seconds);
-        int GetRecoverCoinGemCost(int museumLevel, long recoverCoinAmount);
+        int GetRecoverCoinGemCost(int artifactCount, long recoverCoinAmount);
     }
 }

@@ -21,7 +21,7 @@ namespace LORVAFEN.Service
         List<MapChangeLog> MapChangeLog { get; }
 
         void UnlockUserMapArtifact(int layoutId, int exhibitionIndex);
-        MuseumBlock GetMuseumBlock(int v);
+        MuseumBlock GetMuseumBlock(int museumBlockId);
         UserMapDecoConfig GetUserMapLayoutConfig(int layoutId, string decoType);
         Dictionary<int, Dictionary<string, MapDecoConfig>> MapLayoutConfigDict { get; }
     }

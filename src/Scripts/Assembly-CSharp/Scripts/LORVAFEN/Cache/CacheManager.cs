@@ -58,12 +58,12 @@ public class CacheManager : MonoBehaviour, ICacheManager
 
     public void ClearAll()
     {
-        foreach (KeyValuePair<string, Queue<GameObject>> queue in CacheDictionary)
+        foreach (KeyValuePair<string, Queue<GameObject>> entry in CacheDictionary)
         {
-            Queue<GameObject> cache = queue.Value;
+            Queue<GameObject> cache = entry.Value;
             while (cache.Count > 0)
             {
-                GameObject obj = queue.Value.Dequeue();
+                GameObject obj = cache.Dequeue();
                 obj.transform.SetParent(null, false);
                 Destroy(obj);
             }

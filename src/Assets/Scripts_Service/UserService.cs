@@ -728,12 +728,12 @@ namespace LORVAFEN.Service
         {
             if(_translationDictionary.ContainsKey(key))
             {
-                var temp = _translationDictionary[key].FirstOrDefault();
-                if(temp == null || temp.Length == 0)
+                var text = _translationDictionary[key].FirstOrDefault();
+                if(text == null || text.Length == 0)
                 {
                     return string.Empty;
                 }
-                return temp;
+                return text;
             }
             return string.Empty;
         }

@@ -167,12 +167,12 @@ namespace LORVAFEN.Controllers
 
 		private Vector2 WorldToCanvasPosition(RectTransform canvas, Camera camera, Vector3 position)
 		{
-			Vector2 temp = camera.WorldToViewportPoint(position);
-			temp.x *= canvas.sizeDelta.x;
-			temp.y *= canvas.sizeDelta.y;
-			temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-			temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
-			return temp;
+			Vector2 canvasPosition = camera.WorldToViewportPoint(position);
+			canvasPosition.x *= canvas.sizeDelta.x;
+			canvasPosition.y *= canvas.sizeDelta.y;
+			canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+			canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
+			return canvasPosition;
 		}
 
 		private void OnTicketChanged()

@@ -326,19 +326,19 @@ namespace LORVAFEN.Service {
             if(ArtifactCostDict.ContainsKey(artifactCount)) {
                 artifactCost = ArtifactCostDict[artifactCount].ArtifactCostFactor;
             } else {
-                int maxValue = int.MaxValue;
-                int maxKey = 0;
+                int minDifference = int.MaxValue;
+                int closestKey = 0;
 
                 foreach(var item in ArtifactCostDict.Keys) {
                     int difference = item > artifactCount ? item - artifactCount : artifactCount - item;
 
-                    if(difference < maxValue) {
-                        maxValue = difference;
-                        maxKey = item;
+                    if(difference < minDifference) {
+                        minDifference = difference;
+                        closestKey = item;
                     }
                 }
 
-                artifactCost = ArtifactCostDict[maxKey].ArtifactCostFactor;
+                artifactCost = ArtifactCostDict[closestKey].ArtifactCostFactor;
             }
 
             return artifactCost;

@@ -112,7 +112,7 @@ namespace LORVAFEN.Controllers
 
             if (targetRarity != null)
             {
-                List<IUserCaretaker> unownedCaretakerList = CaretakerController.GetUserCaretakerList()
+                List<IUserCaretaker> candidateCaretakerList = CaretakerController.GetUserCaretakerList()
                     .Where(x => x.Rarity == targetRarity.Rarity && x.EventId == userGacha.EventId && (x.CanGacha || x.IsOwned)).ToList();
 
                 List<int> challengeIdList = ChallengeService.GetChallengeIdList();
@@ -124,15 +124,15 @@ namespace LORVAFEN.Controllers
                         var userCaretaker = CaretakerController.GetUserCaretaker((int) challenge.FinalRewardValue);
                         if (userCaretaker != null && userCaretaker.IsOwned == false)
                         {
-                            unownedCaretakerList.Remove(userCaretaker);
+                            candidateCaretakerList.Remove(userCaretaker);
                         }
                     }
                 }
 
-                if (unownedCaretakerList.Count > 0)
+                if (candidateCaretakerList.Count > 0)
                 {
-                    int gainItemIndex = Random.Range(0, unownedCaretakerList.Count);
-                    var gainCaretaker = unownedCaretakerList[gainItemIndex];
+                    int gainItemIndex = Random.Range(0, candidateCaretakerList.Count);
+                    var gainCaretaker = candidateCaretakerList[gainItemIndex];
 
                     if (gainCaretaker.IsOwned)
                     {

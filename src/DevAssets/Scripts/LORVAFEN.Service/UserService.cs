@@ -227,7 +227,7 @@ namespace LORVAFEN.Service
         private Dictionary<int , RequestRewardCaretaker> _requestRewardCaretakerDictionary;
 
         private Dictionary<int , UserRequest> _userRequestDictionary;
-        private Dictionary<int , UserDeliverRequest> _userDeliverRequestList;
+        private Dictionary<int , UserDeliverRequest> _userDeliverRequestDict;
 
         #endregion
 

@@ -94,8 +94,8 @@ namespace LORVAFEN.Controllers
 
 		public void OnMuseumUpgraded()
 		{
-			int museumId = MuseumUpgradeController.TriggerMuseumUpgraded;
-			switch (museumId)
+			int museumUpgradeId = MuseumUpgradeController.TriggerMuseumUpgraded;
+			switch (museumUpgradeId)
 			{
 				case 1:
 					UpdateSwipableRange();

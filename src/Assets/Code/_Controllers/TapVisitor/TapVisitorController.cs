@@ -118,9 +118,9 @@ namespace LORVAFEN.Controllers
 			}
 		}
 
-		public void AttemptCreateTapVisitorEffect(IMapVisitor visitorContainer)
+		public void AttemptCreateTapVisitorEffect(IMapVisitor mapVisitor)
 		{
-			if (MapVisitorDict.ContainsKey(visitorContainer))
+			if (MapVisitorDict.ContainsKey(mapVisitor))
 			{
 				return;
 			}
@@ -129,8 +129,8 @@ namespace LORVAFEN.Controllers
 				return;
 			}
 			TapContainer tapContainer = GenerateTapReward();
-			tapContainer.Target = visitorContainer;
-			MapVisitorDict.Add(visitorContainer, tapContainer);
+			tapContainer.Target = mapVisitor;
+			MapVisitorDict.Add(mapVisitor, tapContainer);
 			TriggerSpawnTapEffect = tapContainer;
 			ActiveVisitorTapCount++;
 		}

@@ -416,8 +416,8 @@ namespace LORVAFEN.Controllers {
 
 		private bool IsQuestGiverAvailable (string requestCharacterType, int requestCharacterId) {
 			var requestCharacterAvailable = ArtifactController.IsCaretakerEquipped (requestCharacterId) || requestCharacterType == "Npc";
-			var charIsInRequest = !IsCharacterInRequest (requestCharacterType, requestCharacterId, true);
-			return requestCharacterAvailable && charIsInRequest;
+			var isCharacterFree = !IsCharacterInRequest (requestCharacterType, requestCharacterId, true);
+			return requestCharacterAvailable && isCharacterFree;
 		}
 
 		public bool IsCharacterInRequest (string requestCharacterType, int requestCharacterId, bool checkAvailable = false) {
@@ -619,8 +619,8 @@ namespace LORVAFEN.Controllers {
 					}
 					return false;
 				case "TotalArtifact":
-					var artifacts = ArtifactController.GetUserArtifactList ().Count (x => x.IsOwned);
-					return (artifacts >= (int)userRequest.TargetValue);
+					var ownedArtifactCount = ArtifactController.GetUserArtifactList ().Count (x => x.IsOwned);
+					return (ownedArtifactCount >= (int)userRequest.TargetValue);
 				case "BuyArtifact":
 					var artifact = ArtifactController.GetUserArtifact ((int)userRequest.TargetValue);
 					if (artifact != null && artifact.IsOwned) {
@@ -852,19 +852,19 @@ namespace LORVAFEN.Controllers {
 					}
 					break;
 				case "BuyArtifact":
-					var pbRT = GenerateBuyArtifactRequestTarget (userRequest.Request.TargetPoolId, userRequest.Request.QuestLineId);
-					if (pbRT != null) {
-						userRequest.SetTargetType (0, pbRT.TargetType);
-						userRequest.SetTargetValue (0, pbRT.TargetValue);
+					var buyArtifactTarget = GenerateBuyArtifactRequestTarget (userRequest.Request.TargetPoolId, userRequest.Request.QuestLineId);
+					if (buyArtifactTarget != null) {
+						userRequest.SetTargetType (0, buyArtifactTarget.TargetType);
+						userRequest.SetTargetValue (0, buyArtifactTarget.TargetValue);
 					} else {
 						return false;
 					}
 					break;
 				case "TapVisitor":
-					var rT = GenerateRequestTarget (userRequest.Request.TargetPoolId);
-					if (rT.TargetType == "Tap") {
-						userRequest.SetTargetType (0, rT.TargetType);
-						userRequest.SetTargetValue (0, rT.TargetValue);
+					var tapTarget = GenerateRequestTarget (userRequest.Request.TargetPoolId);
+					if (tapTarget.TargetType == "Tap") {
+						userRequest.SetTargetType (0, tapTarget.TargetType);
+						userRequest.SetTargetValue (0, tapTarget.TargetValue);
 						userRequest.SetTargetType (1, "TapProgress");
 						userRequest.SetTargetValue (1, 0);
 					} else {
@@ -887,14 +887,14 @@ namespace LORVAFEN.Controllers {
 					}
 					break;
 				case "Explore":
-					var rT0 = GenerateRequestTarget (userRequest.Request.TargetPoolId);
-					userRequest.SetTargetType (0, rT0.TargetType);
-					userRequest.SetTargetValue (0, rT0.TargetValue);
+					var exploreTarget = GenerateRequestTarget (userRequest.Request.TargetPoolId);
+					userRequest.SetTargetType (0, exploreTarget.TargetType);
+					userRequest.SetTargetValue (0, exploreTarget.TargetValue);
 					break;
 				default:
-					var rT1 = GenerateRequestTarget (userRequest.Request.TargetPoolId);
-					userRequest.SetTargetType (0, rT1.TargetType);
-					userRequest.SetTargetValue (0, rT1.TargetValue);
+					var requestTarget = GenerateRequestTarget (userRequest.Request.TargetPoolId);
+					userRequest.SetTargetType (0, requestTarget.TargetType);
+					userRequest.SetTargetValue (0, requestTarget.TargetValue);
 					break;
 			}
 			return true;

@@ -11,7 +11,7 @@ namespace LORVAFEN.Models
     {
         [PrimaryKey, AutoIncrement]
         [Column("map_slot_config_id")]
-        public int DecorationId { get; set; }
+        public int MapSlotConfigId { get; set; }
 
         [Column("slot_name")]
         public string SlotName { get; set; }

@@ -139,12 +139,12 @@ namespace LORVAFEN.Service
         {
             get
             {
-                if (_userDeliverRequestList == null)
+                if (_userDeliverRequestDict == null)
                 {
-                    _userDeliverRequestList = Connection.Table<UserDeliverRequest>().ToDictionary(x=> x.UserDeliverRequestId);
+                    _userDeliverRequestDict = Connection.Table<UserDeliverRequest>().ToDictionary(x=> x.UserDeliverRequestId);
                 }
 
-                return _userDeliverRequestList;
+                return _userDeliverRequestDict;
             }
         }
 

@@ -164,20 +164,20 @@ namespace LORVAFEN.Views
         {
             //Vector position (percentage from 0 to 1) considering camera size.
             //For example (0,0) is lower left, middle is (0.5,0.5)
-            Vector2 temp = camera.WorldToViewportPoint(position);
+            Vector2 canvasPosition = camera.WorldToViewportPoint(position);
 
             //Calculate position considering our percentage, using our canvas size
             //So if canvas size is (1100,500), and percentage is (0.5,0.5), current value will be (550,250)
-            temp.x *= canvas.sizeDelta.x;
-            temp.y *= canvas.sizeDelta.y;
+            canvasPosition.x *= canvas.sizeDelta.x;
+            canvasPosition.y *= canvas.sizeDelta.y;
 
             //The result is ready, but, this result is correct if canvas recttransform pivot is 0,0
-            //If pivot is not (0,0), you have to add or subtract amount from the temp
+            //If pivot is not (0,0), you have to add or subtract amount from the canvasPosition
             //This does not consider canvas scale or rotation values
-            temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-            temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
+            canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
+            canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
 
-            return temp;
+            return canvasPosition;
         }
 
         public void OnUIVisibilityChanged()

@@ -39,7 +39,7 @@ public class GainItemPopup : Popup
 	public CanvasGroup CaretakerCell;
 	public Image ImageCaretakerIcon;
 	public Image ImageSpotlight;
-	private IUserDataService UserService { get; set; }
+	private IUserDataService UserDataService { get; set; }
 
 	private IIapDataService IapDataService { get; set; }
 
@@ -68,7 +68,7 @@ public class GainItemPopup : Popup
 	{
 		base.Init();
 
-		UserService = GameLogicController.Instance.UserDataService;
+		UserDataService = GameLogicController.Instance.UserDataService;
 		IapDataService = GameLogicController.Instance.IapDataService;
 		IconAtlas = ViewManager.GetIconAtlas();
 

@@ -26,7 +26,7 @@ namespace LORVAFEN.Views
 
         private IDecorationController DecorationController { get; set; }
 
-        private IUserDataService UserService { get; set; }
+        private IUserDataService UserDataService { get; set; }
 
         private IMapObjectRenderController MapObjectRenderController { get; set; }
 
@@ -40,7 +40,7 @@ namespace LORVAFEN.Views
         public override void Init()
         {
             DecorationController = GameLogicController.Instance.DecorationController;
-            UserService = GameLogicController.Instance.UserDataService;
+            UserDataService = GameLogicController.Instance.UserDataService;
             MapObjectRenderController = GameLogicController.Instance.MapObjectRenderController;
         }
 
@@ -108,9 +108,9 @@ namespace LORVAFEN.Views
         {
             if (!_userDecoration.IsOwned)
             {
-                if (UserService.CanSpend(_userDecoration.CostCurrency, _userDecoration.Cost))
+                if (UserDataService.CanSpend(_userDecoration.CostCurrency, _userDecoration.Cost))
                 {
-                    UserService.Spend(_userDecoration.CostCurrency, _userDecoration.Cost);
+                    UserDataService.Spend(_userDecoration.CostCurrency, _userDecoration.Cost);
                     DecorationController.UnlockDecoration(_userDecoration.Id);                    
                     DecorationController.SetDecoration(_userDecoration.Type, _userDecoration.Id);
 
@@ -122,13 +122,13 @@ namespace LORVAFEN.Views
                     {
                         string idNotEnoughCoin = string.Format("notenoughcoin_decoration_{0:000}", _userDecoration.Id);
                         ViewManager.ShowNotEnoughCurrencyPopup(_userDecoration.CostCurrency,
-                            UserService.GetNeededAmount(_userDecoration.CostCurrency, _userDecoration.Cost),
+                            UserDataService.GetNeededAmount(_userDecoration.CostCurrency, _userDecoration.Cost),
                             idNotEnoughCoin);
                     }
                     else
                     {
                         ViewManager.ShowNotEnoughCurrencyPopup(_userDecoration.CostCurrency,
-                            UserService.GetNeededAmount(_userDecoration.CostCurrency, _userDecoration.Cost));
+                            UserDataService.GetNeededAmount(_userDecoration.CostCurrency, _userDecoration.Cost));
                     }
                     
                 }

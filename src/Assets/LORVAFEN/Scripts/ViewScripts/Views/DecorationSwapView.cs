@@ -30,7 +30,7 @@ namespace LORVAFEN.Views
 
         private IMapController MapController { get; set; }
 
-        private IUserDataService UserService { get; set; }
+        private IUserDataService UserDataService { get; set; }
 
         private string _type;
         private List<IUserDecoration> _data;
@@ -39,7 +39,7 @@ namespace LORVAFEN.Views
         {
             DecorationController = GameLogicController.Instance.DecorationController;
             MapController = GameLogicController.Instance.MapController;
-            UserService = GameLogicController.Instance.UserDataService;
+            UserDataService = GameLogicController.Instance.UserDataService;
         }
 
         public override void ShowPopup(Dictionary<string, object> param = null)
@@ -81,7 +81,7 @@ namespace LORVAFEN.Views
             UpdateTranslateText();
 
             ClearDisposables();
-            AddDisposable(PropertyWeakSubscription.Subscribe<IUserDataService, long>(UserService, () => UserService.UserCash, OnCashChanged));
+            AddDisposable(PropertyWeakSubscription.Subscribe<IUserDataService, long>(UserDataService, () => UserDataService.UserCash, OnCashChanged));
             OnCashChanged();
 
             ScrollRect.SetScrollToTop();
@@ -92,7 +92,7 @@ namespace LORVAFEN.Views
 
         public void OnCashChanged()
         {
-            TextCash.text = Converters.ShortenNumberText(UserService.UserCash);
+            TextCash.text = Converters.ShortenNumberText(UserDataService.UserCash);
         }
 
         private void OnElementClicked(DecorationElementView obj)
@@ -109,9 +109,9 @@ namespace LORVAFEN.Views
                 DecorationController.SetDecoration(_type, obj.UserDecoration.Id);
                 OnCrossButtonClicked();
             }
-            else if (UserService.CanSpend(userDecoration.CostCurrency, userDecoration.Cost))
+            else if (UserDataService.CanSpend(userDecoration.CostCurrency, userDecoration.Cost))
             {
-                UserService.Spend(userDecoration.CostCurrency, userDecoration.Cost);
+                UserDataService.Spend(userDecoration.CostCurrency, userDecoration.Cost);
                 DecorationController.UnlockDecoration(userDecoration.Id);
                 DecorationController.SetDecoration(userDecoration.Type, userDecoration.Id);
 
@@ -123,13 +123,13 @@ namespace LORVAFEN.Views
                 {
                     string idNotEnoughCoin = string.Format("notenoughcoin_decoration_{0:000}", userDecoration.Id);
                     ViewManager.ShowNotEnoughCurrencyPopup(userDecoration.CostCurrency,
-                        UserService.GetNeededAmount(userDecoration.CostCurrency, userDecoration.Cost),
+                        UserDataService.GetNeededAmount(userDecoration.CostCurrency, userDecoration.Cost),
                         idNotEnoughCoin);
                 }
                 else if (userDecoration.CostCurrency == "Gem")
                 {
                     ViewManager.ShowNotEnoughCurrencyPopup(userDecoration.CostCurrency,
-                        UserService.GetNeededAmount(userDecoration.CostCurrency, userDecoration.Cost));
+                        UserDataService.GetNeededAmount(userDecoration.CostCurrency, userDecoration.Cost));
                 }
             }
         }

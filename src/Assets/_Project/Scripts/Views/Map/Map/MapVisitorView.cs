@@ -111,7 +111,7 @@ public class MapVisitorView : DisposableMono
 
   public void SpawnVisitor()
   {
-    var visitorView = VisitorController.TriggerVisitorSpawned;
+    var visitorContainer = VisitorController.TriggerVisitorSpawned;
     MapVisitor visitor;
     if (VisitorPool.Count > 0)
     {
@@ -124,10 +124,10 @@ public class MapVisitorView : DisposableMono
       visitor.Init();
     }
 
-    visitor.SetVisitor(visitorView);
+    visitor.SetVisitor(visitorContainer);
     visitor.UpdatePosition();
     visitor.SetVisible(true);
-    visitorView.SetView(visitor);
+    visitorContainer.SetView(visitor);
     ActiveVisitorList.Add(visitor);
   }
 

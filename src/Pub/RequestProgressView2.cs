@@ -414,7 +414,7 @@ namespace LORVAFEN.Views
             var desc = TranslationService.GetTranslatedText("UI_" + _userRequest.RequestType + "_Rush_Desc")
                 .Replace("[NEW_LINE]", Environment.NewLine);
 
-            ViewManager.ShowConfirmPopup(title, desc, 301, 
+            ViewManager.ShowConfirmPopup(title, desc, Character.WilfredCharacterId, 
                 new List<Popup.CallBackIndex> { Popup.CallBackIndex.No, Popup.CallBackIndex.Yes }, null, "Video", 0, index =>
             {
                 if(index == Popup.CallBackIndex.Yes && RequestController.CanRushRequest(_userRequest))
@@ -465,7 +465,7 @@ namespace LORVAFEN.Views
             var desc = TranslationService.GetTranslatedText("UI_" + _userRequest.RequestType + "_RushGem_Desc")
                 .Replace("[NEW_LINE]", Environment.NewLine);
 
-            ViewManager.ShowConfirmPopup(title, desc, 301, new List<Popup.CallBackIndex> { Popup.CallBackIndex.No, Popup.CallBackIndex.Yes },
+            ViewManager.ShowConfirmPopup(title, desc, Character.WilfredCharacterId, new List<Popup.CallBackIndex> { Popup.CallBackIndex.No, Popup.CallBackIndex.Yes },
                 null, "Gem", gemCost, index =>
                 {
                     if (index == Popup.CallBackIndex.Yes)

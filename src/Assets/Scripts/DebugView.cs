@@ -398,7 +398,7 @@ public class DebugView : MonoBehaviour
                 }
             }
 
-            ViewManager.GoToThiefCutsceneView(1, artifactId, thiefId, allGuardIdList, defendGuardId, true, attackType, breakInType, stealType);
+            ViewManager.GoToThiefCutsceneView(ScriptSlide.ThiefScriptId, artifactId, thiefId, allGuardIdList, defendGuardId, true, attackType, breakInType, stealType);
         }
     }
 

@@ -533,14 +533,14 @@ namespace LORVAFEN.Service
 
         public List<IMuseumBlock> CreateThiefCutsceneLayout()
         {
-            if (!MapLayoutDict.ContainsKey(2))
+            if (!MapLayoutDict.ContainsKey(ThiefCutsceneMapLayoutId))
             {
                 Debug.LogError("Thief cutscene map layout id no data");
                 return new List<IMuseumBlock>();
             }
 
             List<IMuseumBlock> museumBlocks = new List<IMuseumBlock>();
-            var mapBlockIdList = MapLayoutDict[2];
+            var mapBlockIdList = MapLayoutDict[ThiefCutsceneMapLayoutId];
             for (int i = 0; i < mapBlockIdList.Count; ++i)
             {
                 var museumBlockModel = GetMuseumBlock(mapBlockIdList[i]);

@@ -40,7 +40,7 @@ namespace LORVAFEN.Views
             MapObjectRenderController.SetArtifact(_userArtifact, true, true, true);
             MapObjectRenderController.LoadPart("Fake");
             
-            DialogueBubble.LoadCharacter(301);
+            DialogueBubble.LoadCharacter(Character.WilfredCharacterId);
             DialogueBubble.SetDialogue(TranslationService.GetTranslatedText(string.Format("ArtifactFakeTipDialogue_{0}", _userArtifact.Id)), DialogueBubble.BubbleColor.White);
             TextHint.text = TranslationService.GetTranslatedText(string.Format("ArtifactFakeTip_{0}", _userArtifact.Id));
             

@@ -31,7 +31,7 @@ namespace LORVAFEN.Views
 			base.OnEnterView (param);
 
 			DialogueBubble.SetDialogue(TranslationService.GetTranslatedText("UI_Thankyou"), DialogueBubble.BubbleColor.White);
-			DialogueBubble.LoadCharacter(301);
+			DialogueBubble.LoadCharacter(Character.WilfredCharacterId);
 
 			StopGlowStarAnimation();
 			UIAnimation.PlayShowAnimation(PlayGlowStarAnimation, null);

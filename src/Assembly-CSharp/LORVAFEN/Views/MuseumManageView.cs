@@ -182,7 +182,7 @@ namespace LORVAFEN.Views
     public void UpdateVisibility()
     {
       bool flag = true;
-      bool isGoToNextLevel = this.MuseumUpgradeController.GetUserMuseumUpgrade(1).NextLevel != null;
+      bool isGoToNextLevel = this.MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.MuseumUpgradeId).NextLevel != null;
       foreach (MuseumManageElementView element in this.ElementList)
       {
         element.SetVisible(flag);

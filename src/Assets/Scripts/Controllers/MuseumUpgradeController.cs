@@ -81,7 +81,7 @@ namespace LORVAFEN.Controllers {
                 #region public properties
                 public int MuseumLevel {
                         get {
-                                return GetUserMuseumUpgrade(1).UserLevel;
+                                return GetUserMuseumUpgrade(MuseumUpgradeType.MuseumUpgradeId).UserLevel;
                         }
                 }
                 #endregion public properties

@@ -255,7 +255,7 @@ namespace LORVAFEN.Views
 		
 		public void UpdateDialogue(int challengePageId, int sequence, bool isUnlocked)
 		{
-			var characterId = 301;
+			var characterId = Character.WilfredCharacterId;
 
 			if(UserChallenge.FinalRewardType == "Caretaker")
             {

@@ -319,7 +319,7 @@ namespace LORVAFEN.Views
                     guardIdList.Add(userThief.DefendGuardId);
                 }
 
-                ViewManager.GoToThiefCutsceneView(1, artifactId, characterId, guardIdList, userThief.IsDefendSuccess ? userThief.DefendGuardId : 0, true);
+                ViewManager.GoToThiefCutsceneView(ScriptSlide.ThiefScriptId, artifactId, characterId, guardIdList, userThief.IsDefendSuccess ? userThief.DefendGuardId : 0, true);
 
                 if (userThief.IsDefendSuccess)
                 {
@@ -558,7 +558,7 @@ namespace LORVAFEN.Views
                 }
 
                 // Analytic ---
-                if (userRequest.QuestLineId == 1)
+                if (userRequest.QuestLineId == Request.MainQuestLineId)
                 {
                     var eventName = $"funnel_b_mainrequest_{requestId:000}_tapicon";
                     StatService.TrackEventWithSession(eventName);

@@ -407,7 +407,7 @@ namespace LORVAFEN.Controllers
                     this.ViewManager.ShowConfirmPopupWithTargetCharacterAnimation(
                         this.TranslationService.GetTranslatedText("AuctionResultGotNothing_Title"),
                         this.TranslationService.GetTranslatedText("AuctionResultGotNothing_Desc"),
-                        301, new List<CallBackIndex> { CallBackIndex.OK }, null, null, 0L, (index) => {
+                        Character.WilfredCharacterId, new List<CallBackIndex> { CallBackIndex.OK }, null, null, 0L, (index) => {
                         this.ViewManager.GoToGameView();
                         }, "KnowledgeRelievedFront", new List<CallBackIndex> { CallBackIndex.OK });
                 }

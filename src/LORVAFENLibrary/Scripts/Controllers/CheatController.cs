@@ -93,7 +93,7 @@ namespace LORVAFEN.Controllers {
                 if (ur.QuestLineId > 0) {
                     RequestController.StartRequest ((int) requestId);
                 } else {
-                    RequestController.StartRandomRequest ((int) requestId, 301);
+                    RequestController.StartRandomRequest ((int) requestId, Character.WilfredCharacterId);
                 }
             } else {
                 Debug.LogError(string.Format("request is null {0}", requestId));

@@ -608,10 +608,10 @@ namespace LORVAFEN.Controllers
             }
 
             // artifact level
-            decimal artifactBonus = (decimal)this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, 1);
+            decimal artifactBonus = (decimal)this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, CaretakerSkillType.CoinIncreaseId);
             // skill level
-            float caretakerCDReduce = this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, 2);
-            float caretakerCDIncrease = this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, 3);
+            float caretakerCDReduce = this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, CaretakerSkillType.TimerDecreaseId);
+            float caretakerCDIncrease = this.CaretakerSkillController.GetCaretakerSkillBonusValue(caretakerId, CaretakerSkillType.TimerIncreaseId);
 
             if (userArtifact.TapCooldownTime > 0)
             {
@@ -709,11 +709,11 @@ namespace LORVAFEN.Controllers
             switch (type)
             {
                 case "entrance_booth":
-                    return MuseumUpgradeController.GetUserMuseumUpgrade(2).Amount;
+                    return MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.EntranceUpgradeId).Amount;
                 case "gift_shop":
-                    return MuseumUpgradeController.GetUserMuseumUpgrade(3).Amount;
+                    return MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.GiftShopUpgradeId).Amount;
                 case "fountain":
-                    return MuseumUpgradeController.GetUserMuseumUpgrade(4).Amount;
+                    return MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.FountainUpgradeId).Amount;
             }
             UnityEngine.Debug.LogError(string.Format("get decoration income failed: {0}", type));
             return 0;

@@ -82,7 +82,7 @@ namespace LORVAFEN.Models
 
         public bool IsMainQuestLine {
             get {
-                return UserRequest.QuestLineId == 1;
+                return UserRequest.QuestLineId == Request.MainQuestLineId;
             }
         }
 

@@ -222,7 +222,7 @@ namespace LORVAFEN.Controllers
 
 		private long GenerateRewardCoin()
 		{
-			long museumRevenue = MuseumUpgradeController.GetUserMuseumUpgrade(6).Amount;
+			long museumRevenue = MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.VisitorTapUpgradeId).Amount;
 			decimal mult = (decimal)UnityEngine.Random.Range((float)TapVisitorService.TapCoinRangeMin, (float)TapVisitorService.TapCoinRangeMax);
 			return (long)((decimal)museumRevenue * mult);
 		}

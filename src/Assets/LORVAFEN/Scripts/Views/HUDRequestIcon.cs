@@ -60,7 +60,7 @@ namespace LORVAFEN.Views
             {
                 UserRequest = userRequest;
                 CharacterContainer.LoadCharacter(userRequest.RequestCharacterId);
-                ImageFrameBg.sprite = userRequest.QuestLineId == 1 ? SpriteGoldFrame : SpriteWhiteFrame;
+                ImageFrameBg.sprite = userRequest.QuestLineId == Request.MainQuestLineId ? SpriteGoldFrame : SpriteWhiteFrame;
             }
             else
             {

@@ -471,7 +471,7 @@ namespace LORVAFEN.Controllers {
 			TotalAvailableRequests++;
 			TriggerRequestAvailable = r;
 
-			string trackEvent = string.Format ("funnel_b_{1}_{0:000}_start",r.RequestId, r.QuestLineId == 1 ?  "mainrequest" : "dynamicrequest");
+			string trackEvent = string.Format ("funnel_b_{1}_{0:000}_start",r.RequestId, r.QuestLineId == Request.MainQuestLineId ?  "mainrequest" : "dynamicrequest");
 			StatService.TrackEventWithSession (trackEvent);
 
 			return r;
@@ -702,7 +702,7 @@ namespace LORVAFEN.Controllers {
 				TotalAvailableRequests--;
 				TriggerRequestChanged = ur;
 
-				if (ur.QuestLineId != 1) {
+				if (ur.QuestLineId != Request.MainQuestLineId) {
 					string trackEvent = string.Format ("funnel_b_dynamicrequest_{0:000}_decline", requestId );
 					StatService.TrackEventWithSession (trackEvent);
 				}
@@ -782,7 +782,7 @@ namespace LORVAFEN.Controllers {
 						UnregisterActiveRequest (ur);
 					}
 					TriggerRequestChanged = ur;
-					if (ur.Request.QuestLineId == 1) {
+					if (ur.Request.QuestLineId == Request.MainQuestLineId) {
 						UpdateRequestAvailability ();
 						SpawnNewRequest ();
 					}
@@ -1184,7 +1184,7 @@ namespace LORVAFEN.Controllers {
 					foreach(var skillId in art.UserCaretaker.CaretakerSkillList)
 					{
 						var skill = CaretakerSkillController.GetUserCaretakerSkill(skillId);
-						if(skill.SkillType == 6 && skill.UserLevel > 0)
+						if(skill.SkillType == CaretakerSkillType.ExploreLocationId && skill.UserLevel > 0)
 						{
 							if(!SkillUnlockedExploreLocationDict.ContainsKey(skill.TargetId))
 								SkillUnlockedExploreLocationDict[skill.TargetId] = new List<int>();
@@ -1260,7 +1260,7 @@ namespace LORVAFEN.Controllers {
 		}
 
 		private void OnTrackCompleteRequest (UserRequest userRequest) {
-			string trackEvent = string.Format ("funnel_b_{1}_{0:000}_success",userRequest.RequestId, userRequest.QuestLineId == 1 ?  "mainrequest" : "dynamicrequest");
+			string trackEvent = string.Format ("funnel_b_{1}_{0:000}_success",userRequest.RequestId, userRequest.QuestLineId == Request.MainQuestLineId ?  "mainrequest" : "dynamicrequest");
 			StatService.TrackEventWithSession (trackEvent);
 		}
 

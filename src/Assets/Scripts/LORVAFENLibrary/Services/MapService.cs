@@ -36,7 +36,7 @@ namespace LORVAFEN.Service
         }
 
         public int CurrentLayoutId => UserData.LayoutId;
-        public int CurrentMuseumLevel => GetUserMuseumUpgrade(1).UserLevel;
+        public int CurrentMuseumLevel => GetUserMuseumUpgrade(MuseumUpgradeType.MuseumUpgradeId).UserLevel;
         public List<UserMuseumBlock> UserMapLayout { get; set; }
 
         private Dictionary<int, Dictionary<string, UserMapDecoConfig>> UserMapDecoConfigDict

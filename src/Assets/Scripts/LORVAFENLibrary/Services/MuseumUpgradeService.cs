@@ -134,7 +134,7 @@ namespace LORVAFEN.Service
                     umu.CurrentLevel = nextLevel;
                     umu.NextLevel = GetMuseumUpgradeLevel(museumUpgradeId, umu.UserLevel + 1);
 
-                    if (museumUpgradeId == 1)
+                    if (museumUpgradeId == MuseumUpgradeType.MuseumUpgradeId)
                     {
                         this.RaisePropertyChanged(nameof(CurrentMuseumLevel), PropertyChanged);
                     }

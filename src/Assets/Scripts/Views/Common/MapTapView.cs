@@ -132,7 +132,7 @@ namespace LORVAFEN.Views
             _tickTimePassed += Time.deltaTime;
             if (_tickTimePassed >= TickTime)
             {
-                _tickTimePassed -= 1f;
+                _tickTimePassed -= TickTime;
                 refreshEffect = true;
             }
 

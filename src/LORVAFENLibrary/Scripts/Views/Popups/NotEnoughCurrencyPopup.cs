@@ -130,7 +130,7 @@ public class NotEnoughCurrencyPopup : Popup
             }
 
             // Load Dialogue Bubble
-            DialogueBubble.LoadCharacter(301);
+            DialogueBubble.LoadCharacter(Character.WilfredCharacterId);
             DialogueBubble.SetDialogue(TranslationService.GetTranslatedText($"NotEnoughCurrency_{currency}"), 
                 DialogueBubble.BubbleColor.White);
             

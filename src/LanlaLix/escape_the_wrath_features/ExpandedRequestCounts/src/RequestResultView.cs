@@ -292,7 +292,7 @@ namespace LORVAFEN.Views
             }
             else
             {
-                if (_userRequest.QuestLineId == 1)
+                if (_userRequest.QuestLineId == Request.MainQuestLineId)
                 {
                     string statKey = string.Format("funnel_b_mainrequest_{0:000}_acceptreward", _userRequest.RequestId);
 
@@ -325,7 +325,7 @@ namespace LORVAFEN.Views
                 {
                     OnClose();
                 });
-                if (_userRequest.QuestLineId != 1)
+                if (_userRequest.QuestLineId != Request.MainQuestLineId)
                 {
                     string statKey = string.Format("funnel_b_dynamicrequest_{0:000}_refund", _userRequest.RequestId);
 

@@ -176,7 +176,7 @@ namespace LORVAFEN.Views
             if (AdsService.HasAds(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey))
                 callback.Add(Popup.CallBackIndex.Video);
             callback.Add(Popup.CallBackIndex.Yes);
-            ViewManager.ShowConfirmPopup(title, message, 301, callback, new List<string> { TranslationService.GetTranslatedText("UI_Free"), null }, "Gem", gemCost
+            ViewManager.ShowConfirmPopup(title, message, Character.WilfredCharacterId, callback, new List<string> { TranslationService.GetTranslatedText("UI_Free"), null }, "Gem", gemCost
                 ,(index) =>
             {
                 if (index == Popup.CallBackIndex.Video)
@@ -218,7 +218,7 @@ namespace LORVAFEN.Views
                 var btn1Content = TranslationService.GetTranslatedText("UI_Button_Recover");
                 var btn2Content = TranslationService.GetTranslatedText("UI_Button_Leave");
 
-                ViewManager.ShowConfirmPopupWithTargetCharacterAnimation(title, message, 301,
+                ViewManager.ShowConfirmPopupWithTargetCharacterAnimation(title, message, Character.WilfredCharacterId,
                     new List<Popup.CallBackIndex> { Popup.CallBackIndex.Recover, Popup.CallBackIndex.Yes },
                     new List<string> {btn1Content, btn2Content}, null, 0,
                     (index) =>

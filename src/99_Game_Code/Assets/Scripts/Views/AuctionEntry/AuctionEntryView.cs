@@ -167,7 +167,7 @@ namespace LORVAFEN.Views
                 string title = TranslationService.GetTranslatedText("UI_RushAuction_Title");
                 string desc = TranslationService.GetTranslatedText("UI_RushAuction_Desc");
                 int gemCost = this.GemRecoveryService.GetRushGemCost(userAuction.RemainTime);
-                this.ViewManager.ShowConfirmPopup(title, desc, 301, new List<Popup.CallBackIndex>() { Popup.CallBackIndex.No, Popup.CallBackIndex.Yes }, null, "Gem", gemCost, (index) => {
+                this.ViewManager.ShowConfirmPopup(title, desc, Character.WilfredCharacterId, new List<Popup.CallBackIndex>() { Popup.CallBackIndex.No, Popup.CallBackIndex.Yes }, null, "Gem", gemCost, (index) => {
                     if (index == Popup.CallBackIndex.Yes) {
                         if (this.UserDataService.CanSpend("Gem", gemCost)) {
                             this.UserDataService.Spend("Gem", gemCost);

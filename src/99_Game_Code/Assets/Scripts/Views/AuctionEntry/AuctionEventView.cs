@@ -41,7 +41,7 @@ namespace LORVAFEN.Views
                 this.TextBubble.TextBidAmount.text = TranslationService.GetTranslatedText(string.Format("AuctionEvent_BubbleText_{0}", this._userAuctionEvent.AuctionEvent.AuctionEventId));
                 this.TextChoice1.text = TranslationService.GetTranslatedText(string.Format("AuctionEvent_Choice1_{0}", this._userAuctionEvent.AuctionEvent.AuctionEventId));
                 this.TextChoice2.text = TranslationService.GetTranslatedText(string.Format("AuctionEvent_Choice2_{0}", this._userAuctionEvent.AuctionEvent.AuctionEventId));
-                this.CharacterContainer.LoadCharacter(301);
+                this.CharacterContainer.LoadCharacter(Character.WilfredCharacterId);
             }
             this.UpdateTranslateText();
         }

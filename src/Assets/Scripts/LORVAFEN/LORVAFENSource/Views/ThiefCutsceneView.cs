@@ -237,12 +237,12 @@ namespace LORVAFEN.Views
 
             if (!TutorialController.IsTutorialFinished(TutorialFlag.EndTutorial))
             {
-                if (!TutorialController.IsTutorialFinished(TutorialFlag.StolenMonaLisa) && _scriptId == 2)
+                if (!TutorialController.IsTutorialFinished(TutorialFlag.StolenMonaLisa) && _scriptId == ScriptSlide.TutorialThiefScriptId)
                 {
                     TutorialController.FinishTutorial(TutorialFlag.StolenMonaLisa);
                 }
 
-                if (!TutorialController.IsTutorialFinished(TutorialFlag.ThiefCardCutscene) && _scriptId == 3)
+                if (!TutorialController.IsTutorialFinished(TutorialFlag.ThiefCardCutscene) && _scriptId == ScriptSlide.TutorialThiefCardScriptId)
                 {
                     TutorialController.FinishTutorial(TutorialFlag.ThiefCardCutscene);
                 }
@@ -266,23 +266,23 @@ namespace LORVAFEN.Views
             {
                 if (_guardSuccessCharacterId == guardId1)
                 {
-                    _branch = 2;
+                    _branch = CutsceneType.ThiefLoseBranch;
                 }
                 else if (_guardSuccessCharacterId == guardId2)
                 {
                     var guardId = guardId1;
                     guardId1 = guardId2;
                     guardId2 = guardId;
-                    _branch = 2;
+                    _branch = CutsceneType.ThiefLoseBranch;
                 }
                 else
                 {
-                    _branch = 1;
+                    _branch = CutsceneType.ThiefWinBranch;
                 }
             }
             else
             {
-                _branch = 1;
+                _branch = CutsceneType.ThiefWinBranch;
             }
 
             _guardId1 = guardId1;
@@ -523,7 +523,7 @@ namespace LORVAFEN.Views
             //tracking
             if (!TutorialController.IsTutorialFinished(TutorialFlag.EndTutorial))
             {
-                if (!TutorialController.IsTutorialFinished(TutorialFlag.StolenMonaLisa) && _scriptId == 2)
+                if (!TutorialController.IsTutorialFinished(TutorialFlag.StolenMonaLisa) && _scriptId == ScriptSlide.TutorialThiefScriptId)
                 {
                     switch (_currentScriptSequence)
                     {
@@ -541,7 +541,7 @@ namespace LORVAFEN.Views
                             break;
                     }
                 }
-                else if (!TutorialController.IsTutorialFinished(TutorialFlag.ThiefCardCutscene) && _scriptId == 3)
+                else if (!TutorialController.IsTutorialFinished(TutorialFlag.ThiefCardCutscene) && _scriptId == ScriptSlide.TutorialThiefCardScriptId)
                 {
                     switch (_currentScriptSequence)
                     {
@@ -592,7 +592,7 @@ namespace LORVAFEN.Views
 
         public void OnLoseSkipFinished()
         {
-            _branch = 1;
+            _branch = CutsceneType.ThiefWinBranch;
             _currentScriptSequence = _skipThiefWinIndex;
             LoadScriptSequence(_currentScriptSequence);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using LORVAFEN.Models;
 using Melsatra;
 using Melsatra.AdsService;
 using Spine.Unity;
@@ -124,19 +125,19 @@ namespace LORVAFEN.Views
 
                         if (SoundManager.MusicVolume >= 0.99f)
                         {
-                            SoundManager.MusicVolume = 0;
+                            SoundManager.MusicVolume = NoVolume;
                         }
                         else if (SoundManager.MusicVolume >= 0.69f)
                         {
-                            SoundManager.MusicVolume = 1;
+                            SoundManager.MusicVolume = HighVolume;
                         }
                         else if (SoundManager.MusicVolume >= 0.29000002f)
                         {
-                            SoundManager.MusicVolume = 0.7f;
+                            SoundManager.MusicVolume = MiddleVolume;
                         }
                         else
                         {
-                            SoundManager.MusicVolume = 0.3f;
+                            SoundManager.MusicVolume = LowVolume;
                         }
                         UpdateMusicButton((SettingOnOffElementView)view, true);
                         break;
@@ -146,19 +147,19 @@ namespace LORVAFEN.Views
 
                         if (SoundManager.SoundVolume >= 0.99f)
                         {
-                            SoundManager.SoundVolume = 0;
+                            SoundManager.SoundVolume = NoVolume;
                         }
                         else if (SoundManager.SoundVolume >= 0.69f)
                         {
-                            SoundManager.SoundVolume = 1;
+                            SoundManager.SoundVolume = HighVolume;
                         }
                         else if (SoundManager.SoundVolume >= 0.29000002f)
                         {
-                            SoundManager.SoundVolume = 0.7f;
+                            SoundManager.SoundVolume = MiddleVolume;
                         }
                         else
                         {
-                            SoundManager.SoundVolume = 0.3f;
+                            SoundManager.SoundVolume = LowVolume;
                         }
                         UpdateSoundButton((SettingOnOffElementView)view, true);
                         break;
@@ -445,13 +446,13 @@ namespace LORVAFEN.Views
                 if (iapStoreId > 0)
                 {
                     ViewManager.ShowConfirmPopup(TranslationService.GetTranslatedText("UI_RecoverSuccess_Title"),
-                        TranslationService.GetTranslatedText("UI_RecoverSuccess_Desc"), 301,
+                        TranslationService.GetTranslatedText("UI_RecoverSuccess_Desc"), Character.WilfredCharacterId,
                         new List<Popup.CallBackIndex> {Popup.CallBackIndex.OK});
                 }
                 else
                 { 
                     ViewManager.ShowConfirmPopup(TranslationService.GetTranslatedText("UI_RecoverFail_Title"),
-                        TranslationService.GetTranslatedText("UI_RecoverFail_Desc"), 301,
+                        TranslationService.GetTranslatedText("UI_RecoverFail_Desc"), Character.WilfredCharacterId,
                         new List<Popup.CallBackIndex> {Popup.CallBackIndex.OK});
                 }
             }

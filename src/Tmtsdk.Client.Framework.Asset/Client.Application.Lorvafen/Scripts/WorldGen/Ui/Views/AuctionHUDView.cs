@@ -401,7 +401,7 @@ namespace LORVAFEN.Views
         {
             this.AuctionController.SetPause(true);
             this.ViewManager.ShowConfirmPopup(TranslationService.GetTranslatedText("UI_AuctionSkip_Title"),
-                TranslationService.GetTranslatedText("UI_AuctionSkip_Desc"), 301, new List<Popup.CallBackIndex>()
+                TranslationService.GetTranslatedText("UI_AuctionSkip_Desc"), Character.WilfredCharacterId, new List<Popup.CallBackIndex>()
                 {
                     Popup.CallBackIndex.No, Popup.CallBackIndex.OK
                 }, null, null, 0, index =>
@@ -436,7 +436,7 @@ namespace LORVAFEN.Views
             var wasPaused = this.AuctionController.IsPaused;
             this.AuctionController.SetPause(true);
 
-            this.ViewManager.ShowConfirmPopup(title, description, 301, new List<Popup.CallBackIndex>()
+            this.ViewManager.ShowConfirmPopup(title, description, Character.WilfredCharacterId, new List<Popup.CallBackIndex>()
             {
                 Popup.CallBackIndex.No,
                 Popup.CallBackIndex.Yes

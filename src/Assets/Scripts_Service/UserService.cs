@@ -547,7 +547,7 @@ namespace LORVAFEN.Service
                 var museumBlock = new UserMuseumBlock(museumBlockModel);
                 museumBlock.IsUnlocked = true;
                 museumBlock.SlotList = museumBlock.MuseumBlock.MapSlotDictionary.Values.Select(x => new UserMapSlot { MapSlot = x }).ToList();
-                museumBlock.Position = new Vector3(640f * (-1 + i), 0, 0);
+                museumBlock.Position = new Vector3(MapConfig.BlockWidth * (-1 + i), 0, 0);
                 foreach (var slot in museumBlock.SlotList)
                 {
                     var config = GetUserMapLayoutConfig(CurrentLayoutId, slot.MapSlot.DecoType);

@@ -1,4 +1,5 @@
 using System;
+using LORVAFEN.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -54,10 +55,10 @@ namespace LORVAFEN.Views
             if (_dragBegin)
             {
                 _dragDelta = eventData.position - eventData.pressPosition;
-                _dragDelta *= 1334f / Screen.height;
+                _dragDelta *= MapConfig.ScreenRefHight / Screen.height;
                 _cameraDelta = _dragDelta.x;
 
-                if (Mathf.Abs(_cameraDelta) >= Screen.width * (1334f / Screen.height) * 0.2f)
+                if (Mathf.Abs(_cameraDelta) >= Screen.width * (MapConfig.ScreenRefHight / Screen.height) * MapConfig.MapSwipePercentLimit)
                 {
                     if (OnSwipeCb != null)
                     {

@@ -129,7 +129,7 @@ namespace LORVAFEN.Controllers
                     pos = Vector3.MoveTowards(item.Position, item.CurrentTarget.Position + item.Offset, deltaTime * item.WalkSpeed);
                     item.Position = pos;
 
-                    if (Vector3.Distance(item.Position, item.CurrentTarget.Position + item.Offset) <= 10)
+                    if (Vector3.Distance(item.Position, item.CurrentTarget.Position + item.Offset) <= MapConfig.PathErrorMargin)
                     {
                         item.State = VisitorState.Arrived;
 

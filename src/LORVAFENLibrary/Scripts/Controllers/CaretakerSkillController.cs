@@ -91,7 +91,7 @@ namespace LORVAFEN.Controllers {
             if (userCaretaker != null) {
                 foreach (var caretakerSkillId in userCaretaker.Caretaker.CaretakerSkillList) {
                     var userSkill = CaretakerSkillService.GetUserCaretakerSkill (caretakerSkillId);
-                    if (userSkill.CaretakerSkill.SkillType == 1) {
+                    if (userSkill.CaretakerSkill.SkillType == CaretakerSkillType.CoinIncreaseId) {
                         var levelData = CaretakerSkillService.GetCaretakerSkillLevel (caretakerSkillId, userSkill.UserLevel);
                         if (levelData != null) {
                             bonus += (decimal) levelData.SkillValue;

@@ -87,7 +87,7 @@ namespace LORVAFEN.Service
 			// Insert Bottom Lane
 			for (var d = 0; d < density; d++)
 			{
-				Vector3 position = new Vector3(_startX + (blockIndex - 1) * 640f + 640f / density * d, -670f, 0f);
+				Vector3 position = new Vector3(_startX + (blockIndex - 1) * MapConfig.BlockWidth + MapConfig.BlockWidth / density * d, MapConfig.PathBottomLaneY, 0f);
 
 				Waypoint newWaypoint = CreateWaypoint(position, WaypointTag.BottomLane);
 				this.Waypoints.Insert(this.Waypoints.IndexOf(this._fountainEntry), newWaypoint);
@@ -98,7 +98,7 @@ namespace LORVAFEN.Service
 			// Insert Top Lane  
 			for (var d = 0; d < density; d++)
 			{
-				Vector3 position = new Vector3(_startX + (blockIndex - 1) * 640f + 640f / density * d, -450f, 0f);
+				Vector3 position = new Vector3(_startX + (blockIndex - 1) * MapConfig.BlockWidth + MapConfig.BlockWidth / density * d, MapConfig.PathTopLaneY, 0f);
 				Waypoint newWaypoint = CreateWaypoint(position, WaypointTag.TopLane);
 				this.Waypoints.Insert(this.Waypoints.IndexOf(this._fountainExit) + 1, newWaypoint);
 
@@ -110,10 +110,10 @@ namespace LORVAFEN.Service
 
 		private void RecalculateWaypoints(int density, int fountainIndex) 
 		{
-			float halfDis = 640f / density / 2f;
-			this._fountainEntry.Position = new Vector3(_startX + (fountainIndex - 1) * 640 + halfDis, -670f, 0);
-			this._fountainExit.Position = new Vector3(_startX + (fountainIndex - 1) * 640 + halfDis, -450f, 0);
-			this._fountainPos.Position = new Vector3(_startX + (fountainIndex - 1) * 640 + halfDis, -560f, 0);
+			float halfDis = MapConfig.BlockWidth / density / 2f;
+			this._fountainEntry.Position = new Vector3(_startX + (fountainIndex - 1) * MapConfig.BlockWidth + halfDis, MapConfig.PathBottomLaneY, 0);
+			this._fountainExit.Position = new Vector3(_startX + (fountainIndex - 1) * MapConfig.BlockWidth + halfDis, MapConfig.PathTopLaneY, 0);
+			this._fountainPos.Position = new Vector3(_startX + (fountainIndex - 1) * MapConfig.BlockWidth + halfDis, -560f, 0);
 
 			// Recalculate Waypoint Sequence
 			for (var i = 0; i < this.Waypoints.Count; i++)

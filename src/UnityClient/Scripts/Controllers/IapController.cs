@@ -97,8 +97,7 @@ namespace LORVAFEN.Controllers
         }
         public void OnMuseumUpgraded()
         {
-            int triggerNewMuseumUnlocked = MuseumUpgradeController.TriggerMuseumUpgraded;
-            if (triggerNewMuseumUnlocked == 1)
+            if (MuseumUpgradeController.TriggerMuseumUpgraded == MuseumUpgradeType.MuseumUpgradeId)
             {
                 UpdateStoreCoinAmounts();
             }

@@ -1,5 +1,6 @@
 using System;
 using LORVAFEN.Controllers;
+using LORVAFEN.Models;
 using LORVAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -84,20 +85,20 @@ namespace LORVAFEN.Views
 
 					if (i < userCaretaker.CaretakerSkillList.Count)
 					{
-						var temp = CaretakerSkillController.GetUserCaretakerSkill(userCaretaker.CaretakerSkillList[i]);
-						if (temp != null)
+						var userCaretakerSkill = CaretakerSkillController.GetUserCaretakerSkill(userCaretaker.CaretakerSkillList[i]);
+						if (userCaretakerSkill != null)
 						{
 							imageSkillBg.gameObject.SetActive(true);
-							imageSkillIcon.sprite = this.IconAtlas.GetSprite(string.Format("icon_skilltype_{0}_small", temp.SkillType));
+							imageSkillIcon.sprite = this.IconAtlas.GetSprite(string.Format("icon_skilltype_{0}_small", userCaretakerSkill.SkillType));
 
 							imageSkillIcon.gameObject.SetActive(true);
 							imageSkillIcon.SetNativeSize();
-							imageSkillIcon.color = (temp.UserLevel == 0) ? new Color(0.5f, 0.5f, 0.5f) : Color.white;
+							imageSkillIcon.color = (userCaretakerSkill.UserLevel == 0) ? new Color(0.5f, 0.5f, 0.5f) : Color.white;
 
-							if (temp.SkillType == 6 || temp.SkillValue == 0) { // special character (skillType = 6)
+							if (userCaretakerSkill.SkillType == CaretakerSkillType.ExploreLocationId || userCaretakerSkill.SkillValue == 0) { // special character (skillType = 6)
 								textSkillAmount.text = "--";
 							} else {
-								textSkillAmount.text = string.Format("{0}%", (temp.SkillValue * 100f));
+								textSkillAmount.text = string.Format("{0}%", (userCaretakerSkill.SkillValue * 100f));
 							}
 						} else {
 							Debug.LogError(string.Format("user caretaker skill is null: caretaker: {0}, skillId: {1}", userCaretaker.CaretakerId, userCaretaker.CaretakerSkillList[i]));

@@ -113,8 +113,8 @@ namespace LORVAFEN.Views
                 }
                 switch (element.UserMuseumUpgrade.MuseumUpgradeId)
                 {
-                    case 1:
-                        AchievementController.UpdateAchievementAmount(4, 1);
+                    case MuseumUpgradeType.MuseumUpgradeId:
+                        AchievementController.UpdateAchievementAmount(AchievementType.UpgradeMuseumSizeId, 1);
                         break;
                 }
             }

@@ -225,7 +225,7 @@ namespace LORVAFEN.Views
                 SoundManager.Play("LORVAFEN_SFX_GENERAL_RequestPopup", 0f);
 
                 if (hasArtifactData)
-                    AchievementController.UpdateAchievementAmount(2, ArtifactController.GetUserOwnedArtifactCount());
+                    AchievementController.UpdateAchievementAmount(AchievementType.OwnArtifactId, ArtifactController.GetUserOwnedArtifactCount());
             }
         }
 

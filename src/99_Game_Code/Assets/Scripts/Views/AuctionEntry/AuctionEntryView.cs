@@ -183,7 +183,7 @@ namespace LORVAFEN.Views
                 this.ViewManager.ShowEnterAuctionAnimation(() => {
                     this.AuctionController.StartAuction(userAuction.AuctionId);
                     this.SwipeController.SetBlock(0);
-                    this.AchievementController.UpdateAchievementAmount(3, 1);
+                    this.AchievementController.UpdateAchievementAmount(AchievementType.EnterAuctionId, 1);
 
                 });
             }

@@ -17,9 +17,9 @@ public class SpriteAtlas : MonoBehaviour {
 
 	public void Awake() {
 		if (!string.IsNullOrEmpty(FilePath)) {
-			Sprite[] tempArray = Resources.LoadAll<Sprite> (FilePath);
-			foreach (Sprite tempSprite in tempArray) {
-				SpriteDictionary [tempSprite.name] = tempSprite;
+			Sprite[] sprites = Resources.LoadAll<Sprite> (FilePath);
+			foreach (Sprite sprite in sprites) {
+				SpriteDictionary [sprite.name] = sprite;
 			}
 		}
 	}

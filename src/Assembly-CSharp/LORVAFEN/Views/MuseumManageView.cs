@@ -28,7 +28,7 @@ namespace LORVAFEN.Views
 
     public LORVAFENScrollRect ScrollRect;
 
-    private int _currentExhibitIdKey;
+    private int _currentExhibitId;
 
     private List<DividerLine> _dividerList;
 
@@ -117,28 +117,28 @@ namespace LORVAFEN.Views
     {
       base.OnEnterView(param);
       if (param != null && param.ContainsKey("exhibit_id"))
-        this._currentExhibitIdKey = (int) param["exhibit_id"];
+        this._currentExhibitId = (int) param["exhibit_id"];
       List<IUserMapArtifact> mapArtifactList = this.ArtifactController.GetUserMapArtifactList();
       for (int index = 0; index < mapArtifactList.Count; ++index)
       {
         if (index >= this.ElementList.Count)
         {
-          MuseumManageElementView component = ((Component) UnityEngine.Object.Instantiate<MuseumManageElementView>(this.MuseumManageElementPrefab, this.Content)).GetComponent<MuseumManageElementView>();
-          DividerLine component1 = UnityEngine.Object.Instantiate<GameObject>(((Component) this.DividerPrefab).gameObject, this.Content).GetComponent<DividerLine>();
-          this._dividerList.Add(component1);
-          component.Init(((Component) component1).gameObject, this.CaretakerSkillController, new Action<MuseumManageElementView>(this.OnArtifactSlotClicked), new Action<MuseumManageElementView>(this.OnCaretakerSlotClicked), new Action<MuseumManageElementView>(this.OnUpgradeClicked), new Func<string, int, bool, bool>(this.RequestController.IsCharacterInRequest), new Action(this.OnMuseumUpgradeClicked), new Action<MuseumManageElementView>(this.OnShowSkillTooltip));
-          this.ElementList.Add(component);
+          MuseumManageElementView element = ((Component) UnityEngine.Object.Instantiate<MuseumManageElementView>(this.MuseumManageElementPrefab, this.Content)).GetComponent<MuseumManageElementView>();
+          DividerLine divider = UnityEngine.Object.Instantiate<GameObject>(((Component) this.DividerPrefab).gameObject, this.Content).GetComponent<DividerLine>();
+          this._dividerList.Add(divider);
+          element.Init(((Component) divider).gameObject, this.CaretakerSkillController, new Action<MuseumManageElementView>(this.OnArtifactSlotClicked), new Action<MuseumManageElementView>(this.OnCaretakerSlotClicked), new Action<MuseumManageElementView>(this.OnUpgradeClicked), new Func<string, int, bool, bool>(this.RequestController.IsCharacterInRequest), new Action(this.OnMuseumUpgradeClicked), new Action<MuseumManageElementView>(this.OnShowSkillTooltip));
+          this.ElementList.Add(element);
         }
-        this.ElementList[index].SetMapArtifactData(mapArtifactList[index], mapArtifactList[index].IsUnlocked, mapArtifactList[index].ExhibitIndex, mapArtifactList[index].ExhibitIndex == this._currentExhibitIdKey);
+        this.ElementList[index].SetMapArtifactData(mapArtifactList[index], mapArtifactList[index].IsUnlocked, mapArtifactList[index].ExhibitIndex, mapArtifactList[index].ExhibitIndex == this._currentExhibitId);
         this.ElementList[index].SetCaretaker(this.CaretakerController.GetUserCaretaker(mapArtifactList[index].CaretakerId));
         this.ElementList[index].SetDividerScaleX(index % 2 == 0 ? 1 : -1);
       }
       for (int index = 0; index < this._dividerList.Count; ++index)
       {
-        if (this._currentExhibitIdKey == 0)
+        if (this._currentExhibitId == 0)
           this._dividerList[index].ImageLine.color = this.DividerDefaultColor;
         else
-          this._dividerList[index].ImageLine.color = index == this._currentExhibitIdKey || index == this._currentExhibitIdKey - 1 ? this.DividerHighlightColor : this.DividerDefaultColor;
+          this._dividerList[index].ImageLine.color = index == this._currentExhibitId || index == this._currentExhibitId - 1 ? this.DividerHighlightColor : this.DividerDefaultColor;
       }
       this.UpdateVisibility();
       this.UpdateTranslateText();
@@ -181,14 +181,14 @@ namespace LORVAFEN.Views
 
     public void UpdateVisibility()
     {
-      bool flag = true;
+      bool isVisible = true;
       bool isGoToNextLevel = this.MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.MuseumUpgradeId).NextLevel != null;
       foreach (MuseumManageElementView element in this.ElementList)
       {
-        element.SetVisible(flag);
+        element.SetVisible(isVisible);
         if (!element.IsUnlocked)
         {
-          flag = false;
+          isVisible = false;
           if (!isGoToNextLevel)
             element.SetVisible(false);
         }
@@ -207,14 +207,14 @@ namespace LORVAFEN.Views
     {
       if (this.UIAnimation.IsPlaying)
         return;
-      this.ViewManager.ShowArtifactSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitIdKey, false)));
+      this.ViewManager.ShowArtifactSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false)));
     }
 
     private void OnCaretakerSlotClicked(MuseumManageElementView obj)
     {
       if (this.UIAnimation.IsPlaying || obj.CaretakerCell.ImageBusyTagBg.gameObject.activeInHierarchy)
         return;
-      this.ViewManager.ShowCaretakerSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitIdKey, false)));
+      this.ViewManager.ShowCaretakerSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false)));
     }
 
     private void OnUpgradeClicked(MuseumManageElementView obj)
@@ -232,7 +232,7 @@ namespace LORVAFEN.Views
         this.SoundManager.Play("LORVAFEN_SFX_GENERAL_OpenPanel", 0.0f);
       }
       else
-        this.ViewManager.ShowNotEnoughCurrencyPopup("Coin", this.UserService.GetNeededAmount("Coin", nextLevelData.CoinCost), (Action<Popup.CallBackIndex>) (index2 => { }));
+        this.ViewManager.ShowNotEnoughCurrencyPopup("Coin", this.UserService.GetNeededAmount("Coin", nextLevelData.CoinCost), (Action<Popup.CallBackIndex>) (index => { }));
     }
 
     private void OnMuseumUpgradeClicked()

@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace LORVAFEN.Controllers {
     public class CloudController : Disposable, ICloudController {
-        public CloudController (ICloudService cheatService) {
-            CloudService = cheatService;
+        public CloudController (ICloudService cloudService) {
+            CloudService = cloudService;
         }
 
         #region Properties, Indexers

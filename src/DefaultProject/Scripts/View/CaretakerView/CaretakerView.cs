@@ -82,7 +82,7 @@ namespace LORVAFEN.Views
 
             foreach (string key in JobGroupDict.Keys)
             {
-                bool isNextNotUnlocked = true;
+                bool allPreviousUnlocked = true;
                 JobGroupDict[key].CellList = new List<AvatarCell>();
                 foreach (IUserCaretakerSlot data in JobGroupDict[key].DataList)
                 {
@@ -93,12 +93,12 @@ namespace LORVAFEN.Views
                     slot.SetCheckBusyState(RequestController.IsCharacterInRequest);
                     slot.OnClickCB = OnElementClicked;
 
-                    slot.SetData(new CellContainer(data, data.UnlockMuseumLevel <= MuseumUpgradeController.MuseumLevel && isNextNotUnlocked), AvatarCell.ModeEnum.Position, key);
+                    slot.SetData(new CellContainer(data, data.UnlockMuseumLevel <= MuseumUpgradeController.MuseumLevel && allPreviousUnlocked), AvatarCell.ModeEnum.Position, key);
                     CellList.Add(slot);
 
                     if (!slot.IsUnlocked)
                     {
-                        isNextNotUnlocked = false;
+                        allPreviousUnlocked = false;
                     }
 
                     JobGroupDict[key].CellList.Add(slot);

@@ -55,7 +55,7 @@ namespace LORVAFEN.Views
         private IUserRequest _userRequest;
         private bool _isRefunded;
         private List<RequestRewardContainer> ElementList { get; set; }
-        private bool _finishRRCAnimation;
+        private bool _isRewardAnimationFinished;
 
         public override void Init()
         {
@@ -243,7 +243,7 @@ namespace LORVAFEN.Views
             if (UIAnimation.IsPlaying)
                 return;
 
-            _finishRRCAnimation = false;
+            _isRewardAnimationFinished = false;
             RewadBoxContainerAnimation.PlayAnimation(2, "openRewardBox", () =>
             {
                 FinalRewardContainer.gameObject.SetActive(true);
@@ -256,7 +256,7 @@ namespace LORVAFEN.Views
                         start = true;
                         container.UIAnimation.PlayShowAnimation(() =>
                         {
-                            _finishRRCAnimation = true;
+                            _isRewardAnimationFinished = true;
                         }, null);
                         container.PlayGlowStarAnimation();
                     }
@@ -264,7 +264,7 @@ namespace LORVAFEN.Views
 
                 if (!start)
                 {
-                    _finishRRCAnimation = true;
+                    _isRewardAnimationFinished = true;
                 }
             }, index =>
             {
@@ -276,7 +276,7 @@ namespace LORVAFEN.Views
         {
             if (UIAnimation != null && UIAnimation.IsPlaying)
                 return;
-            if (!_finishRRCAnimation)
+            if (!_isRewardAnimationFinished)
                 return;
 
             if (_userRequest.RequestType == "BuyArtifact" && !_userRequest.IsSuccess)
@@ -314,7 +314,7 @@ namespace LORVAFEN.Views
         {
             if (UIAnimation != null && UIAnimation.IsPlaying)
                 return;
-            if (!_finishRRCAnimation)
+            if (!_isRewardAnimationFinished)
                 return;
 
             if (!_isRefunded)

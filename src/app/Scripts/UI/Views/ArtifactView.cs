@@ -27,7 +27,7 @@ namespace LORVAFEN.Views
         INotificationController NotificationController { get; set; }
         ITutorialController TutorialController { get; set; }
 
-        int _currentExhibitIdKey;
+        int _currentExhibitId;
         List<DividerLine> _dividerList;
 
         public override void Init()
@@ -53,7 +53,7 @@ namespace LORVAFEN.Views
 
             if (param != null && param.ContainsKey(ExhibitIdKey))
             {
-                _currentExhibitIdKey = (int)param[ExhibitIdKey];
+                _currentExhibitId = (int)param[ExhibitIdKey];
             }
             List<IUserMapArtifact> data = ArtifactController.GetUserMapArtifactList();
             for (int elementIndex = 0; elementIndex < data.Count; elementIndex++)
@@ -68,19 +68,19 @@ namespace LORVAFEN.Views
                 }
 
                 ArtifactSlotList[elementIndex].SetMapArtifactData(data[elementIndex].UserArtifact, OnElementClicked, data[elementIndex].IsUnlocked, 
-                                                                  data[elementIndex].ExhibitIndex, data[elementIndex].ExhibitIndex == _currentExhibitIdKey);
+                                                                  data[elementIndex].ExhibitIndex, data[elementIndex].ExhibitIndex == _currentExhibitId);
                 ArtifactSlotList[elementIndex].SetDividerScaleX(elementIndex % 2 == 0 ? 1 : -1);
             }
 
             for (int dividerIndex = 0; dividerIndex < _dividerList.Count; dividerIndex++)
             {
-                if (_currentExhibitIdKey == 0)
+                if (_currentExhibitId == 0)
                 {
                     _dividerList[dividerIndex].ImageLine.color = DividerDefaultColor;
                 }
                 else
                 {
-                    _dividerList[dividerIndex].ImageLine.color = (dividerIndex == _currentExhibitIdKey || dividerIndex == _currentExhibitIdKey - 1) ? DividerHighlightColor : DividerDefaultColor;    
+                    _dividerList[dividerIndex].ImageLine.color = (dividerIndex == _currentExhibitId || dividerIndex == _currentExhibitId - 1) ? DividerHighlightColor : DividerDefaultColor;    
                 }
             }
 
@@ -122,14 +122,14 @@ namespace LORVAFEN.Views
 
         public void UpdateVisibility()
         {
-            bool lockedArtifactExists = true;
+            bool isVisible = true;
 
             foreach (ArtifactElementView artifactElement in ArtifactSlotList)
             {
-                artifactElement.SetVisible(lockedArtifactExists);
+                artifactElement.SetVisible(isVisible);
                 if (!artifactElement.IsUnlocked)
                 {
-                    lockedArtifactExists = false;
+                    isVisible = false;
                 }
             }
         }
@@ -153,7 +153,7 @@ namespace LORVAFEN.Views
 
             ViewManager.ShowArtifactSwapPopup(obj.ExhibitIndex, index =>
             {
-                ViewManager.GoToArtifactView(_currentExhibitIdKey, false);
+                ViewManager.GoToArtifactView(_currentExhibitId, false);
             });
         }
 

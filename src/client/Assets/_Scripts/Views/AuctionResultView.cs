@@ -172,11 +172,11 @@ namespace LORVAFEN.Views
 
             var title = TranslationService.GetTranslatedText("UI_RefundCoin_Title");
             var message = TranslationService.GetTranslatedText("UI_RefundCoin_Desc").Replace("[Amount]", amount);
-            List<Popup.CallBackIndex> callback = new List<Popup.CallBackIndex>();
+            List<Popup.CallBackIndex> buttonList = new List<Popup.CallBackIndex>();
             if (AdsService.HasAds(GameApplicationDetails.CurrentDetails.DefaultAdZoneKey))
-                callback.Add(Popup.CallBackIndex.Video);
-            callback.Add(Popup.CallBackIndex.Yes);
-            ViewManager.ShowConfirmPopup(title, message, Character.WilfredCharacterId, callback, new List<string> { TranslationService.GetTranslatedText("UI_Free"), null }, "Gem", gemCost
+                buttonList.Add(Popup.CallBackIndex.Video);
+            buttonList.Add(Popup.CallBackIndex.Yes);
+            ViewManager.ShowConfirmPopup(title, message, Character.WilfredCharacterId, buttonList, new List<string> { TranslationService.GetTranslatedText("UI_Free"), null }, "Gem", gemCost
                 ,(index) =>
             {
                 if (index == Popup.CallBackIndex.Video)

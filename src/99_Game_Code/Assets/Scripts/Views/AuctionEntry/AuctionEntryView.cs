@@ -211,8 +211,8 @@ namespace LORVAFEN.Views
             var auctionPoolData = this.AuctionHouseController.GetUserAuctionPoolData(userAuction.AuctionId);
             var collectedArtifacts = 0;
             var totalArtifacts = 0;
-            foreach (var date in auctionPoolData.Values) {
-                foreach (var artifact in date) {
+            foreach (var tierArtifactList in auctionPoolData.Values) {
+                foreach (var artifact in tierArtifactList) {
                     var userArtifact = this.ArtifactController.GetUserArtifact(artifact.Id);
                     if (userArtifact != null) {
                         if (userArtifact.IsOwned)

@@ -240,13 +240,13 @@ namespace Melsatra.SocialPlatformService {
 						List<object> dataList = response.ResultDictionary["data"] as List<object>;
 						if (dataList.Count > 0) {
 							foreach (var item in dataList) {
-								Dictionary<string, object> item1 = item as Dictionary<string, object>;
-								if (item1 != null && item1.Count > 0 && item1.ContainsKey("application") &&
-									item1.ContainsKey("id") && item1.ContainsKey("to") && item1.ContainsKey("from")) {
-									Dictionary<string, object> application = item1["application"] as Dictionary<string, object>;
+								Dictionary<string, object> appRequest = item as Dictionary<string, object>;
+								if (appRequest != null && appRequest.Count > 0 && appRequest.ContainsKey("application") &&
+									appRequest.ContainsKey("id") && appRequest.ContainsKey("to") && appRequest.ContainsKey("from")) {
+									Dictionary<string, object> application = appRequest["application"] as Dictionary<string, object>;
 									string applicationId = application["id"].ToString();
-										string requestId = item1["id"].ToString();
-										Dictionary<string, object> to = item1["to"] as Dictionary<string, object>;
+										string requestId = appRequest["id"].ToString();
+										Dictionary<string, object> to = appRequest["to"] as Dictionary<string, object>;
 										string toId = to["id"].ToString();
 										if (applicationId == FB.AppId && toId == this.FbId) {
 											idList.Add(requestId);

@@ -58,7 +58,7 @@ public interface IViewManager {
     void ShowDialoguePopup(int dialogueSetId, Action<CallBackIndex> cb, float autoProgressTime = 0f);
     void ShowTutorialDialoguePopup(int dialogueSetId, TutorialFlag flag, Action<TutorialFlag> onFinishedCb, float autoProgressTime = 0f);
     void ShowGainItemPopup(string title, string type, long amount, string icon = null, bool haveNext = false, Action<CallBackIndex> cb = null);
-    void ShowAlertPopup(string title, string desc, AlertPopup.AlertType at, Action<CallBackIndex> cb);
+    void ShowAlertPopup(string title, string desc, AlertPopup.AlertType alertType, Action<CallBackIndex> cb);
     void ShowConfirmPopup(string title, string dialogue, int characterId, List<CallBackIndex> buttonList, List<string> buttonTextList = null, string costType = null, long costAmount = 0, Action<CallBackIndex> cb = null, string characterAnimation = "StandIdleFront");
     void ShowConfirmPopupWithTargetCharacterAnimation(string title, string dialogue, int characterId, List<CallBackIndex> buttonList, List<string> buttonTextList, string costType, long costAmount, Action<CallBackIndex> cb, string characterAnimation = "StandIdleFront", List<CallBackIndex> targetCharacter = null);
     void ShowInputPopup(Action<long> inputCb);

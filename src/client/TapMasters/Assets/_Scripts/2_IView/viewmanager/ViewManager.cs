@@ -554,20 +554,20 @@ public class ViewManager : MonoBehaviour, IViewManager {
     #region HUD
     public void ShowHUD()
     {
-        DefaultView hUD = GetView(ViewState.HUD);
-        hUD.gameObject.SetActive(true);
-        hUD.OnEnterView();
+        DefaultView hud = GetView(ViewState.HUD);
+        hud.gameObject.SetActive(true);
+        hud.OnEnterView();
     }
 
     public void HideHUD()
     {
         if (_viewDictionary.ContainsKey(ViewState.HUD))
         {
-            DefaultView hUD = GetView(ViewState.HUD);
-            if (hUD.gameObject.activeSelf)
+            DefaultView hud = GetView(ViewState.HUD);
+            if (hud.gameObject.activeSelf)
             {
-                hUD.OnLeaveView();
-                hUD.gameObject.SetActive(false);
+                hud.OnLeaveView();
+                hud.gameObject.SetActive(false);
             }
         }
     }
@@ -925,7 +925,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         p.OnEnterView(param);
     }
 
-    public void ShowAlertPopup(string title, string desc, AlertPopup.AlertType at, Action<CallBackIndex> cb)
+    public void ShowAlertPopup(string title, string desc, AlertPopup.AlertType alertType, Action<CallBackIndex> cb)
     {
         Popup p = GetView(ViewState.AlertPopup) as Popup;
         ShowInPopupLayer(p);
@@ -935,7 +935,7 @@ public class ViewManager : MonoBehaviour, IViewManager {
         param["real_call_back_key"] = cb;
         param["title_key"] = title;
         param["desc_key"] = desc;
-        param["alert_type"] = at;
+        param["alert_type"] = alertType;
 
         p.OnEnterView(param);
     }

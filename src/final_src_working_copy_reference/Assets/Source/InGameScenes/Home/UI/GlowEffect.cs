@@ -26,24 +26,24 @@ namespace LORVAFEN.UI
             float pos = 0f;
             foreach (Image starImage in ImageStarArray)
             {
-                Color tmpImageStar = starImage.color;
+                Color starColor = starImage.color;
                 float scale = UnityEngine.Random.Range(0.3f, 0.8f);
                 starImage.transform.localScale = new Vector3(scale, scale, 1f);
                 _seq.Insert(pos, starImage.transform.DOScale(new Vector3(scale + 0.2f, scale + 0.2f, 1f), 0.3f).SetEase(Ease.Linear));
-                tmpImageStar.a = 1f;
-                _seq.Insert(pos, starImage.DOColor(tmpImageStar, 0.3f).SetEase(Ease.Linear));
+                starColor.a = 1f;
+                _seq.Insert(pos, starImage.DOColor(starColor, 0.3f).SetEase(Ease.Linear));
                 _seq.Insert(pos + 0.3f, starImage.transform.DOScale(new Vector3(scale, scale, 1f), pos + 0.3f).SetEase(Ease.Linear));
-                tmpImageStar.a = 0f;
-                _seq.Insert(pos + 0.3f, starImage.DOColor(tmpImageStar, pos + 0.3f).SetEase(Ease.Linear));
+                starColor.a = 0f;
+                _seq.Insert(pos + 0.3f, starImage.DOColor(starColor, pos + 0.3f).SetEase(Ease.Linear));
                 pos += 0.3f;
             }
 
             _seq.Insert(0f, ImageGlow.transform.DOLocalRotate(new Vector3(0f, 0f, 90f), ImageStarArray.Length * 0.6f + 0.3f, RotateMode.FastBeyond360).SetEase(Ease.Linear));
             _seq.Play();
 
-            Color tmpImageGlow = ImageGlow.color;
-            tmpImageGlow.a = 0.35f;
-            ImageGlow.DOColor(tmpImageGlow, 0.5f);
+            Color glowColor = ImageGlow.color;
+            glowColor.a = 0.35f;
+            ImageGlow.DOColor(glowColor, 0.5f);
         }
 
         public void Hide()

@@ -74,19 +74,19 @@ namespace LORVAFEN.Views
                 }
             }
 
-            List<int> _caretakerSkillList = UserCaretaker.CaretakerSkillList;
+            List<int> caretakerSkillList = UserCaretaker.CaretakerSkillList;
 
             for (int i = 0; i < SkillContainerArray.Length; i++)
             {
                 CaretakerSkillInfoContainerNew container = SkillContainerArray[i];
-                if (i < _caretakerSkillList.Count)
+                if (i < caretakerSkillList.Count)
                 {
-                    IUserCaretakerSkill caretakerSkill = CaretakerSkillController.GetUserCaretakerSkill(_caretakerSkillList[i]);
+                    IUserCaretakerSkill caretakerSkill = CaretakerSkillController.GetUserCaretakerSkill(caretakerSkillList[i]);
 
                     float skillValue = caretakerSkill.SkillValue;
                     if (caretakerSkill.UserLevel == 0)
                     {
-                        CaretakerSkillLevel data = CaretakerSkillController.GetCaretakerSkillLevel(_caretakerSkillList[i], 1); 
+                        CaretakerSkillLevel data = CaretakerSkillController.GetCaretakerSkillLevel(caretakerSkillList[i], 1); 
                         if (data != null)
                         {
                             skillValue = data.SkillValue;
@@ -99,7 +99,7 @@ namespace LORVAFEN.Views
                     container.TextSkillDescription.text = TranslationService.GetTranslatedText($"CaretakerSkillType_Description_{caretakerSkill.CaretakerSkill.SkillType}")
                         .Replace("[Amount]", $"{(skillValue * 100):0.##}%")
                         .Replace("[Name]", TranslationService.GetTranslatedText($"ExploreLocation_{caretakerSkill.CaretakerSkill.TargetId}"));
-                    container.SetLevel(caretakerSkill.UserLevel, caretakerSkill.CaretakerSkill.TotalLevels, i == _caretakerSkillList.Count - 1);
+                    container.SetLevel(caretakerSkill.UserLevel, caretakerSkill.CaretakerSkill.TotalLevels, i == caretakerSkillList.Count - 1);
                 }
                 else
                 {

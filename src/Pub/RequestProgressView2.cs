@@ -527,8 +527,7 @@ namespace LORVAFEN.Views
         {
             if (_userRequest != null)
             {
-                var time = Time.time;
-                if (time - _lastUpdateTime >= 1.0f)
+                if (Time.time - _lastUpdateTime >= 1.0f)
                 {
                     _lastUpdateTime +=  1.0f;//Un sync, cannot hide when time finished
                     TextRemainTime.text = ((int)_userRequest.RemainTime).TimerText();

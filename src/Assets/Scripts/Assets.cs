@@ -77,8 +77,7 @@ public class IapManager : IIapManager {
 
 	public void Purchase(int iapStoreId, System.Action<int, bool> cb) {
 		_cb = cb;
-		var iapStore = _dataService.GetIapStore(iapStoreId);
-		_iapService.Purchase(iapStore.Sku);
+		_iapService.Purchase(_dataService.GetIapStore(iapStoreId).Sku);
 	}
 
 	public void Restore(System.Action<int, bool> cb) {

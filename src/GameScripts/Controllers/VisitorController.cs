@@ -125,9 +125,7 @@ namespace LORVAFEN.Controllers
             {
                 if (item.State == VisitorState.Walk)
                 {
-                    Vector3 pos;
-                    pos = Vector3.MoveTowards(item.Position, item.CurrentTarget.Position + item.Offset, deltaTime * item.WalkSpeed);
-                    item.Position = pos;
+                    item.Position = Vector3.MoveTowards(item.Position, item.CurrentTarget.Position + item.Offset, deltaTime * item.WalkSpeed);
 
                     if (Vector3.Distance(item.Position, item.CurrentTarget.Position + item.Offset) <= MapConfig.PathErrorMargin)
                     {

@@ -211,8 +211,7 @@ namespace LORVAFEN.Views
 
         public void SetPlayer()
         {
-            int playerAppearanceId = AuctionController.TriggerLoadPlayer;
-            PlayerParticipant.SetPlayerAppearance(playerAppearanceId);
+            PlayerParticipant.SetPlayerAppearance(AuctionController.TriggerLoadPlayer);
         }
 
         public void SetAuctioneer()

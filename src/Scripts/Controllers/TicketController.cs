@@ -108,8 +108,7 @@ namespace LORVAFEN.Controllers
 				}
 			}
 			
-			bool shouldSave = (Time.time - _lastSaveTime) >= 1f;
-			if (shouldSave)
+			if ((Time.time - _lastSaveTime) >= 1f)
 			{
 				_lastSaveTime = Time.time;
 			}

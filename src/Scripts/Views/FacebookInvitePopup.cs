@@ -110,7 +110,7 @@ namespace LORVAFEN.Views
 			}
 
 			var ratio = (maxValue / (float)RewardCellArray.Count);
-			var width = (float)ratio * MaxBuffBarWidth;
+			var width = ratio * MaxBuffBarWidth;
 			_buffBarRectTransform.SetWidth(width);
 			_buffBarRectTransform.gameObject.SetActive(width > 0);
 

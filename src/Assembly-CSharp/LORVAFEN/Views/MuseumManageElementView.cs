@@ -124,7 +124,7 @@ namespace LORVAFEN.Views
           this.SetEmpty();
       }
       else
-        Debug.Log((object) "error");
+        Debug.Log("error");
       this.HideTooltip(false);
     }
 
@@ -137,7 +137,7 @@ namespace LORVAFEN.Views
         List<int> caretakerSkillList = userCaretaker.CaretakerSkillList;
         for (int index = 0; index < 2; ++index)
         {
-          Image image = (Image) null;
+          Image image = null;
           switch (index)
           {
             case 0:
@@ -150,7 +150,7 @@ namespace LORVAFEN.Views
           if (index < caretakerSkillList.Count)
           {
             image.gameObject.SetActive(true);
-            image.sprite = this.IconAtlas.GetSprite(string.Format("icon_skilltype_{0}_small", (object) this.CaretakerSkillController.GetUserCaretakerSkill(caretakerSkillList[index]).SkillType));
+            image.sprite = this.IconAtlas.GetSprite(string.Format("icon_skilltype_{0}_small", this.CaretakerSkillController.GetUserCaretakerSkill(caretakerSkillList[index]).SkillType));
           }
           else
             image.gameObject.SetActive(false);
@@ -167,53 +167,53 @@ namespace LORVAFEN.Views
 
     public void SetDividerScaleX(int scaleX)
     {
-      if (!(bool) ((Object) this._divider))
+      if (!this._divider)
         return;
       this._divider.transform.localScale = new Vector3((float) scaleX, 1f, 1f);
     }
 
     protected void SetArtifact(IUserArtifact userArtifact)
     {
-      this.CollectionCell.SetData((ICollectable) userArtifact);
+      this.CollectionCell.SetData(userArtifact);
       this.ImageLockedBg.gameObject.SetActive(false);
       this.ImageAvailableBg.gameObject.SetActive(false);
       this.IncomeContainer.gameObject.SetActive(true);
-      this.TextName.text = this.TranslationService.GetTranslatedText(string.Format("Artifact_{0}", (object) userArtifact.Id));
+      this.TextName.text = this.TranslationService.GetTranslatedText(string.Format("Artifact_{0}", userArtifact.Id));
       this.TextIncome.text = Converters.ShortenNumberText(userArtifact.ArtifactTapValue);
       this.TextTime.text = Converters.ShortTimeText((int) userArtifact.TapCooldownTime, 1);
-      ((Component) this.BtnUpgrade).gameObject.SetActive(true);
-      ((Component) this.TextLevel).gameObject.SetActive(true);
-      ((Component) this.CaretakerCell).gameObject.SetActive(true);
+      this.BtnUpgrade.gameObject.SetActive(true);
+      this.TextLevel.gameObject.SetActive(true);
+      this.CaretakerCell.gameObject.SetActive(true);
       this.RefreshLevel();
-      ((Component) this.TextLockedTitle).gameObject.SetActive(false);
-      ((Component) this.TextLockedDesc).gameObject.SetActive(false);
-      ((Component) this.ImageLevelBg).gameObject.SetActive(true);
-      ((Component) this.BtnMuseumUpgrade).gameObject.SetActive(false);
-      ((Component) this.ImageNameBarPart1).gameObject.SetActive(true);
-      ((Component) this.ImageNameBarPart2).gameObject.SetActive(true);
+      this.TextLockedTitle.gameObject.SetActive(false);
+      this.TextLockedDesc.gameObject.SetActive(false);
+      this.ImageLevelBg.gameObject.SetActive(true);
+      this.BtnMuseumUpgrade.gameObject.SetActive(false);
+      this.ImageNameBarPart1.gameObject.SetActive(true);
+      this.ImageNameBarPart2.gameObject.SetActive(true);
       this.BtnArtifact.interactable = true;
     }
 
     protected void SetLocked()
     {
       this.TextName.text = this.TranslationService.GetTranslatedText("UI_Artifact_SpotLocked");
-      this.CollectionCell.SetData((ICollectable) null);
-      ((Component) this.CollectionCell.ImageHiddenBg).gameObject.SetActive(false);
-      ((Component) this.ImageAvailableBg).gameObject.SetActive(false);
-      ((Component) this.ImageLockedBg).gameObject.SetActive(true);
+      this.CollectionCell.SetData(null);
+      this.CollectionCell.ImageHiddenBg.gameObject.SetActive(false);
+      this.ImageAvailableBg.gameObject.SetActive(false);
+      this.ImageLockedBg.gameObject.SetActive(true);
       this.IncomeContainer.gameObject.SetActive(false);
-      ((Component) this.BtnUpgrade).gameObject.SetActive(false);
-      ((Component) this.TextLevel).gameObject.SetActive(false);
-      ((Component) this.CaretakerCell).gameObject.SetActive(false);
-      ((Component) this.TextLockedTitle).gameObject.SetActive(true);
+      this.BtnUpgrade.gameObject.SetActive(false);
+      this.TextLevel.gameObject.SetActive(false);
+      this.CaretakerCell.gameObject.SetActive(false);
+      this.TextLockedTitle.gameObject.SetActive(true);
       this.TextLockedTitle.text = this.TranslationService.GetTranslatedText("UI_Artifact_SpotLocked");
-      ((Component) this.TextLockedDesc).gameObject.SetActive(true);
+      this.TextLockedDesc.gameObject.SetActive(true);
       this.TextLockedDesc.text = this.TranslationService.GetTranslatedText("UI_Artifact_SpotLocked_Desc");
-      ((Component) this.ImageLevelBg).gameObject.SetActive(false);
-      ((Component) this.BtnMuseumUpgrade).gameObject.SetActive(true);
-      ((Component) this.ImageMaxLevelBg).gameObject.SetActive(false);
-      ((Component) this.ImageNameBarPart1).gameObject.SetActive(false);
-      ((Component) this.ImageNameBarPart2).gameObject.SetActive(false);
+      this.ImageLevelBg.gameObject.SetActive(false);
+      this.BtnMuseumUpgrade.gameObject.SetActive(true);
+      this.ImageMaxLevelBg.gameObject.SetActive(false);
+      this.ImageNameBarPart1.gameObject.SetActive(false);
+      this.ImageNameBarPart2.gameObject.SetActive(false);
       this.BtnArtifact.interactable = false;
       this.UpdateTranslateText();
     }
@@ -221,28 +221,28 @@ namespace LORVAFEN.Views
     protected void SetEmpty()
     {
       this.TextName.text = this.TranslationService.GetTranslatedText("UI_Artifact_SpotAvailable");
-      this.CollectionCell.SetData((ICollectable) null);
-      ((Component) this.ImageAvailableBg).gameObject.SetActive(true);
-      ((Component) this.ImageLockedBg).gameObject.SetActive(false);
-      ((Component) this.BtnUpgrade).gameObject.SetActive(false);
-      ((Component) this.TextLevel).gameObject.SetActive(false);
-      ((Component) this.CaretakerCell).gameObject.SetActive(true);
+      this.CollectionCell.SetData(null);
+      this.ImageAvailableBg.gameObject.SetActive(true);
+      this.ImageLockedBg.gameObject.SetActive(false);
+      this.BtnUpgrade.gameObject.SetActive(false);
+      this.TextLevel.gameObject.SetActive(false);
+      this.CaretakerCell.gameObject.SetActive(true);
       this.IncomeContainer.gameObject.SetActive(true);
       this.TextIncome.text = this.TextTime.text = "- - -";
-      ((Component) this.TextLockedTitle).gameObject.SetActive(false);
-      ((Component) this.TextLockedDesc).gameObject.SetActive(false);
-      ((Component) this.ImageLevelBg).gameObject.SetActive(true);
-      ((Component) this.BtnMuseumUpgrade).gameObject.SetActive(false);
-      ((Component) this.ImageMaxLevelBg).gameObject.SetActive(false);
-      ((Component) this.ImageNameBarPart1).gameObject.SetActive(true);
-      ((Component) this.ImageNameBarPart2).gameObject.SetActive(true);
+      this.TextLockedTitle.gameObject.SetActive(false);
+      this.TextLockedDesc.gameObject.SetActive(false);
+      this.ImageLevelBg.gameObject.SetActive(true);
+      this.BtnMuseumUpgrade.gameObject.SetActive(false);
+      this.ImageMaxLevelBg.gameObject.SetActive(false);
+      this.ImageNameBarPart1.gameObject.SetActive(true);
+      this.ImageNameBarPart2.gameObject.SetActive(true);
       this.BtnArtifact.interactable = true;
     }
 
     public void SetVisible(bool isVisible)
     {
       this.gameObject.SetActive(isVisible);
-      if (!(bool) ((Object) this._divider))
+      if (!this._divider)
         return;
       this._divider.gameObject.SetActive(isVisible);
     }
@@ -282,18 +282,18 @@ namespace LORVAFEN.Views
       this.TextLevel.text = this.TranslationService.GetTranslatedText("UI_ArtifactLevel").Replace("[Amount]", this.UserMapArtifact.UserArtifact.UserLevel.ToString());
       if (this.UserMapArtifact.UserArtifact.NextLevelData != null)
       {
-        this.BtnUpgrade.SetButtonState(true, new UIConfig.UIButtonColor?(UIConfig.UIButtonColor.Blue));
-        this.BtnUpgrade.SetCost("Coin", this.UserMapArtifact.UserArtifact.NextLevelData.CoinCost, (string) null);
+        this.BtnUpgrade.SetButtonState(true, UIConfig.UIButtonColor.Blue);
+        this.BtnUpgrade.SetCost("Coin", this.UserMapArtifact.UserArtifact.NextLevelData.CoinCost, null);
         this.TextLevel.text = this.TranslationService.GetTranslatedText("UI_ArtifactLevel").Replace("[Amount]", this.UserMapArtifact.UserArtifact.UserLevel.ToString());
-        ((Component) this.ImageMaxLevelBg).gameObject.SetActive(false);
+        this.ImageMaxLevelBg.gameObject.SetActive(false);
         Color nameBarPartNormalColor = this.NameBarPartNormalColor;
         this.ImageNameBarPart2.color = nameBarPartNormalColor;
         this.ImageNameBarPart1.color = nameBarPartNormalColor;
       }
       else
       {
-        ((Component) this.BtnUpgrade).gameObject.SetActive(false);
-        ((Component) this.ImageMaxLevelBg).gameObject.SetActive(true);
+        this.BtnUpgrade.gameObject.SetActive(false);
+        this.ImageMaxLevelBg.gameObject.SetActive(true);
         Color nameBarPartMaxLevelColor = this.NameBarPartMaxLevelColor;
         this.ImageNameBarPart2.color = nameBarPartMaxLevelColor;
         this.ImageNameBarPart1.color = nameBarPartMaxLevelColor;
@@ -325,8 +325,8 @@ namespace LORVAFEN.Views
         {
           this.TooltipContainer.gameObject.SetActive(true);
           this.UIAnimation.PlayAnimation(3, "openTooltip", null, null);
-          this.TextTooltipSkillName.text = this.TranslationService.GetTranslatedText(string.Format("CaretakerSkill_Name_{0}", (object) userCaretakerSkill.CaretakerSkillId));
-          this.TextSkillTooltipSkillDesc.text = this.TranslationService.GetTranslatedText(string.Format("CaretakerSkillType_Description_{0}", (object) userCaretakerSkill.CaretakerSkill.SkillType)).Replace("[Amount]", string.Format("{0:0.##}%", (object) (userCaretakerSkill.SkillValue * 100f))).Replace("[Name]", this.TranslationService.GetTranslatedText(string.Format("ExploreLocation_{0}", (object) userCaretakerSkill.CaretakerSkill.TargetId)));
+          this.TextTooltipSkillName.text = this.TranslationService.GetTranslatedText(string.Format("CaretakerSkill_Name_{0}", userCaretakerSkill.CaretakerSkillId));
+          this.TextSkillTooltipSkillDesc.text = this.TranslationService.GetTranslatedText(string.Format("CaretakerSkillType_Description_{0}", userCaretakerSkill.CaretakerSkill.SkillType)).Replace("[Amount]", string.Format("{0:0.##}%", userCaretakerSkill.SkillValue * 100f)).Replace("[Name]", this.TranslationService.GetTranslatedText(string.Format("ExploreLocation_{0}", userCaretakerSkill.CaretakerSkill.TargetId)));
           this.ImageTooltipArrow1.gameObject.SetActive(index == 1);
           this.ImageTooltipArrow2.gameObject.SetActive(index == 2);
         }

@@ -110,7 +110,7 @@ namespace LORVAFEN.Views
       this.MuseumUpgradeController = GameLogicController.Instance.MuseumUpgradeController;
       this._dividerList = new List<DividerLine>();
       this.ElementList = new List<MuseumManageElementView>();
-      this._dividerList.Add(UnityEngine.Object.Instantiate<GameObject>(((Component) this.DividerPrefab).gameObject, this.Content).GetComponent<DividerLine>());
+      this._dividerList.Add(UnityEngine.Object.Instantiate<GameObject>(this.DividerPrefab.gameObject, this.Content).GetComponent<DividerLine>());
     }
 
     public override void OnEnterView(Dictionary<string, object> param = null)
@@ -123,10 +123,10 @@ namespace LORVAFEN.Views
       {
         if (index >= this.ElementList.Count)
         {
-          MuseumManageElementView element = ((Component) UnityEngine.Object.Instantiate<MuseumManageElementView>(this.MuseumManageElementPrefab, this.Content)).GetComponent<MuseumManageElementView>();
-          DividerLine divider = UnityEngine.Object.Instantiate<GameObject>(((Component) this.DividerPrefab).gameObject, this.Content).GetComponent<DividerLine>();
+          MuseumManageElementView element = UnityEngine.Object.Instantiate<MuseumManageElementView>(this.MuseumManageElementPrefab, this.Content).GetComponent<MuseumManageElementView>();
+          DividerLine divider = UnityEngine.Object.Instantiate<GameObject>(this.DividerPrefab.gameObject, this.Content).GetComponent<DividerLine>();
           this._dividerList.Add(divider);
-          element.Init(((Component) divider).gameObject, this.CaretakerSkillController, new Action<MuseumManageElementView>(this.OnArtifactSlotClicked), new Action<MuseumManageElementView>(this.OnCaretakerSlotClicked), new Action<MuseumManageElementView>(this.OnUpgradeClicked), new Func<string, int, bool, bool>(this.RequestController.IsCharacterInRequest), new Action(this.OnMuseumUpgradeClicked), new Action<MuseumManageElementView>(this.OnShowSkillTooltip));
+          element.Init(divider.gameObject, this.CaretakerSkillController, new Action<MuseumManageElementView>(this.OnArtifactSlotClicked), new Action<MuseumManageElementView>(this.OnCaretakerSlotClicked), new Action<MuseumManageElementView>(this.OnUpgradeClicked), new Func<string, int, bool, bool>(this.RequestController.IsCharacterInRequest), new Action(this.OnMuseumUpgradeClicked), new Action<MuseumManageElementView>(this.OnShowSkillTooltip));
           this.ElementList.Add(element);
         }
         this.ElementList[index].SetMapArtifactData(mapArtifactList[index], mapArtifactList[index].IsUnlocked, mapArtifactList[index].ExhibitIndex, mapArtifactList[index].ExhibitIndex == this._currentExhibitId);
@@ -149,12 +149,12 @@ namespace LORVAFEN.Views
           if (index == 0)
           {
             this.TutorialTooltipGoToPlaceArtifact.BtnTarget = this.ElementList[index].BtnArtifact;
-            ((Component) this.TutorialTooltipGoToPlaceArtifact).transform.SetParent(((Component) this.ElementList[index].BtnArtifact).transform);
-            ((Component) this.TutorialTooltipGoToPlaceArtifact).transform.localPosition = new Vector3(0.0f, -100f, 0.0f);
+            this.TutorialTooltipGoToPlaceArtifact.transform.SetParent(this.ElementList[index].BtnArtifact.transform);
+            this.TutorialTooltipGoToPlaceArtifact.transform.localPosition = new Vector3(0.0f, -100f, 0.0f);
             this.TutorialTooltipGoToPlaceArtifact.Register();
             this.TutorialTooltipAppointCaretaker.BtnTarget = this.ElementList[index].BtnCaretaker;
-            ((Component) this.TutorialTooltipAppointCaretaker).transform.SetParent(((Component) this.ElementList[index].BtnCaretaker).transform);
-            ((Component) this.TutorialTooltipAppointCaretaker).transform.localPosition = new Vector3(0.0f, -100f, 0.0f);
+            this.TutorialTooltipAppointCaretaker.transform.SetParent(this.ElementList[index].BtnCaretaker.transform);
+            this.TutorialTooltipAppointCaretaker.transform.localPosition = new Vector3(0.0f, -100f, 0.0f);
             this.TutorialTooltipAppointCaretaker.Register();
           }
           else
@@ -171,8 +171,7 @@ namespace LORVAFEN.Views
       {
         if (this.ElementList[index].isActiveAndEnabled)
         {
-          UIAnimationClip uiAnimation = this.ElementList[index].UIAnimation;
-          uiAnimation.PlayShowAnimation(null, null);
+          this.ElementList[index].UIAnimation.PlayShowAnimation(null, null);
         }
       }
       this.UIAnimation.PlayShowAnimation(null, null);
@@ -207,14 +206,14 @@ namespace LORVAFEN.Views
     {
       if (this.UIAnimation.IsPlaying)
         return;
-      this.ViewManager.ShowArtifactSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false)));
+      this.ViewManager.ShowArtifactSwapPopup(obj.ExhibitIndex, index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false));
     }
 
     private void OnCaretakerSlotClicked(MuseumManageElementView obj)
     {
       if (this.UIAnimation.IsPlaying || obj.CaretakerCell.ImageBusyTagBg.gameObject.activeInHierarchy)
         return;
-      this.ViewManager.ShowCaretakerSwapPopup(obj.ExhibitIndex, (Action<Popup.CallBackIndex>) (index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false)));
+      this.ViewManager.ShowCaretakerSwapPopup(obj.ExhibitIndex, index => this.ViewManager.GoToMuseumManageView(this._currentExhibitId, false));
     }
 
     private void OnUpgradeClicked(MuseumManageElementView obj)
@@ -232,7 +231,7 @@ namespace LORVAFEN.Views
         this.SoundManager.Play("LORVAFEN_SFX_GENERAL_OpenPanel", 0.0f);
       }
       else
-        this.ViewManager.ShowNotEnoughCurrencyPopup("Coin", this.UserService.GetNeededAmount("Coin", nextLevelData.CoinCost), (Action<Popup.CallBackIndex>) (index => { }));
+        this.ViewManager.ShowNotEnoughCurrencyPopup("Coin", this.UserService.GetNeededAmount("Coin", nextLevelData.CoinCost), index => { });
     }
 
     private void OnMuseumUpgradeClicked()
@@ -250,7 +249,7 @@ namespace LORVAFEN.Views
 
     public void OnClose()
     {
-      if ((bool) ((UnityEngine.Object) this._displayedTooltipElement))
+      if (this._displayedTooltipElement)
         this._displayedTooltipElement.HideTooltip(false);
       if (this.UIAnimation.IsPlaying)
         return;
@@ -258,8 +257,7 @@ namespace LORVAFEN.Views
       {
         if (this.ElementList[index].isActiveAndEnabled)
         {
-          UIAnimationClip uiAnimation = this.ElementList[index].UIAnimation;
-          uiAnimation.PlayHideAnimation(null, false);
+          this.ElementList[index].UIAnimation.PlayHideAnimation(null, false);
         }
       }
       this.UIAnimation.PlayHideAnimation(new Action(() => this.ViewManager.GoToGameView()), true);
@@ -274,7 +272,7 @@ namespace LORVAFEN.Views
 
     public void OnShowSkillTooltip(MuseumManageElementView element)
     {
-      if ((bool) ((UnityEngine.Object) this._displayedTooltipElement))
+      if (this._displayedTooltipElement)
         this._displayedTooltipElement.HideTooltip(false);
       this._displayedTooltipElement = element;
     }

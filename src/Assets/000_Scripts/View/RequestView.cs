@@ -305,8 +305,7 @@ namespace LORVAFEN.Views {
         Vector2 size  = trans.sizeDelta;
         size          *= ImageIcon.pixelsPerUnit;
         Vector2 pivot = ImageIcon.sprite.pivot;
-        Vector2 newPivot = new Vector2(pivot.x / size.x, pivot.y / size.y);
-        trans.pivot = newPivot;
+        trans.pivot = new Vector2(pivot.x / size.x, pivot.y / size.y);
       }
     }
     
@@ -319,8 +318,7 @@ namespace LORVAFEN.Views {
         Vector2 size  = trans.sizeDelta;
         size          *= ImageAuctionIcon.pixelsPerUnit;
         Vector2 pivot = ImageAuctionIcon.sprite.pivot;
-        Vector2 newPivot = new Vector2(pivot.x / size.x, pivot.y / size.y);
-        trans.pivot = newPivot;
+        trans.pivot = new Vector2(pivot.x / size.x, pivot.y / size.y);
       }
     }
 

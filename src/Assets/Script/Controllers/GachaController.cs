@@ -104,8 +104,7 @@ namespace LORVAFEN.Controllers
             List<IWeightedItem> weightList = new List<IWeightedItem>();
             for (int r = userGacha.MinRarity; r <= userGacha.MaxRarity; r++)
             {
-                float rarityWeight = userGacha.GetRarityWeight(r);
-                weightList.Add(new GachaContainer() {Rarity = r, Weight = rarityWeight});
+                weightList.Add(new GachaContainer() {Rarity = r, Weight = userGacha.GetRarityWeight(r)});
             }
 
             GachaContainer targetRarity = (GachaContainer) WeightController.PickWeightedItem(weightList);

@@ -148,8 +148,7 @@ namespace LORVAFEN.Views
                     break;
                 case AuctionState.PreviewArtifact:
                     DragDetector.SetIsAnimating(false);
-                    bool displayFingerIcon = _currentAuction.CurrentItem.IsFake;
-                    ImageFingerIcon.gameObject.SetActive(displayFingerIcon);
+                    ImageFingerIcon.gameObject.SetActive(_currentAuction.CurrentItem.IsFake);
                     TooltipContainer.gameObject.SetActive(false);
 
                     if (_firstSwipe)

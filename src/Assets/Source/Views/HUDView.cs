@@ -383,7 +383,7 @@ namespace LORVAFEN.Views
                 {
                     for (int i = 0; i < RequestIconList.Count; i++)
                     {
-                        if ((RequestIconList[i] as HUDRequestIcon).UserRequest.QuestLineId == 0)
+                        if (RequestIconList[i].UserRequest.QuestLineId == 0)
                         {
                             insertIndex = i;
                             break;
@@ -397,7 +397,7 @@ namespace LORVAFEN.Views
                 // tutorial tooltip
                 if (!TutorialController.IsTutorialFinished(TutorialFlag.EndTutorial) && RequestIconList.Count > 0)
                 {
-                    requestCell = RequestIconList[0] as HUDRequestIcon;
+                    requestCell = RequestIconList[0];
                     if (requestCell != null)
                     {
                         TutorialTooltipBuyRequest.BtnTarget = requestCell.BtnArea;

@@ -1001,8 +1001,7 @@ namespace LORVAFEN.Controllers
         {
             CurrentPreviewIndex = 0;
 
-            int auctionId = CurrentAuction.AuctionId;
-            Auction aucData = AuctionService.GetAuction(auctionId);
+            Auction aucData = AuctionService.GetAuction(CurrentAuction.AuctionId);
             CurrentAuction.PreviewCount = aucData.Choices;
 
             if (overridePatternList != null)

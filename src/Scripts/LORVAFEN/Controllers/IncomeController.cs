@@ -481,8 +481,7 @@ namespace LORVAFEN.Controllers
                 var userMapArtifact = this.ArtifactService.GetUserMapArtifact(this.ArtifactController.TriggerMapArtifactChanged.ExhibitIndex);
                 if (this.MapArtifactIncomeDict.ContainsKey(userMapArtifact.ExhibitIndex))
                 {
-                    var income = this.MapArtifactIncomeDict[userMapArtifact.ExhibitIndex];
-                    this.TriggerDespawnTapEffect = income;
+                    this.TriggerDespawnTapEffect = this.MapArtifactIncomeDict[userMapArtifact.ExhibitIndex];
                     this.MapArtifactIncomeDict.Remove(userMapArtifact.ExhibitIndex);
                 }
                 var userArtifact = this.ArtifactService.GetUserArtifact(userMapArtifact.ArtifactId);
@@ -496,7 +495,7 @@ namespace LORVAFEN.Controllers
         /// </summary>
         public void OnGainArtifact()
         {
-            var userArtifact = this.ArtifactService.GetUserArtifact(((ICollectable)this.ArtifactController.TriggerGainArtifact).Id);
+            var userArtifact = this.ArtifactService.GetUserArtifact(this.ArtifactController.TriggerGainArtifact.Id);
             RecalculateArtifactIncome(userArtifact);
         }
 

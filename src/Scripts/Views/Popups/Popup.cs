@@ -66,8 +66,7 @@ namespace LORVAFEN.Views
             }
             if (param != null && param.ContainsKey(ShowBlockKey))
             {
-                var show = (bool)param[ShowBlockKey];
-                ShowBlock(show);
+                ShowBlock((bool)param[ShowBlockKey]);
             }else
             {
                 ShowBlock(false);

@@ -223,7 +223,7 @@ namespace LORVAFEN.Controllers
 		private long GenerateRewardCoin()
 		{
 			long museumRevenue = MuseumUpgradeController.GetUserMuseumUpgrade(MuseumUpgradeType.VisitorTapUpgradeId).Amount;
-			decimal mult = (decimal)UnityEngine.Random.Range((float)TapVisitorService.TapCoinRangeMin, (float)TapVisitorService.TapCoinRangeMax);
+			decimal mult = (decimal)UnityEngine.Random.Range(TapVisitorService.TapCoinRangeMin, TapVisitorService.TapCoinRangeMax);
 			return (long)((decimal)museumRevenue * mult);
 		}
 

@@ -67,7 +67,7 @@ namespace LORVAFEN.Controllers {
 		public IUserRequest TriggerRequestAvailable {
 			get { return _triggerRequestAvailable; }
 			set {
-				_triggerRequestAvailable = (UserRequest)value;
+				_triggerRequestAvailable = value;
 				PropertyChangedExtensions.RaisePropertyChanged (this, "TriggerRequestAvailable", PropertyChanged);
 			}
 		}
@@ -1273,8 +1273,7 @@ namespace LORVAFEN.Controllers {
 		}
 
 		public void OnThiefStart () {
-			var ThiefStart = ThiefController.TriggerThiefStart;
-			if (!ThiefStart.IsDefendSuccess) {
+			if (!ThiefController.TriggerThiefStart.IsDefendSuccess) {
 				AttemptSpawnRetrieveArtifactRequest ();
 			}
 		}

@@ -19,9 +19,8 @@ namespace LORVAFEN.Controllers {
     {
       decimal multiplier = (decimal)System.Math.Pow(aPowerBase, ticketLevel - 1);
       long UnroundValue = (long)((decimal)aP * (aR * multiplier));
-      long ArtifactValue = GetRoundedValue(UnroundValue);
 
-      return ArtifactValue;
+      return GetRoundedValue(UnroundValue);
     }
 
     public static long CalculateArtifactTapReward(long aV, decimal aN, decimal aTrend = 1.0M)

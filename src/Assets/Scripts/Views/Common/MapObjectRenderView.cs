@@ -32,14 +32,12 @@ namespace LORVAFEN.Views
 
         public void OnSetRenderArtifact()
         {
-            IUserArtifact item = MapObjectRenderController.TriggerLoadArtifact;
-            SetRenderArtifact(item?.Prefab);
+            SetRenderArtifact(MapObjectRenderController.TriggerLoadArtifact?.Prefab);
         }
 
         public void OnSetRenderAuctionArtifact()
         {
-            IUserArtifact item = MapObjectRenderController.TriggerLoadAuctionArtifact;
-            SetRenderArtifact(item.AuctionPrefab);
+            SetRenderArtifact(MapObjectRenderController.TriggerLoadAuctionArtifact.AuctionPrefab);
         }
 
         private void SetRenderArtifact(string prefab)
@@ -99,14 +97,12 @@ namespace LORVAFEN.Views
 
         public void SetShowAuctionBg()
         {
-            bool trigger = MapObjectRenderController.TriggerSetShowAuctionBg;
-            ImageAuctionBg.gameObject.SetActive(trigger);
+            ImageAuctionBg.gameObject.SetActive(MapObjectRenderController.TriggerSetShowAuctionBg);
         }
 
         public void SetShowChair()
         {
-            bool trigger = MapObjectRenderController.TriggerSetShowChair;
-            ImageChair.gameObject.SetActive(trigger);
+            ImageChair.gameObject.SetActive(MapObjectRenderController.TriggerSetShowChair);
         }
     }
 }

@@ -84,26 +84,22 @@ namespace LORVAFEN.Views
 
         public void OnSpawnTapVisitorEffect()
         {
-            TapContainer param = TapVisitorController.TriggerSpawnTapEffect;
-            CreateTapEffect(param);
+            CreateTapEffect(TapVisitorController.TriggerSpawnTapEffect);
         }
 
         public void OnDespawnTapVisitorEffect()
         {
-            TapContainer param = TapVisitorController.TriggerDespawnTapEffect;
-            OnDespawnTapEffect(param);
+            OnDespawnTapEffect(TapVisitorController.TriggerDespawnTapEffect);
         }
 
         public void OnSpawnTapIncomeEffect()
         {
-            TapContainer param = IncomeController.TriggerSpawnTapEffect;
-            CreateTapEffect(param);
+            CreateTapEffect(IncomeController.TriggerSpawnTapEffect);
         }
 
         public void OnDespawnTapIncomeEffect()
         {
-            TapContainer param = IncomeController.TriggerDespawnTapEffect;
-            OnDespawnTapEffect(param);
+            OnDespawnTapEffect(IncomeController.TriggerDespawnTapEffect);
         }
 
         public void OnDespawnTapEffect(TapContainer param)

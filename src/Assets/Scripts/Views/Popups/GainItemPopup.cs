@@ -104,13 +104,11 @@ public class GainItemPopup : Popup
 			{
 				case "Decoration":
 					_requestRewardContainer.gameObject.SetActive(true);
-					var decoration = DecorationController.GetUserDecoration((int) gainAmount);
-					_requestRewardContainer.SetDecoration(decoration);
+					_requestRewardContainer.SetDecoration(DecorationController.GetUserDecoration((int) gainAmount));
 					break;
 				case "Artifact":
 					_requestRewardContainer.gameObject.SetActive(true);
-					var artifact = this.ArtifactController.GetUserArtifact((int) gainAmount);
-					_requestRewardContainer.SetArtifact(artifact);
+					_requestRewardContainer.SetArtifact(this.ArtifactController.GetUserArtifact((int) gainAmount));
 					AchievementController.UpdateAchievementAmount((int)AchievementConditionType.ObtainArtifact, ArtifactController.GetUserOwnedArtifactCount());
 					break;
 				case "Caretaker":
@@ -127,8 +125,7 @@ public class GainItemPopup : Popup
 						// We added this for update the icon rect since we use the differently sized icons
 						iconSize *= ImageCaretakerIcon.pixelsPerUnit;
 						var pivot = ImageCaretakerIcon.sprite.pivot;
-						var newPivot = new Vector2(pivot.x / iconSize.x, pivot.y / iconSize.y);
-						_iconRectTransform.pivot = newPivot;
+						_iconRectTransform.pivot = new Vector2(pivot.x / iconSize.x, pivot.y / iconSize.y);
 					}
 					AchievementController.UpdateAchievementAmount((int)AchievementConditionType.ObtainCaretaker, CaretakerController.GetUserOwnedCaretakerCount());
 					break;

@@ -134,8 +134,7 @@ namespace LORVAFEN.Views
             {
                 gameObject = Instantiate(MailBoxElementViewPrefab.gameObject, Content);
             }
-            MailBoxElementView element = gameObject.GetComponent<MailBoxElementView>();
-            return element;
+            return gameObject.GetComponent<MailBoxElementView>();
         }
 
         private void CacheMailBoxElementView(MailBoxElementView element)

@@ -360,7 +360,7 @@ namespace LORVAFEN.Views
                                 TextBubble.TextBidAmount.text = TranslationService.GetTranslatedText("AuctionResultRealMessage");
                                 element.BtnInfo.gameObject.SetActive(false);
                                 SoundManager.Play("LORVAFEN_SFX_AUCTION_ArtifactReal", 0f);
-                                AchievementController.UpdateAchievementAmount((int)AchievementType.ArtifactAmount, ArtifactController.GetUserOwnedArtifactCount());
+                                AchievementController.UpdateAchievementAmount(AchievementType.ArtifactAmount, ArtifactController.GetUserOwnedArtifactCount());
                             }
                         });
                         _seq.AppendInterval(1f);

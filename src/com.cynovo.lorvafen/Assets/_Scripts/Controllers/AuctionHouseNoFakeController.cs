@@ -468,8 +468,7 @@ public class AuctionHouseNoFakeController : Disposable, IAuctionHouseController,
             var wantItemArray = new bool[auctionItemList.Count];
             for(var i = 0; i < auctionItemList.Count; i++)
             {
-                var wantItem = UnityEngine.Random.Range(0f, 1f) <= auctionItemList[i].DefaultWantChance;
-                wantItemArray[i] = wantItem;
+                wantItemArray[i] = UnityEngine.Random.Range(0f, 1f) <= auctionItemList[i].DefaultWantChance;
             }
 
             var npc = new UserAuctionNpc

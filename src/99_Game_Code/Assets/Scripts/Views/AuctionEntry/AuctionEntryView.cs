@@ -239,8 +239,7 @@ namespace LORVAFEN.Views
             var elementViewGameObject = this.CacheManager.GetGameObject("auction_entry_element_view");
             if (elementViewGameObject != null) {
                 var elementView = elementViewGameObject.GetComponent<AuctionEntryElementView>();
-                var divider = this.CacheManager.GetGameObject("divider");
-                elementView.Divider = divider;
+                elementView.Divider = this.CacheManager.GetGameObject("divider");
                 return elementView;
             }
             var newView = (Instantiate(AuctionEntryElementViewPrefab, this.Content).GetComponent<AuctionEntryElementView>());
@@ -254,8 +253,7 @@ namespace LORVAFEN.Views
         {
             var elementViewGameObject = this.CacheManager.GetGameObject("auction_quest_entry_element_view");
             if (elementViewGameObject != null) {
-                var elementView = elementViewGameObject.GetComponent<AuctionEntryQuestElementView>();
-                return elementView;
+                return elementViewGameObject.GetComponent<AuctionEntryQuestElementView>();
             }
             var newView = (Instantiate(this.AuctionEntryQuestElementViewPrefab, this.Content).GetComponent<AuctionEntryQuestElementView>());
             newView.Init(this.ViewManager.GetIconAtlas(), this);

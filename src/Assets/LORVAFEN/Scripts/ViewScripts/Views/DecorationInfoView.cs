@@ -82,8 +82,7 @@ namespace LORVAFEN.Views
                         BtnBuy.SetButton(_userDecoration.CostCurrency, _userDecoration.Cost);
                     }
                      
-                    string decoIcon = _userDecoration.Icon;
-                    ImagePreviewIcon.sprite = ViewManager.GetIconAtlas().GetSprite(decoIcon);
+                    ImagePreviewIcon.sprite = ViewManager.GetIconAtlas().GetSprite(_userDecoration.Icon);
                     ImagePreviewIcon.SetNativeSize();
                 }
             }

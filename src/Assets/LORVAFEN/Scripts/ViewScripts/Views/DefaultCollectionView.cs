@@ -62,8 +62,7 @@ namespace LORVAFEN.Views
                 return go.GetComponent<CollectionBar>();
             }
 
-            CollectionBar bar = Instantiate(UIConfig.CollectionBarPrefab).GetComponent<CollectionBar>();
-            return bar;
+            return Instantiate(UIConfig.CollectionBarPrefab).GetComponent<CollectionBar>();
         }
 
         public void CacheCollectionBar(CollectionBar collectionBar)
@@ -127,8 +126,7 @@ namespace LORVAFEN.Views
                 return go.GetComponent<CollectionUnlockInfo>();
             }
 
-            CollectionUnlockInfo unlockInfo = Instantiate(UIConfig.CollectionUnlockInfoPrefab).GetComponent<CollectionUnlockInfo>();
-            return unlockInfo;
+            return Instantiate(UIConfig.CollectionUnlockInfoPrefab).GetComponent<CollectionUnlockInfo>();
         }
 
         public void CacheCollectionUnlockInfo(CollectionUnlockInfo collectionUnlockInfo)

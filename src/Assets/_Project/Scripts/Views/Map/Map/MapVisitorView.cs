@@ -136,10 +136,8 @@ public class MapVisitorView : DisposableMono
     var mapSlotContainer = MapActionController.TriggerLoadMapSlot;
     if (mapSlotContainer != null)
     {
-      var characterId = mapSlotContainer.CharacterId;
-      var mapCharacter = CharacterController.LoadMapCharacter(characterId, VisitorArea);
-      var customPosition = Vector3.zero;
-      mapSlotContainer.SetUICharacter(mapCharacter, customPosition);
+      var mapCharacter = CharacterController.LoadMapCharacter(mapSlotContainer.CharacterId, VisitorArea);
+      mapSlotContainer.SetUICharacter(mapCharacter, Vector3.zero);
     }
     else
     {

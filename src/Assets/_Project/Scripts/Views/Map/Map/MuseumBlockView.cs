@@ -158,8 +158,7 @@ namespace LORVAFEN.Views
       }
 
       artifact.transform.parent = transform;
-      var position = artifact.DisplayPosition;
-      artifact.transform.localPosition = position;
+      artifact.transform.localPosition = artifact.DisplayPosition;
       artifact.SetDisplayInMap();
       artifact.SetZPosition();
       SlotDict.Add("artifact", artifact);

@@ -157,8 +157,7 @@ namespace LORVAFEN.Views
 
         public void OnPlayerSpendCoinChanged()
         {
-            var finalPlayerCoin = this.UserService.UserCoin - this.CurrentAuction.PlayerSpendCoin;
-            this.CoinContainer.SetNumber(finalPlayerCoin);
+            this.CoinContainer.SetNumber(this.UserService.UserCoin - this.CurrentAuction.PlayerSpendCoin);
         }
 
         public void OnMultiplierChanged() =>

@@ -137,8 +137,7 @@ namespace LORVAFEN.Controllers
 
         private void RegisterAdService()
         {
-            IronSourceService obj = UnityEngine.Object.FindObjectOfType<IronSourceService>();
-            IAdsService service = obj;
+            IAdsService service = UnityEngine.Object.FindObjectOfType<IronSourceService>();
 
             ClientIronSourceConfig config = new ClientIronSourceConfig();
 

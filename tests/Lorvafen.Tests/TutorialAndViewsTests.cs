@@ -208,7 +208,7 @@ namespace Lorvafen.Tests
                     () => vm.GoToGachaResultPopup(new GachaItem { CaretakerId = 1, Rarity = 1 }, none), () => vm.GoToGachaDuplicateResultPopup(1, 1, 1, none),
                     () => vm.GoToGachaDuplicateMaxResultPopup(1, 10, none), () => vm.ShowDialoguePopup(10, none), () => vm.ShowGainItemPopup("Title", "Coin", 10),
                     () => vm.ShowAlertPopup("Title", "Desc", AlertPopup.AlertType.Normal, none),
-                    () => vm.ShowConfirmPopup("Title", "Text", 301, new List<CallBackIndex> { CallBackIndex.Yes }), () => vm.ShowInputPopup(_ => { }),
+                    () => vm.ShowConfirmPopup("Title", "Text", Character.WilfredCharacterId, new List<CallBackIndex> { CallBackIndex.Yes }), () => vm.ShowInputPopup(_ => { }),
                     () => vm.ShowTestThiefInputPopup(), () => vm.ShowArtifactFakePopup(1, none), () => vm.ShowCaretakerUpgradeResultPopup(1, 1, 2, none),
                     () => vm.ShowArtifactPhotoPopup(1, false, none), () => vm.ShowLanguagePopup(), () => vm.ShowIncomeBonusVideoPopup(), () => vm.ShowStarterPackPopup(4),
                     () => vm.ShowWhatsNewPopup(), () => vm.ShowFacebookInvitePopup(), () => vm.ShowMailBoxPopup(), () => vm.ShowMoreGamesPopup(),

@@ -402,9 +402,9 @@ namespace LORVAFEN.Views
         {
             PlayerParticipant.SetHighestBidder(hasBidder && index == -1);
 
-            for (int index2 = 0; index2 < ImageHighestBidderArray.Length; ++index2)
+            for (int i = 0; i < ImageHighestBidderArray.Length; ++i)
             {
-                ImageHighestBidderArray[index2].gameObject.SetActive(hasBidder && index2 == index);
+                ImageHighestBidderArray[i].gameObject.SetActive(hasBidder && i == index);
             }
         }
 

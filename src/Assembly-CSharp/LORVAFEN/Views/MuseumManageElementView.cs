@@ -135,7 +135,7 @@ namespace LORVAFEN.Views
         this.CaretakerCell.SetData(userCaretaker);
         this.SkillContainer.gameObject.SetActive(userCaretaker.CaretakerSkillList.Count > 0);
         List<int> caretakerSkillList = userCaretaker.CaretakerSkillList;
-        for (int index = 0; index < 2; ++index)
+        for (int index = 0; index < MaxSkillCount; ++index)
         {
           Image image = null;
           switch (index)

@@ -183,13 +183,13 @@ namespace LORVAFEN.Service {
 				if(_userMapArtifactDict == null) {
 					_userMapArtifactDict = Connection.Table<UserMapArtifact>().GroupBy(x=>x.LayoutId).ToDictionary(x=>x.Key, x=>x.ToList());
 
-                    foreach(var item in _userMapArtifactDict.Values) {
-                        foreach(var item2 in item) {
-                            if(item2.ArtifactId > 0) {
-                                item2.UserArtifact = GetUserArtifact(item2.ArtifactId);
+                    foreach(var layoutMapArtifacts in _userMapArtifactDict.Values) {
+                        foreach(var userMapArtifact in layoutMapArtifacts) {
+                            if(userMapArtifact.ArtifactId > 0) {
+                                userMapArtifact.UserArtifact = GetUserArtifact(userMapArtifact.ArtifactId);
                             }
-                            if(item2.CaretakerId > 0) {
-                                item2.UserCaretaker = GetUserCaretaker(item2.CaretakerId);
+                            if(userMapArtifact.CaretakerId > 0) {
+                                userMapArtifact.UserCaretaker = GetUserCaretaker(userMapArtifact.CaretakerId);
                             }
                         }
                     }

@@ -205,9 +205,9 @@ namespace LORVAFEN.Service
 
         public void RemoveUserDB()
         {
-            if (_isqliteDBService != null)
+            if (_sqliteDatabaseService != null)
             {
-                _isqliteDBService.Disconnect();
+                _sqliteDatabaseService.Disconnect();
                 string userDBPath = Common.GetFilePath("user.gamedata");
                 File.Delete(userDBPath);
             }
@@ -236,12 +236,12 @@ namespace LORVAFEN.Service
                 UpdateSignOut(true);
 
                 CommitSave();
-                _isqliteDBService.Commit();
-                _isqliteDBService.Disconnect();
+                _sqliteDatabaseService.Commit();
+                _sqliteDatabaseService.Disconnect();
 
                 uploadCB();
 
-                _isqliteDBService.Init("user.gamedata", "app.gamedata");
+                _sqliteDatabaseService.Init("user.gamedata", "app.gamedata");
             }
         }
 
@@ -257,7 +257,7 @@ namespace LORVAFEN.Service
 
         public void Init(ISQLiteDatabaseService sqlService)
         {
-            _isqliteDBService = sqlService;
+            _sqliteDatabaseService = sqlService;
         }
 
         #endregion
@@ -268,9 +268,9 @@ namespace LORVAFEN.Service
         {
             get
             {
-                if (_isqliteDBService != null && _isqliteDBService.IsConnected)
+                if (_sqliteDatabaseService != null && _sqliteDatabaseService.IsConnected)
                 {
-                    return _isqliteDBService.Connection;
+                    return _sqliteDatabaseService.Connection;
                 }
 
                 return null;
@@ -283,9 +283,9 @@ namespace LORVAFEN.Service
 
         public void CommitSave()
         {
-            if (_isqliteDBService != null)
+            if (_sqliteDatabaseService != null)
             {
-                _isqliteDBService.Commit();
+                _sqliteDatabaseService.Commit();
             }
         }
 

@@ -85,7 +85,7 @@ namespace LORVAFEN.Views
 			if (_tooltipDialogueDict != null && _tooltipDialogueDict.ContainsKey(index))
 			{
 				TooltipContainer.gameObject.SetActive(false);
-				ViewManager.ShowTutorialDialoguePopup(_tooltipDialogueDict[index].DialogueSetId, flag, (index2) =>
+				ViewManager.ShowTutorialDialoguePopup(_tooltipDialogueDict[index].DialogueSetId, flag, (finishedFlag) =>
 				{
 					LoadTooltip(flag, index);
 					TooltipContainer.gameObject.SetActive(true);

@@ -102,7 +102,7 @@ namespace LORVAFEN.Service
 
         private Dictionary<int, Character> _characterDictionary;
 
-        private ISQLiteDatabaseService _isqliteDBService;
+        private ISQLiteDatabaseService _sqliteDatabaseService;
 
         
         #region Decoration

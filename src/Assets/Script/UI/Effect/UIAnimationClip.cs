@@ -85,7 +85,7 @@ public class UIAnimationClip : MonoBehaviour {
         }
     }
 
-    public void PlayAnimation(Int32 stateIndex, string stateName,  Action cb =null, Action<Int32> cb2 = null) {
+    public void PlayAnimation(Int32 stateIndex, string stateName,  Action cb =null, Action<Int32> showOtherCB = null) {
         if (_isPlaying) {
             return;
         }
@@ -93,7 +93,7 @@ public class UIAnimationClip : MonoBehaviour {
         _showOtherCB = null;
         if (Animator != null && Animator.HasState(0, Animator.StringToHash(stateName))) {
             _normalCB = cb;
-            _showOtherCB = cb2;
+            _showOtherCB = showOtherCB;
             _isPlaying = true;
             Animator.SetInteger(State, stateIndex);
         }

@@ -50,8 +50,8 @@ namespace LORVAFEN.Views
             {
                 if (param.ContainsKey(DecorationIdKey))
                 {
-                    int idChoose = (int) param[DecorationIdKey];
-                    _userDecoration = DecorationController.GetUserDecoration(idChoose);
+                    int decorationId = (int) param[DecorationIdKey];
+                    _userDecoration = DecorationController.GetUserDecoration(decorationId);
                     TextName.text = TranslationService.GetTranslatedText(
                         string.Format("Decoration_{0}", _userDecoration.Id));
                     TextType.text = TranslationService.GetTranslatedText(

@@ -132,9 +132,9 @@ namespace LORVAFEN.Views
             _scriptId = (int)param[ScriptKey];
             Script = ScriptService.GetScript(_scriptId);
 
-            var skipThiefWinSlide = Script.Where(x => x.SkipTarget == 1).FirstOrDefault();
+            var skipThiefWinSlide = Script.Where(x => x.SkipTarget == CutsceneType.ThiefWinBranch).FirstOrDefault();
             _skipThiefWinIndex = (skipThiefWinSlide == null ? 0 : skipThiefWinSlide.Sequence);
-            var skipThiefLoseSlide = Script.Where(x => x.SkipTarget == 2).FirstOrDefault();
+            var skipThiefLoseSlide = Script.Where(x => x.SkipTarget == CutsceneType.ThiefLoseBranch).FirstOrDefault();
             _skipThiefLoseIndex = (skipThiefLoseSlide == null ? 0 : skipThiefLoseSlide.Sequence);
 
             HideDialogueBubble();

@@ -1,5 +1,0 @@
-using Melsatra.Data;
-
-namespace LORVAFEN.Models
-{
-}

@@ -1,6 +1,0 @@
-using Melsatra.Data;
-using SQLite4Unity3d;
-
-namespace LORVAFEN.Models
-{
-}

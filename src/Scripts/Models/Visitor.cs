@@ -1,6 +1,0 @@
-using Melsatra.Data;
-using UnityEngine;
-
-namespace LORVAFEN.Models
-{
-}

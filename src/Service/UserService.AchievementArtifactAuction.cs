@@ -330,7 +330,7 @@ namespace LORVAFEN.Service {
                 int closestKey = 0;
 
                 foreach(var item in ArtifactCostDict.Keys) {
-                    int difference = item > artifactCount ? item - artifactCount : artifactCount - item;
+                    int difference = System.Math.Abs(item - artifactCount);
 
                     if(difference < minDifference) {
                         minDifference = difference;

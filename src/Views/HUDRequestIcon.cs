@@ -170,8 +170,6 @@ namespace LORVAFEN.Views
             {
                 _seq.Kill(true);
             }
-            SetData(null);
-
             CharacterContainer.gameObject.SetActive(false);
             ImageNotifyIcon.PlayHideAnimation();
             ImageNotifyCompleteIcon.PlayHideAnimation();
@@ -186,6 +184,7 @@ namespace LORVAFEN.Views
 
             _seq.OnComplete(() =>
             {
+                SetData(null);
                 if (cb != null)
                     cb();
             });

@@ -104,10 +104,15 @@ namespace Lorvafen.Tests
                 game.Shown<RequestView>().OnAcceptClicked();
                 Assert.Equal(1500 + 5000 - request.CostValue, game.UserService.UserCoin);
 
+                Transform icons = StartedGame.View<HUDView>().RequestArea;
+                HUDRequestIcon icon = Enumerable.Range(0, icons.childCount).Select(i => icons.GetChild(i).GetComponent<HUDRequestIcon>()).Single(x => x.UserRequest == request);
                 TapIcon(request);
                 game.Shown<RequestProgressView2>().OnGemRushClicked();
                 game.Shown<ConfirmPopup>().OnBtnYesClicked();
-                game.Shown<RequestResultView>();
+                game.Shown<RequestResultView>().OnClose();
+                game.RunUntil(() => StartedGame.View<HUDView>() != null);
+                Assert.True(icon.gameObject.activeSelf); // back on the HUD, the finished request's icon slides and fades out before it goes
+                game.RunUntil(() => !icon.gameObject.activeSelf, 30);
                 Assert.Equal(9, game.UserService.UserGem);
                 Assert.True(game.Logic.ArtifactController.GetUserArtifact(6).IsOwned);
                 Assert.Equal("Finished", StartedGame.Saved<string>("select state from user_request where request_id = 6"));

@@ -92,13 +92,13 @@ public class UIAnimation : MonoBehaviour {
         }
     }
     public void PlayShowAnimation(Action callback, float startDelay = 0) {
+        if (_sequence != null) {
+            _sequence.Kill(true);
+        }
         WindowCanvasGroup.alpha = 1;
         this.ResetInit();
         _startDelay = startDelay;
         _callback = callback;
-        if (_sequence != null) {
-            _sequence.Kill(true);
-        }
 
         if (_contentList == null) {
             _contentList = new List<GameObject>();
